@@ -1,0 +1,183 @@
+using UnityEngine;
+
+public class SeaWaterAnim : MonoBehaviour
+{
+    private static float startZ;
+
+    private static float ofs;
+
+    private static float ofs2;
+
+    public Mesh Def_water;
+
+    public Mesh Hight_Water;
+
+    public Mesh Def_water_huge;
+
+    public Mesh Hight_Water_huge;
+
+    public Material WaterM_HQ;
+
+    public Material WaterM_LQ;
+
+    public Material WaterM_RQ;
+
+    public GameObject Reflector;
+
+    public Texture[] waterAnim;
+
+    private static int frameWater;
+
+    private static float framechange;
+
+    public AudioSource MyWind;
+
+    public static float ofs2Speed = 0.1f;
+
+    public static float waterSpeed = 1f;
+
+    public void ChangeQuality(int HQ)
+    {
+        H_input.WaterQuality = HQ;
+        switch (HQ)
+        {
+            case 2:
+                Reflector.SetActive(true);
+                GetComponent<Renderer>().material = WaterM_RQ;
+                for (int j = 0; j < base.transform.childCount; j++)
+                {
+                    base.transform.GetChild(j).GetComponent<Renderer>().material = WaterM_RQ;
+                }
+                break;
+            case 1:
+                Reflector.SetActive(false);
+                GetComponent<Renderer>().material = WaterM_HQ;
+                for (int k = 0; k < base.transform.childCount; k++)
+                {
+                    base.transform.GetChild(k).GetComponent<Renderer>().material = WaterM_HQ;
+                }
+                break;
+            default:
+                Reflector.SetActive(false);
+                GetComponent<Renderer>().material = WaterM_LQ;
+                for (int i = 0; i < base.transform.childCount; i++)
+                {
+                    base.transform.GetChild(i).GetComponent<Renderer>().material = WaterM_LQ;
+                }
+                break;
+        }
+    }
+
+    private void Start()
+    {
+        ofs = 0f;
+        ofs2 = 0f;
+    }
+
+    public void SetHighWater(bool val)
+    {
+        if (!val)
+        {
+            GetComponent<MeshFilter>().mesh = Def_water_huge;
+        }
+        else
+        {
+            GetComponent<MeshFilter>().mesh = Hight_Water_huge;
+        }
+        for (int i = 0; i < base.transform.childCount - 1; i++)
+        {
+            if (!val)
+            {
+                base.transform.GetChild(i).GetComponent<MeshFilter>().mesh = Def_water;
+            }
+            else
+            {
+                base.transform.GetChild(i).GetComponent<MeshFilter>().mesh = Hight_Water;
+            }
+        }
+    }
+
+    private void Update()
+    {
+        ofs -= Time.deltaTime * waterSpeed * 0.19f;
+        if (ofs < -2f)
+        {
+            ofs += 2f;
+        }
+        if (H_input.WaterQuality == 2)
+        {
+            WaterM_HQ.SetTextureOffset("_MainTex", new Vector2(0f - ofs, 0f));
+            WaterM_HQ.SetTextureOffset("_BumpMap", new Vector2((0f - ofs) * 0.5f, 0f));
+            ofs2 -= ofs2Speed * Time.deltaTime;
+            if (ofs2 < 0f)
+            {
+                ofs2 += 1f;
+            }
+            WaterM_HQ.SetTextureOffset("_DetailAlbedoMap", new Vector2(ofs2, 0f));
+        }
+        else if (H_input.WaterQuality == 1)
+        {
+            WaterM_HQ.SetTextureOffset("_MainTex", new Vector2(0f - ofs, 0f));
+            WaterM_HQ.SetTextureOffset("_BumpMap", new Vector2((0f - ofs) * 0.5f, 0f));
+            ofs2 -= ofs2Speed * Time.deltaTime;
+            if (ofs2 < 0f)
+            {
+                ofs2 += 1f;
+            }
+            WaterM_HQ.SetTextureOffset("_DetailAlbedoMap", new Vector2(ofs2, 0f));
+        }
+        else
+        {
+            WaterM_LQ.SetTextureOffset("_MainTex", new Vector2(0f - ofs, 0f));
+            WaterM_LQ.SetTextureOffset("_BumpMap", new Vector2((0f - ofs) * 0.5f, 0f));
+            framechange += Time.deltaTime;
+            if (framechange > 0.037f)
+            {
+                framechange = 0f;
+                frameWater++;
+                if (frameWater == 28)
+                {
+                    frameWater = 0;
+                }
+                WaterM_LQ.SetTexture(0, waterAnim[frameWater]);
+            }
+        }
+        base.transform.Translate(0f, 0f, Time.deltaTime * 0.33f * waterSpeed);
+        for (int i = 0; i < 20; i++)
+        {
+            bool flag = false;
+            if (base.transform.position.z < H_camera.CurCamera.transform.position.z - 5f)
+            {
+                Vector3 position = base.transform.position;
+                position.z += 10f;
+                base.transform.position = position;
+                flag = true;
+            }
+            else if (base.transform.position.z > H_camera.CurCamera.transform.position.z + 5f)
+            {
+                Vector3 position2 = base.transform.position;
+                position2.z -= 10f;
+                base.transform.position = position2;
+                flag = true;
+            }
+            if (base.transform.position.x < H_camera.CurCamera.transform.position.x - 5f)
+            {
+                Vector3 position3 = base.transform.position;
+                position3.x += 10f;
+                base.transform.position = position3;
+                flag = true;
+            }
+            else if (base.transform.position.x > H_camera.CurCamera.transform.position.x + 5f)
+            {
+                Vector3 position4 = base.transform.position;
+                position4.x -= 10f;
+                base.transform.position = position4;
+                flag = true;
+            }
+            if (!flag)
+            {
+                break;
+            }
+        }
+    }
+}

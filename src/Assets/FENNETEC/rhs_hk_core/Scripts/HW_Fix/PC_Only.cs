@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PC_Only : MonoBehaviour {
+  void Awake () {
+    Destroy(gameObject);
+  }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PC_scale : MonoBehaviour {
+  public float ScaleTo;
+  void Awake () {
+  }
+}
