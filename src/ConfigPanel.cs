@@ -485,7 +485,7 @@ public partial class ConfigPanel : MonoBehaviour {
              
                 UnityEngine.Object.DestroyImmediate(T_Core.MyShip.gameObject);
 
-                T_Core.MySelf.InitShipAsPlayer(__SHIP_FROM_LIST, SaveUniqID, FlagIndex, FracIndex, x, z, r, true,false);
+                T_Core.MySelf.InitShipAsPlayer(__SHIP_FROM_LIST, SaveUniqID, FlagIndex, FracIndex, x, z, r, true,false, 0f, false);
                 T_Core.LastSpounedShip.gameObject.layer = layer;
                 T_Core.MyShip.case_HP.Set(H_Core.ARR_case_HP[__SHIP_FROM_LIST].Get());
                 T_Core.MyShip.parus_HP.Set(H_Core.ARR_parus_HP[__SHIP_FROM_LIST].Get());

@@ -171,4 +171,9 @@ public class int_z  {
 		
 		return a;
 	}
+
+	public static int_z operator ++(int_z a)
+	{
+		return a + 1;
+	}
 }

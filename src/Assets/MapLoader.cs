@@ -52,7 +52,7 @@ public class MapLoader : MonoBehaviour {
             }
         }
         NewGlobalMap.CurrentMapNumber = MapNumber;
-        H_Core.GLOBAL_LOAD(false, false, true);
+        H_Core.GLOBAL_LOAD(false, false, true, false);
         
 
         if(T_Core.MyShip != null)

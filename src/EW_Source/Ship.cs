@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 using UnityEngine;
 
 public partial class Ship : MonoBehaviour

@@ -52,7 +52,7 @@ public class FortDetector : MonoBehaviour
 								H_Achieves.UnlockAchieve(3, true, false);
 							}
 						}
-						for (int Count = 0; Count < Events.Singletone.NewEventsList.Count; Count++)
+						for (int Count = 0; Count < Events.Singletone.NewEventsList.Length; Count++)
 						{
 								if (Events.Singletone.NewEventsList[Count].ENABLE.Get() == 1)
 								{

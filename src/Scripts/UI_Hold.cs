@@ -569,30 +569,30 @@ public class UI_Hold : MonoBehaviour
                 ((Component)All.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.ALL);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.ALL);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.ALL);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.ALL);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.ALL);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.ALL);
                 }
                 break;
             case 2: //Пушки
                 ((Component)Cannons.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.Cannon);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Cannon);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.Cannon);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.Cannon);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.Cannon);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.Cannon);
                 }
                 uniteCategorys = true;
                 break;
@@ -600,15 +600,15 @@ public class UI_Hold : MonoBehaviour
                 ((Component)Rigging.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.Rigging);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Rigging);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.Rigging);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.Rigging);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.Rigging);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.Rigging);
                 }
                 uniteCategorys = true;
                 break;
@@ -616,30 +616,30 @@ public class UI_Hold : MonoBehaviour
                 ((Component)Artefacts.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.Artefact);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Artefact);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.Artefact);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.Artefact);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.Artefact);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.Artefact);
                 }
                 break;
             case 5: //Снаряжение              
                 ((Component)Equipment.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.Equipment);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Equipment);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.Equipment);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.Equipment);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.Equipment);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.Equipment);
                 }
                 uniteCategorys = true;
                 break;
@@ -647,15 +647,15 @@ public class UI_Hold : MonoBehaviour
                 ((Component)Goods.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.Base);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Base);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.Base);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.Base);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.Base);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.Base);
                 }
                 break;
         }
@@ -756,45 +756,45 @@ public class UI_Hold : MonoBehaviour
             {
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.CanonAmmo);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.CanonAmmo);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.CanonAmmo);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.CanonAmmo);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.CanonAmmo);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.CanonAmmo);
                 }
             }
             else if (selectedCategory == 3)
             {
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.RiggingAmmo);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.RiggingAmmo);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.RiggingAmmo);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.RiggingAmmo);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.RiggingAmmo);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.RiggingAmmo);
                 }
             }
             else if (selectedCategory == 5)
             {
                 if (WindowType == 0)
                 {
-                    ConfigPanel.Singleton.Show_TRUMED_TOWAR(AWE_global.SlotType.Map);
+                    ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Map);
                 }
                 else if (WindowType == 1)
                 {
-                    ConfigPanel.Singleton.Show_MARKET_TOWAR(AWE_global.SlotType.Map);
+                    ConfigPanel.Singleton.Show_MARKET_TOWAR((int)AWE_global.SlotType.Map);
                 }
                 else
                 {
-                    ConfigPanel.Singleton.Show_STORED_TOWAR(AWE_global.SlotType.Map);
+                    ConfigPanel.Singleton.Show_STORED_TOWAR((int)AWE_global.SlotType.Map);
                 }
             }
             addInlist = true;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class Ship : MonoBehaviour {
+	bool tUT;
 
 	public void CheckForDestroing_And_SWIM () {
 

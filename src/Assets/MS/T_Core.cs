@@ -259,7 +259,7 @@ public class T_Core : MonoBehaviour {
         NewShip.UniqueID = _UniqueID;
         NewShip.SetFlag(Flag, false); NewShip.SetFlag(Flag, true);
         NewShip.Ship_CurrentSpeed = NewShip.Ship_TargetSpeed = TargetSpped;
-        ConfigPanel.CalculateShipParametrs(calculatePlayerOnly: true, first:true);
+        ConfigPanel.CalculateShipParametrs(true, true);
 
         NewShip.SetDecor_Nose(Config.dcr_nose);
         NewShip.SetDecor_Bort( Config.dcr_bort);
@@ -362,7 +362,7 @@ public class T_Core : MonoBehaviour {
             NewShip.parus_HP = new int_z(H_Core.ARR_parus_HP[CaseView].Get());
             NewShip.team_HP = new int_z(1000);
 
-            ConfigPanel.CalculateShipParametrs(calculatePlayerOnly: true, first: false);
+            ConfigPanel.CalculateShipParametrs(true, false);
         } else
         {
             NewShip.Max_HP_case = new int_z(100);

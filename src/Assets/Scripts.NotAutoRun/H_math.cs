@@ -8,6 +8,7 @@ public class H_math : MonoBehaviour
 	public static float PI2 = 6.2831855F;
 	public static float PI = 3.1415926535F;
 	public static float PI05 = 1.5707963267F;
+	public const float GradToRad = 0.017453292F, RadToGrad = 57.29578F;
 
     public static Quaternion ZeroAngle= Quaternion.Euler(0,0,0);
     

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class WeatherController : MonoBehaviour 
 {
+	public enum eAchieve { LiverAnurser = 62 }
 	[SerializeField] private InputField chTovarId;
 	[SerializeField] private InputField chTovarAmount;
 
@@ -146,11 +147,11 @@ public class WeatherController : MonoBehaviour
 			var tovar = System.Array.Find(t, (_t) => _t._ID.Equals(_id));
 			int count;
 			if (tovar && int.TryParse(chTovarAmount.text, out count))
-				ConfigPanel.AddTovarUNIVERSAL(tovar._SysIndex, count);
+				ConfigPanel.AddTovarUNIVERSAL(tovar._SysIndex, count, 0);
 
 			break;
 		case 11:
-			H_Achieves.UnlockAchieve(eAchieve.LiverAnurser, true);
+			H_Achieves.UnlockAchieve((int)eAchieve.LiverAnurser, true);
 			break;
 		}
 	}

@@ -738,7 +738,7 @@ public class H_Core : MonoBehaviour
 		Debug.Log("GLOBAL LOAD from NW!");
 		if (T_Core.MyShip == null) {
 			T_Core.MySelf.InitShipAsPlayer(0, -(UnityEngine.Random.Range(1, 49999999)),
-			                               ConfigPanel.FlagIndex, ConfigPanel.FracIndex, 0, 0, 180, true, false);
+			                               ConfigPanel.FlagIndex, ConfigPanel.FracIndex, 0, 0, 180, true, false, 0f, false);
 		}
 
 		if (load_settings) {

@@ -129,7 +129,7 @@ static public Journal singletone;
   NEW_UI_aditional.singletne.UI_Journal.SetActive(false);
   H_camera.CurCamera.GetComponent<Camera>().enabled = true;
   SelectorDownMenu.transform.position += (new Vector3(0.1f, 0.2f, 0.2f));
-  H_Menu.singletone.MM_ResumeOrPause();
+  H_Menu.singletone.MM_ResumeOrPause(false);
   H_Core.GLOBAL_SAVE(false, false, false, true);
   Events.Singletone.Refresh_small_icons();
   Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);

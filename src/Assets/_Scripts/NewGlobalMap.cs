@@ -59,6 +59,7 @@ public class NewGlobalMap : MonoBehaviour
     public GameObject CONT_73;
     public GameObject CONT_95;
     public static bool healToday = false;
+    public const int MapGridWidth = 140, MapGridHeight = 70;
     public static int[,] grid = new int[140, 70];
     public static string[,] prefLocation = new string[140, 70];
     public static GameObject[,] prefGO = new GameObject[140, 70];

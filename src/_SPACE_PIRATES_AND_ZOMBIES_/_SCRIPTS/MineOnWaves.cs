@@ -37,7 +37,7 @@ void Update ()
 Vector3 POS = transform.position;
 float WaterLevel = POS.y;
 float Depth = SeaHeightGrid.singletone.GetDepth_Smoots(POS.x, POS.z) + 0.01f;
-H_math.Flow(ref WaterLevel, Depth, 4f, 5f);
+H_math.Flow(ref WaterLevel, Depth, 4, 5);
 POS.y = WaterLevel;
 transform.position = POS;
 

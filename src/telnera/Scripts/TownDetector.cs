@@ -343,7 +343,7 @@ public class TownDetector : MonoBehaviour
             }            
         }
         ConfigPanel.Singleton.CurrentHelpDataMobile = ConfigPanel.Singleton.TownButtonsHelpData;
-        H_Core.GLOBAL_SAVE(false, true, true);
+        H_Core.GLOBAL_SAVE(false, true, true, false);
         
     }
     
@@ -404,7 +404,7 @@ public class TownDetector : MonoBehaviour
                         Events.InTown_serv_tabern = false;
                         AccumDmgRefresh.Play_Discover_Music();
                         ConfigPanel.Singleton.CurrentHelpDataMobile = ConfigPanel.Singleton.ShipControllingHelpData;
-                        H_Core.GLOBAL_SAVE(false, true, true);
+                        H_Core.GLOBAL_SAVE(false, true, true, false);
                     }
                 }
                 if (PlayerNear && !Events.InTown && !H_Message.singletone.MsgWin.activeSelf)

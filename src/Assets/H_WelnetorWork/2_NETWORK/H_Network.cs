@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExitGames.Client.Photon;
 using UnityEngine.UI;
 
 public class H_Network : MonoBehaviour {
@@ -1299,7 +1298,7 @@ public class H_Network : MonoBehaviour {
                             sh.DefenceParus = dPars;
                             sh.DefenceTeam = dTeam;
 
-                            sh.SetFlag(FlagIndex);
+                            sh.SetFlag(FlagIndex, false);
                             if (sh.FracIndex != FracIndex)
                             {
                                 if (sh.MyMarker != null)
@@ -1406,7 +1405,7 @@ public class H_Network : MonoBehaviour {
                 sh.BlindTimer = Blindness;
                 sh.MustBeHere = coord - NewGlobalMap.OFFSET;
 
-                sh.SetFlag(FlagIndex);
+                sh.SetFlag(FlagIndex, false);
                 sh.SetFlag(FracIndex, true);
 
                 sh.SetHerb(HerbIndex);

@@ -10,6 +10,8 @@ public class TUT : MonoBehaviour
 
     public static bool TUT_enabled;
 
+    public static bool TUTOR_woner_rmv;
+
     public static bool TUT_shooting;
 
     public static bool TUT_team_enabled;
@@ -1966,7 +1968,7 @@ public class TUT : MonoBehaviour
                     {
                         if (ShipListLoader.SingletoneEnemy.transform.GetChild(num24).GetComponent<ShipParams>().ID == "Пират_3")
                         {
-                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(num24).GetComponent<ShipParams>(), -1, 0, vector4.x, vector4.y, 45f, penalty: false, move: true, 0.5f, IsTower: true, IsWeak: true);
+                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(num24).GetComponent<ShipParams>(), -1, 0, vector4.x, vector4.y, 45f, false, true, 0.5f, true, true, 0);
                             EnemyTrain = T_Core.LastSpounedShip;
                             break;
                         }
@@ -2140,7 +2142,7 @@ public class TUT : MonoBehaviour
                         H_Localization.GetTextLang("t_mobile_1_1", string.Empty),
                         H_Localization.GetTextLang("t_mobile_1_2", string.Empty)
                         };
-                        M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t_mobile_1", 2, texts2, icons2, string.Empty, Hold: false);
+                        M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t_mobile_1", 2, texts2, icons2, string.Empty, false);
                         step = 3f;
                     }
                     if (EnemyTrain.case_HP.Get() > 0)
@@ -2516,7 +2518,7 @@ public class TUT : MonoBehaviour
                     {
                         if (ShipListLoader.SingletoneEnemy.transform.GetChild(num26).GetComponent<ShipParams>().ID == "Пират_5")
                         {
-                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(num26).GetComponent<ShipParams>(), -1, 0, position2.x, position2.y, 15f, penalty: false, move: true, 0f, IsTower: true, IsWeak: true);
+                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(num26).GetComponent<ShipParams>(), -1, 0, position2.x, position2.y, 15f, false, true, 0f, true, true, 0);
                             EnemyOldGuy = T_Core.LastSpounedShip;
                             break;
                         }
@@ -2556,13 +2558,13 @@ public class TUT : MonoBehaviour
                     ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C3._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_C3._SysIndex));
                     ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_C5._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_C5._SysIndex));
                     ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex));
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex, 3, 0, notraritet: false, cost: true);
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_P3._SysIndex, 6, 0, notraritet: false, cost: true);
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_P5._SysIndex, 2, 0, notraritet: false, cost: true);
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_C2._SysIndex, 5, 0, notraritet: false, cost: true);
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_C3._SysIndex, 3, 0, notraritet: false, cost: true);
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_C5._SysIndex, 7, 0, notraritet: false, cost: true);
-                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex, 4, 0, notraritet: false, cost: true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex, 3, 0, false, true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_P3._SysIndex, 6, 0, false, true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_P5._SysIndex, 2, 0, false, true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_C2._SysIndex, 5, 0, false, true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_C3._SysIndex, 3, 0, false, true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_C5._SysIndex, 7, 0, false, true);
+                    ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.TEAM_rank_A2._SysIndex, 4, 0, false, true);
                 }
             }
             else if (proc == 126)
@@ -2848,7 +2850,7 @@ public class TUT : MonoBehaviour
             else if (proc == 146)
             {
                 Lock_MapExit = false;
-                NewGlobalMap.singletone.ShowMap(state: true, null);
+                NewGlobalMap.singletone.ShowMap(true, null);
                 NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(0.41146f, 0f, 0.42f));
                 proc++;
             }
@@ -2943,7 +2945,7 @@ public class TUT : MonoBehaviour
             {
                 M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t30", 0, null, null, string.Empty);
                 TUT_shooting = true;
-                H_Core.GLOBAL_SAVE();
+                H_Core.GLOBAL_SAVE(true, false, false, false);
                 proc++;
             }
             else if (proc == 155)
@@ -2955,7 +2957,7 @@ public class TUT : MonoBehaviour
                     H_Core.decreaseXPonStart = true;
                 }
                 signalpass = true;
-                H_Core.STRICT_LOAD(co_prev: false, co_last: false);
+                H_Core.STRICT_LOAD(false, false);
                 proc++;
             }
             if (TUT_team_enabled)
@@ -3071,7 +3073,7 @@ public class TUT : MonoBehaviour
                         ButtonHighlight.SetActive(value: true);
                         ButtonHighlightFallow = BackBTN.transform;
                         Highlight_Size(1, (int)(BackBTN.GetComponent<RectTransform>().sizeDelta.x + 10f), (int)(BackBTN.GetComponent<RectTransform>().sizeDelta.y + 10f));
-                        H_Core.GLOBAL_SAVE();
+                        H_Core.GLOBAL_SAVE(true, false, false, false);
                     }
                 }
                 else if (!TUT_team_upgrade && ConfigTeamMobile.singleton != null && ConfigTeamMobile.singleton.teamManageShip.gameObject.activeSelf && ConfigTeamMobile.singleton.XpPoints >= 2)
@@ -3157,7 +3159,7 @@ public class TUT : MonoBehaviour
                         BackBTN.GetComponent<Button>().interactable = true;
                         Coord_TavernaBtn.GetComponent<Button>().interactable = true;
                         TUT_team_upgrade = true;
-                        H_Core.GLOBAL_SAVE();
+                        H_Core.GLOBAL_SAVE(true, false, false, false);
                         TUT_team_enabled = false;
                         H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
                     }
@@ -3259,7 +3261,7 @@ public class TUT : MonoBehaviour
                             ButtonHighlight2.SetActive(value: false);
                             step = 0f;
                             TUT_team_toverna = true;
-                            H_Core.GLOBAL_SAVE();
+                            H_Core.GLOBAL_SAVE(true, false, false, false);
                         }
                     }
                 }
@@ -3309,7 +3311,7 @@ public class TUT : MonoBehaviour
                             TUT_town_enabled = false;
                             TUT_town_go = true;
                             Location_tutor_Janetta.SetActive(value: false);
-                            H_Core.GLOBAL_SAVE();
+                            H_Core.GLOBAL_SAVE(true, false, false, false);
                             H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
                         }
                     }
@@ -3440,7 +3442,7 @@ public class TUT : MonoBehaviour
                     step = 9f;
                     Lock_MapExit = false;
                     TUT_swimming = true;
-                    H_Core.GLOBAL_SAVE();
+                    H_Core.GLOBAL_SAVE(true, false, false, false);
                 }
             }
             if (TUT_journal_enabled)
@@ -3546,7 +3548,7 @@ public class TUT : MonoBehaviour
                         TUT_journal_enabled = false;
                         TUT_journal = true;
                         Location_tutor_Amelia.SetActive(value: false);
-                        H_Core.GLOBAL_SAVE();
+                        H_Core.GLOBAL_SAVE(true, false, false, false);
                         H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
                     }
                 }

@@ -1,7 +1,6 @@
 using System.Collections;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using PacketType;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SocialPlatforms;

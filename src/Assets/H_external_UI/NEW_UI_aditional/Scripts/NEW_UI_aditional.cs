@@ -24,6 +24,7 @@ public class NEW_UI_aditional : MonoBehaviour
     public GameObject UI_fight;
     public GameObject UI_fight_sub;
     public GameObject UI_fight_boarding;
+    public GameObject UI_BattleMap;
     public GameObject UI_fight_controll;
     public GameObject UI_fight_CanonsRotation;    
     public GameObject UI_artefact_btns;

@@ -114,7 +114,7 @@ public class Skills : SingletonMonoBehaviour<Skills>
 
             points -= 2;
             var price = points * SkillPrice;
-            ConfigPanel.AddTovarUNIVERSAL(SkillCurrency._SysIndex, price);
+            ConfigPanel.AddTovarUNIVERSAL(SkillCurrency._SysIndex, price, 0);
             H_Notify.AddNotify(SkillCurrencyIcon, 3f, false, "+" + price);
 
             RefreshSkillWindow();

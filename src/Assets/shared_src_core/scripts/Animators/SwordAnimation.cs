@@ -36,8 +36,8 @@ public class SwordAnimation : MonoBehaviour
                 (i >= 8 && Period > (1.1f)))
             {
                 Decor[i].gameObject.SetActive(true);
-                H_math.Flow(ref Rot_Curr[i], Rot_Fin[i], 1);
-                H_math.Flow(ref Rot_Curr[i], Rot_Fin[i], 2);
+                H_math.Flow(ref Rot_Curr[i], Rot_Fin[i], 1, 2);
+                H_math.Flow(ref Rot_Curr[i], Rot_Fin[i], 2, 3);
                 H_math.Fade(ref Rot_Curr[i], Rot_Fin[i], 3);
 
                 Decor[i].localRotation = Quaternion.Euler(0, 0, Rot_Curr[i]);

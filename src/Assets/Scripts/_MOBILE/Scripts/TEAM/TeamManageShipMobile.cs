@@ -347,7 +347,7 @@ public class TeamManageShipMobile : BaseMonoBehaviour
 		{
 			ConfigPanel.DecTowarUNIVERSAL(fromIndex, 1, 0);
 			if (crewman.Rank > 1)
-				ConfigPanel.AddTovarUNIVERSAL(toIndex, 1, saveIndex, paruswitched: false, settovarerx: true);
+				ConfigPanel.AddTovarUNIVERSAL(toIndex, 1, saveIndex, false, true);
 			RefreshTeam();
 		}
 	}

@@ -219,15 +219,15 @@ public class Crew: MonoBehaviour
 
             if (Random.Range( 0, 100) > AdvCnfg.PercentKill - percent) {
                 if (Rank == 0) {
-                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund1._SysIndex, 1);
+                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund1._SysIndex, 1, 0);
                 } else if (Rank == 1) {
-                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund2._SysIndex, 1);
+                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund2._SysIndex, 1, 0);
                 } else if (Rank == 2) {
-                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund3._SysIndex, 1);
+                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund3._SysIndex, 1, 0);
                 } else if (Rank == 3) {
-                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund4._SysIndex, 1);
+                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund4._SysIndex, 1, 0);
                 } else if (Rank == 4) {
-                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund5._SysIndex, 1);
+                    ConfigPanel.AddTovarUNIVERSAL(  TowarListLoad.TEAM_rank_Wund5._SysIndex, 1, 0);
                 }
             }
 

@@ -151,7 +151,7 @@ public partial class ConfigPanel : MonoBehaviour
                 DecTowarUNIVERSAL(tovar._Price_TOW[src]._SysIndex, tovar._Price_TOW_cnt[src].Get() * value);
                 H_Notify.AddNotify(GetIconTovar(tovar._Price_TOW[src]), 5,false, "-" + Mathf.RoundToInt(tovar._Price_TOW_cnt[src].Get() * value), tovar._Price_TOW[src].NeedRotateIcon,true);
             }
-            AddTovarUNIVERSAL(tovar._SysIndex, value, add_to_fullList:(tovar._Type != AWE_global.SlotType.SHIP));
+            AddTovarUNIVERSAL(tovar._SysIndex, value, 0, tovar._Type != AWE_global.SlotType.SHIP);
             H_Notify.AddNotify(GetIconTovar(tovar), 5,false, "+" + value, tovar.NeedRotateIcon, false, true);
             RecalcMass();
             H_Sound_Music.PlayClipAt(BuySound, Vector3.zero, 0.6f, 3, 25);

@@ -1,0 +1,4 @@
+public static class ConfigCustomizeMobile
+{
+	public static bool IsShipsView;
+}

@@ -1,0 +1,25 @@
+public enum ShipParameters
+{
+	Speed,
+	Maneur,
+	ParusOpening,
+	TrumExtension,
+	ReloadSpeed,
+	Distance,
+	CanonsShootCount,
+	ShootZoneWide,
+	Precision,
+	ShootZonePrecisTime,
+	AbordReload,
+	AbordDamage,
+	DefPars,
+	DefTeam,
+	DefCase,
+	ParuHP,
+	TeamHP,
+	CaseHP,
+	RepairPars,
+	RepairCase,
+	TeamMAX,
+	ArtefMagicMax
+}

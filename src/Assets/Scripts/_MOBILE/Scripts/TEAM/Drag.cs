@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Drag : MonoBehaviour
+{
+	public GameObject ExtraData;
+	public GameObject[] HighlightTargets;
+}

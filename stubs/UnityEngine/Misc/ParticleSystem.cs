@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine: a particle system that keeps its particles for their lifetime in game time; nothing moves or is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		public struct Particle
+		{
+			public Vector3 position { get; set; }
+			public Vector3 velocity { get; set; }
+			public float rotation { get; set; }
+			public float lifetime { get; set; }
+		}
+
+		readonly List<(Particle p, float dies)> alive = new List<(Particle, float)>();
+		bool playing = true;
+
+		public bool enableEmission { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		public float startLifetime { get; set; } = 5f;
+		public bool isPlaying => playing;
+
+		public int particleCount { get { alive.RemoveAll(a => a.dies <= Time.time); return alive.Count; } }
+
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Clear() { alive.Clear(); }
+
+		public void Emit(int count)
+		{
+			for (int i = 0; i < count; i++)
+				alive.Add((new Particle { position = transform.position, lifetime = startLifetime }, Time.time + startLifetime));
+		}
+
+		public int GetParticles(Particle[] particles)
+		{
+			int n = Mathf.Min(particleCount, particles.Length);
+			for (int i = 0; i < n; i++) { var p = alive[i].p; p.lifetime = alive[i].dies - Time.time; particles[i] = p; }
+			return n;
+		}
+
+		public void SetParticles(Particle[] particles, int size)
+		{
+			alive.Clear();
+			for (int i = 0; i < size && i < particles.Length; i++)
+				if (particles[i].lifetime > 0f) alive.Add((particles[i], Time.time + particles[i].lifetime));
+		}
+	}
+}
