@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +13,7 @@ public static class SceneSetup
 	{
 		if (registered) return;
 		registered = true;
+		Player.RuntimeTypes.AddRange(new[] { typeof(Ship), typeof(Tovar), typeof(Loot), typeof(ShipParams), typeof(NewEvent), typeof(PointOnMap), typeof(CanonBall), typeof(Octopus) });
 		Player.RegisterScene(0, LogoScene);
 		Player.RegisterScene(1, GameScene);
 	}
@@ -43,6 +45,24 @@ public static class SceneSetup
 		return all;
 	}
 
+	// An array field that the scene file holds: count elements, each a blank object of the unwritten scene
+	// (holding the element's component), or plain values.
+	static void Elements(Component owner, string field, int count)
+	{
+		FieldInfo f = owner.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+		Type type = f.FieldType.GetElementType();
+		Array items = Array.CreateInstance(type, count);
+		for (int i = 0; i < count; i++)
+		{
+			if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) continue;
+			GameObject go = Player.Placeholder(owner.transform, field + i);
+			if (type == typeof(GameObject)) items.SetValue(go, i);
+			else if (typeof(Component).IsAssignableFrom(type)) items.SetValue(typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null), i);
+			else if (type == typeof(Sprite)) items.SetValue(Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), Vector2.zero), i);
+		}
+		f.SetValue(f.IsStatic ? null : owner, items);
+	}
+
 	// Scene 0: the logos (H_logos) over the black screen (H_blackScreen).
 	static void LogoScene()
 	{
@@ -55,47 +75,141 @@ public static class SceneSetup
 		typeof(H_logos).GetField("android_logos", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(logos, Objects("AndroidLogo", 2, false));
 	}
 
+	static GameObject prefabs;
+
+	// A prefab: an object outside the scene that the code instantiates, holding the components it asks of it.
+	static GameObject Prefab(string name, params Type[] components)
+	{
+		GameObject go = Object(name, prefabs);
+		foreach (Type t in components) typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(t).Invoke(go, null);
+		return go;
+	}
+
+	// The ship's equipment slots (ConfigPanel.AllSlots_New): groups of a main slot and its two perk slots.
+	static readonly AWE_global.SlotType[] SlotGroups = {
+		AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Parus,
+		AWE_global.SlotType.Case, AWE_global.SlotType.Case, AWE_global.SlotType.Case, AWE_global.SlotType.Case,
+		AWE_global.SlotType.Artefact, AWE_global.SlotType.Artefact, AWE_global.SlotType.Artefact, AWE_global.SlotType.Artefact,
+		AWE_global.SlotType.Canon, AWE_global.SlotType.Canon, AWE_global.SlotType.Canonballs,
+		AWE_global.SlotType.decor_nose, AWE_global.SlotType.decor_bort, AWE_global.SlotType.decor_aura, AWE_global.SlotType.decor_water,
+		AWE_global.SlotType.Officer_Parus, AWE_global.SlotType.Officer_Canon, AWE_global.SlotType.SHIP,
+		AWE_global.SlotType.Canon, AWE_global.SlotType.Officer_Abordage };
+
+	static EquipSlot_new[] EquipSlots(GameObject parent)
+	{
+		EquipSlot_new[] slots = new EquipSlot_new[64];
+		for (int i = 0, g = 0; i < 64; g++)
+		{
+			bool single = i == 57 || i == 58 || i == 59 || i == 63;
+			for (int k = 0; k < (single ? 1 : 3); k++, i++)
+			{
+				slots[i] = Object("Slot" + i, parent).AddComponent<EquipSlot_new>();
+				slots[i].EquipType = SlotGroups[g];
+				slots[i].Auto_InedxNumber = i;
+				slots[i].MyMainLink = i - k;
+				slots[i].MyPerkLink_1 = single ? -1 : i - k + 1;
+				slots[i].MyPerkLink_2 = single ? -1 : i - k + 2;
+				slots[i].MyPerkLink_3 = -1;
+			}
+		}
+		return slots;
+	}
+
 	// Scene 1: the game, with the menu and every manager that the code reaches through a singleton.
 	static void GameScene()
 	{
+		prefabs = Object("Prefabs");
+		prefabs.SetActive(false);
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
+		H_camera mainCamera = Object("MainCamera", managers).AddComponent<H_camera>();
+		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
+
+		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
+		items.prefTowar = Prefab("Towar", typeof(Tovar));
+		TowarLootLoad loot = Object("TowarLootLoad", managers).AddComponent<TowarLootLoad>();
+		loot.prefLoot = Prefab("Loot", typeof(Loot));
+		ShipListLoader ships = Object("ShipListLoader", managers).AddComponent<ShipListLoader>();
+		ships.prefShip = Prefab("ShipParams", typeof(ShipParams));
+		ships.Filename = "ShipList";
+		TowarStartSetup_Load startSetup = Object("TowarStartSetup_Load", managers).AddComponent<TowarStartSetup_Load>();
+		startSetup.StartType = new[] { 9, 11, 13, 14, 16, 46, 36, 41, 3, 7, 20, 0 };
+		startSetup.StartCount = new[] { 1, 1, 1, 1, 200, 6, 6, 4, 5, 3, 1, 10 };
+
 		ConfigPanel config = Object("ConfigPanel", managers).AddComponent<ConfigPanel>();
+		Elements(config, "buttonsCONFIG", 7);
+		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
+		config.TowarsList = items.transform;
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
+		localization.LocalizationFilenames = new[] { "Localization" };
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("T_Core", managers).AddComponent<T_Core>();
-		Object("Events", managers).AddComponent<Events>();
+		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
+		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
+		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
+		Events events = Object("Events", managers).AddComponent<Events>();
+		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
+			Elements(events, field, 3);
 		Object("NewControlling", managers).AddComponent<NewControlling>();
+		Auto_camera autoCamera = Object("Auto_camera", managers).AddComponent<Auto_camera>();
+		autoCamera.MainCamera = mainCamera;
 		Object("MapLoader", managers).AddComponent<MapLoader>();
-		Object("Location_Load", managers).AddComponent<Location_Load>();
-		Object("ShipListLoader", managers).AddComponent<ShipListLoader>();
-		Object("TowarStartSetup_Load", managers).AddComponent<TowarStartSetup_Load>();
+		Location_Load location = Object("Location_Load", managers).AddComponent<Location_Load>();
+		Elements(location, "PlayerSpoun", 7);
+		Elements(location, "Prefabs", 101);
+		location.Prefabs[100].AddComponent<ShipSpoun>();
+		location.Loca_Holder = Prefab("Location");
 		Object("WeatherController", managers).AddComponent<WeatherController>();
 		Object("H_Achieves", managers).AddComponent<H_Achieves>();
 		Object("H_Sound_Music", managers).AddComponent<H_Sound_Music>();
-		Object("New_Event_Loader", managers).AddComponent<New_Event_Loader>();
+		New_Event_Loader eventLoader = Object("New_Event_Loader", managers).AddComponent<New_Event_Loader>();
+		eventLoader.TovarList = items.transform;
+		eventLoader.LootList = loot.transform;
+		eventLoader.ShipEnemyList = ships.transform;
+		eventLoader.Event_HOLDER = Prefab("Event", typeof(NewEvent));
+		eventLoader.Event_Point_Prefab = Prefab("EventPoint", typeof(SpriteRenderer), typeof(PointOnMap));
+		for (int i = 0; i < 9; i++) Object("Part" + i, eventLoader.Event_Point_Prefab).AddComponent<SpriteRenderer>();
+		Elements(eventLoader, "Points_View_List", 11);
+		Elements(eventLoader, "Points_View_Small", 11);
+		NewGlobalMap map = Object("NewGlobalMap", managers).AddComponent<NewGlobalMap>();
+		map.MapHider = Prefab("MapHider", typeof(SpriteRenderer), typeof(MapHider));
+		Elements(map, "AllMapSliced", 512);
+		Elements(map, "FractionFlags", 9);
 
 		GameObject canvas = Object("Canvas");
+		GameObject windows = Object("Windows", canvas);
 		Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
-		Object("H_Settings", canvas).AddComponent<H_Settings>();
-		Object("Settings_mobile", canvas).AddComponent<Settings_mobile>();
+		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
+		Elements(settings, "Resol", 9);
+		settings.KeysArray = new int[30];
+		settings.cam_main = settings.mainCam = settings.zoomCam = settings.cam_zoom = mainCamera;
+		settings.cam_map = mapCamera;
+		Settings_mobile settingsMobile = Object("Settings_mobile", canvas).AddComponent<Settings_mobile>();
+		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
+		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
+			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
 		Object("H_profile", canvas).AddComponent<H_profile>();
 		Object("H_Message", canvas).AddComponent<H_Message>();
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
 		Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
-		Object("Journal", canvas).AddComponent<Journal>();
+		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
+		Elements(journal, "ReputationICONS", 5);
+		Elements(journal, "Reputation_Percent", 5);
 		Object("Skills", canvas).AddComponent<Skills>();
-		Object("UI_Hold", canvas).AddComponent<UI_Hold>();
-		Object("UI_Equip", canvas).AddComponent<UI_Equip>();
+		Object("Trum_managment_new", windows).AddComponent<Trum_managment_new>();
+		Object("UI_Hold", windows).AddComponent<UI_Hold>();
+		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
-		Object("Monetiz", canvas).AddComponent<Monetiz>();
+		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
+		Elements(monetiz, "MonetizBtn", 15);
+		Elements(monetiz, "MonetizRaw", 5);
 		Object("H_Network", canvas).AddComponent<H_Network>();
 		Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
 		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		windows.SetActive(false);
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+[RequireComponent(typeof(Camera))]
 public class H_camera : MonoBehaviour
 {
 	public static H_camera CurCamera;
@@ -109,10 +110,7 @@ public class H_camera : MonoBehaviour
 	void SetOn(bool on)
 	{
 		enabled = on;
-		if (GetComponent<Camera>() != null)
-		{
-			GetComponent<Camera>().enabled = on;
-		}
+		GetComponent<Camera>().enabled = on;
 	}
 
 	public static void ShakeOnce(float power)

@@ -80,7 +80,7 @@ public static class H_input
 				lastClick = now;
 			}
 		}
-		if (H_camera.CurCamera != null && H_camera.CurCamera.GetComponent<Camera>() != null)
+		if (H_camera.CurCamera != null)
 		{
 			Ray ray = H_camera.CurCamera.GetComponent<Camera>().ScreenPointToRay(mouse);
 			float dist;

@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path) => Load(path, typeof(TextAsset));
-		static Object Load(string path, Type type)
+		internal static Object Load(string path, Type type)
 		{
 			string leaf = Path.GetFileName(path);
 			if (type == typeof(TextAsset))

@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool keep;
 		internal bool _active = true;
+		internal bool placeholder; // stands for an object of the unwritten scene: it has the children and engine components asked of it
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public Transform transform => (Transform)comps[0];
@@ -53,6 +54,8 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (var c in comps) if (c is T t && !c.destroyed) return t;
+			if (placeholder && typeof(T).Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+				return (T)(object)AddComponent(typeof(T));
 			return default;
 		}
 		internal IEnumerable<GameObject> Tree(bool includeInactive)

@@ -23,6 +23,10 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 
 		public static void RegisterScene(int index, Action build) => scenes[index] = build;
+		// The game's types whose references the scene leaves empty (the running game sets them): no placeholder for them.
+		public static List<Type> RuntimeTypes { get; } = new List<Type>();
+		// A blank object of the unwritten scene (as the serializer's placeholders): for scene data the start sets.
+		public static GameObject Placeholder(Transform parent, string name) => SceneFill.Child(parent, name);
 
 		public static void LoadScene(int index)
 		{

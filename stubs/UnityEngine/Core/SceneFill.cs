@@ -44,24 +44,26 @@ namespace UnityEngine
 				return o;
 			}
 			if (owner == null) return null;
+			if (t == typeof(Sprite) || t == typeof(Material) || t == typeof(AudioClip) || t == typeof(Texture2D) || t == typeof(Texture)) return Resources.Load(name, t); // blank art
 			if (t == typeof(GameObject) || t == typeof(Transform) || t == typeof(RectTransform))
 			{
-				var g = Child(owner, name);
+				var g = Child(owner.transform, name);
 				return t == typeof(GameObject) ? (object)g : g.transform;
 			}
 			if (!typeof(Component).IsAssignableFrom(t)) return null;
 			if (t.Assembly != engine)
 			{
-				var existing = Player.Components(true).FirstOrDefault(t.IsInstanceOfType);
+				if (Player.RuntimeTypes.Any(r => r.IsAssignableFrom(t))) return null; // set only while the game runs
+				var existing = Player.Components(true).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.gameObject.placeholder);
 				if (existing != null) return existing;
 			}
 			if (t.IsAbstract || t.ContainsGenericParameters || owner.fillDepth >= 3) return null;
-			return Child(owner, name).AddComponent(t, owner.fillDepth + 1);
+			return Child(owner.transform, name).AddComponent(t, owner.fillDepth + 1);
 		}
-		static GameObject Child(Component owner, string name)
+		internal static GameObject Child(Transform parent, string name)
 		{
-			var g = new GameObject(name);
-			g.transform.SetParent(owner.transform, false);
+			var g = new GameObject(name) { placeholder = true };
+			g.transform.SetParent(parent, false);
 			return g;
 		}
 

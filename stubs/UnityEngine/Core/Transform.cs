@@ -55,7 +55,11 @@ namespace UnityEngine
 			if (was != gameObject.activeInHierarchy) Player.ActiveChanged(gameObject, !was);
 		}
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
+		public Transform GetChild(int index)
+		{
+			while (gameObject.placeholder && index >= children.Count) SceneFill.Child(this, "Child" + children.Count);
+			return children[index];
+		}
 		public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
 		public void SetSiblingIndex(int index)
 		{
