@@ -29,9 +29,7 @@ public static class SceneSetup
 
 	static GameObject Object(string name, GameObject parent = null)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform);
-		return go;
+		return Player.Placeholder(parent?.transform, name);
 	}
 
 	static GameObject[] Objects(string name, int count, bool active)
@@ -54,11 +52,13 @@ public static class SceneSetup
 		Array items = Array.CreateInstance(type, count);
 		for (int i = 0; i < count; i++)
 		{
-			if (!typeof(UnityEngine.Object).IsAssignableFrom(type)) continue;
+			if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || type == typeof(Tovar)) continue;
 			GameObject go = Player.Placeholder(owner.transform, field + i);
 			if (type == typeof(GameObject)) items.SetValue(go, i);
 			else if (typeof(Component).IsAssignableFrom(type)) items.SetValue(typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null), i);
 			else if (type == typeof(Sprite)) items.SetValue(Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), Vector2.zero), i);
+			else if (type == typeof(Texture2D)) items.SetValue(new Texture2D(64, 64), i);
+			else items.SetValue(Activator.CreateInstance(type), i);
 		}
 		f.SetValue(f.IsStatic ? null : owner, items);
 	}
@@ -122,7 +122,7 @@ public static class SceneSetup
 		prefabs.SetActive(false);
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
-		H_camera mainCamera = Object("MainCamera", managers).AddComponent<H_camera>();
+		H_camera mainCamera = Object("H_Camera_Main", managers).AddComponent<H_camera>();
 		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
 
 		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
@@ -132,25 +132,40 @@ public static class SceneSetup
 		ShipListLoader ships = Object("ShipListLoader", managers).AddComponent<ShipListLoader>();
 		ships.prefShip = Prefab("ShipParams", typeof(ShipParams));
 		ships.Filename = "ShipList";
+		ships.TovarList = items.transform;
 		TowarStartSetup_Load startSetup = Object("TowarStartSetup_Load", managers).AddComponent<TowarStartSetup_Load>();
 		startSetup.StartType = new[] { 9, 11, 13, 14, 16, 46, 36, 41, 3, 7, 20, 0 };
 		startSetup.StartCount = new[] { 1, 1, 1, 1, 200, 6, 6, 4, 5, 3, 1, 10 };
 
 		ConfigPanel config = Object("ConfigPanel", managers).AddComponent<ConfigPanel>();
 		Elements(config, "buttonsCONFIG", 7);
+		foreach (GameObject button in config.buttonsCONFIG) button.AddComponent<ConfigButtonParams>();
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
+		Elements(config, "HerbListIconsAsTextures", 20);
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
-		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
-		core.linker = localization;
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
+		GameObject ship = Prefab("Ship", typeof(Ship));
+		tcore.Pref_Ranks = new[] { ship, ship, ship, ship, ship, ship, ship, ship };
+		tcore._Telegraph = Prefab("Telegraph", typeof(Telegraph));
+		Elements(ship.GetComponent<Ship>(), "Compass", 4);
+		Elements(ship.GetComponent<Ship>(), "Damages", 6);
+		Elements(ship.GetComponent<Ship>(), "ArtefactOnBoard", 4);
+		Elements(ship.GetComponent<Ship>(), "ArtefactTovar", 4);
+		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
+		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
-		Object("NewControlling", managers).AddComponent<NewControlling>();
+		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
+		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
+			Elements(controls, field, 4);
+		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
+		sea.HEIGHT_NEW = new float[6400];
+		sea.HEIGHT80 = new float[6400];
 		Auto_camera autoCamera = Object("Auto_camera", managers).AddComponent<Auto_camera>();
 		autoCamera.MainCamera = mainCamera;
 		Object("MapLoader", managers).AddComponent<MapLoader>();
@@ -178,9 +193,11 @@ public static class SceneSetup
 
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
-		Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
+		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
 		Elements(settings, "Resol", 9);
+		Elements(settings, "AA", 3);
+		Elements(settings, "Difficult", 3);
 		settings.KeysArray = new int[30];
 		settings.cam_main = settings.mainCam = settings.zoomCam = settings.cam_zoom = mainCamera;
 		settings.cam_map = mapCamera;
@@ -189,20 +206,28 @@ public static class SceneSetup
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
 		Object("H_profile", canvas).AddComponent<H_profile>();
+		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
+		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
+		core.linker = localization;
 		Object("H_Message", canvas).AddComponent<H_Message>();
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
-		Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
+		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
+		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
+		resultWin.MySelf.SetActive(false);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
 		Elements(journal, "ReputationICONS", 5);
 		Elements(journal, "Reputation_Percent", 5);
 		Object("Skills", canvas).AddComponent<Skills>();
-		Object("Trum_managment_new", windows).AddComponent<Trum_managment_new>();
+		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
+		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
+			Elements(trum, field, 10);
 		Object("UI_Hold", windows).AddComponent<UI_Hold>();
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
-		Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
+		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
+		Elements(team, "team_hire", 4);
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);

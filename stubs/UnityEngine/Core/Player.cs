@@ -244,7 +244,7 @@ namespace UnityEngine
 		}
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<Component> made)
 		{
-			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, _active = src._active };
+			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer, _active = src._active, placeholder = src.placeholder };
 			map[src] = g;
 			map[src.transform] = g.transform;
 			g.transform.CopyFrom(src.transform);
