@@ -149,6 +149,9 @@ public static class SceneSetup
 		GameObject ship = Prefab("Ship", typeof(Ship));
 		tcore.Pref_Ranks = new[] { ship, ship, ship, ship, ship, ship, ship, ship };
 		tcore._Telegraph = Prefab("Telegraph", typeof(Telegraph));
+		Object("Model", ship);
+		ship.GetComponent<Ship>().Telegraph_LEFT = Object("Telegraph_LEFT", ship).AddComponent<Telegraph>();
+		ship.GetComponent<Ship>().Telegraph_RIGHT = Object("Telegraph_RIGHT", ship).AddComponent<Telegraph>();
 		Elements(ship.GetComponent<Ship>(), "Compass", 4);
 		Elements(ship.GetComponent<Ship>(), "Damages", 6);
 		Elements(ship.GetComponent<Ship>(), "ArtefactOnBoard", 4);

@@ -10,7 +10,7 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool keep;
 		internal bool _active = true;
-		internal bool placeholder; // stands for an object of the unwritten scene: it has the children and engine components asked of it
+		internal bool placeholder, filled; // filled: made for an empty field of a component // stands for an object of the unwritten scene: it has the children and engine components asked of it
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public Transform transform => (Transform)comps[0];

@@ -47,22 +47,22 @@ namespace UnityEngine
 			if (t == typeof(Sprite) || t == typeof(Material) || t == typeof(AudioClip) || t == typeof(Texture2D) || t == typeof(Texture)) return Resources.Load(name, t); // blank art
 			if (t == typeof(GameObject) || t == typeof(Transform) || t == typeof(RectTransform))
 			{
-				var g = Child(owner.transform, name);
+				var g = Child(owner.transform, name, true);
 				return t == typeof(GameObject) ? (object)g : g.transform;
 			}
 			if (!typeof(Component).IsAssignableFrom(t)) return null;
 			if (t.Assembly != engine)
 			{
 				if (Player.RuntimeTypes.Any(r => r.IsAssignableFrom(t))) return null; // set only while the game runs
-				var existing = Player.Components(true).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.gameObject.placeholder);
+				var existing = Player.Components(true).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.gameObject.filled);
 				if (existing != null) return existing;
 			}
 			if (t.IsAbstract || t.ContainsGenericParameters || owner.fillDepth >= 3) return null;
-			return Child(owner.transform, name).AddComponent(t, owner.fillDepth + 1);
+			return Child(owner.transform, name, true).AddComponent(t, owner.fillDepth + 1);
 		}
-		internal static GameObject Child(Transform parent, string name)
+		internal static GameObject Child(Transform parent, string name, bool filled = false)
 		{
-			var g = new GameObject(name) { placeholder = true };
+			var g = new GameObject(name) { placeholder = true, filled = filled };
 			g.transform.SetParent(parent, false);
 			return g;
 		}

@@ -83,11 +83,13 @@ public class Boarding : MonoBehaviour
 		int slot = 0;
 		int pois = 0;
 		CanSetTarget = false;
-		foreach (int r in HomeRanks)
+		for (int k = 0; slot < HalfCrew && k < HalfCrew * 4; k++)
 		{
-			for (int k = 0; k < count[r] && slot < HalfCrew; k++, slot++)
+			int r = HomeRanks[k % 4];
+			if (count[r] > 0)
 			{
-				Crew c = SetCrew(slot, r, MyShip.is_Me);
+				count[r]--;
+				Crew c = SetCrew(slot++, r, MyShip.is_Me);
 				c.SetAction(0);
 				c.Rope.SetActive(false);
 				c.Shield.gameObject.SetActive(false);
@@ -186,7 +188,7 @@ public class Boarding : MonoBehaviour
 		if (meAlive)
 		{
 			TrophyCounter[0] += 1;
-			if (NoDeaths) TrophyCounter[1] += 1;
+			if (NoDeaths && enemy.NoDeaths) TrophyCounter[1] += 1;
 			if (!enemy.MyShip.is_AI && enemy.MyShip.MultiplayerName.Length >= 2) H_Network.singletone.AbordLoser(enemy.MyShip.UniqueID);
 		}
 		H_Sound_Music.PlayClipAt(meAlive ? T_Core.MySelf.BoardingUP : T_Core.MySelf.BoardingDOWN, transform.position);
