@@ -57,6 +57,7 @@ namespace UnityEngine
 			var list = Components(false).OfType<MonoBehaviour>().ToList();
 			foreach (var mb in list) if (Live(mb) && !mb.started) { mb.started = true; Call(mb, Start); }
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, FixedUpdate);
+			foreach (var body in Components(false).OfType<Rigidbody>().ToList()) body.Step(Time.deltaTime);
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, Update);
 			foreach (var c in coroutines.ToList()) Step(c);
 			coroutines.RemoveAll(c => c.done);
