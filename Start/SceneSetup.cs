@@ -150,6 +150,8 @@ public static class SceneSetup
 		tcore.Pref_Ranks = new[] { ship, ship, ship, ship, ship, ship, ship, ship };
 		tcore._Telegraph = Prefab("Telegraph", typeof(Telegraph));
 		Object("Model", ship);
+		ship.tag = "Ship";
+		Rigidbody shipBody = ship.AddComponent<Rigidbody>(); shipBody.drag = 8f; shipBody.angularDrag = 8f;
 		ship.GetComponent<Ship>().Telegraph_LEFT = Object("Telegraph_LEFT", ship).AddComponent<Telegraph>();
 		ship.GetComponent<Ship>().Telegraph_RIGHT = Object("Telegraph_RIGHT", ship).AddComponent<Telegraph>();
 		Elements(ship.GetComponent<Ship>(), "Compass", 4);
@@ -157,13 +159,23 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>(), "ArtefactOnBoard", 4);
 		Elements(ship.GetComponent<Ship>(), "ArtefactTovar", 4);
 		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
+		ship.GetComponent<Ship>().MyShootPoints = Object("ShootPoints", ship).transform;
+		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, ship.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
+		ship.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", ship).transform;
+		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, ship.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
+		ship.GetComponent<Ship>().Telegraph_LEFT.Cone = ship.GetComponent<Ship>().Telegraph_RIGHT.Cone = tcore._Telegraph.GetComponent<Telegraph>().Cone = true;
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
+		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
+		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
+		foreach (string field in new[] { "Shooting", "Hit", "WaterSplashes", "BigExplose", "MiddleExplose", "SmallHit", "TeamScreem", "HitShip", "FlashSnd", "CustomShooting", "BoardingShoot", "BoardingHit", "BoardingSword", "AbRanks" })
+			Elements(tcore, field, 6);
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
+		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
@@ -212,7 +224,7 @@ public static class SceneSetup
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
+		Object("H_Message", canvas).AddComponent<H_Message>().MsgPopupPrefab = Prefab("MsgPopup", typeof(H_UI_popup_text)).GetComponent<H_UI_popup_text>();
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
@@ -235,9 +247,9 @@ public static class SceneSetup
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
 		Object("H_Network", canvas).AddComponent<H_Network>();
-		Object("TUT", canvas).AddComponent<TUT>();
+		TUT tut = Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
-		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>().NewTutorial = tut.gameObject;
 		windows.SetActive(false);
 	}
 }

@@ -184,7 +184,28 @@ public class NewControlling : MonoBehaviour
 			}
 		}
 		SelectedAmunition_index = SelectedAmunition != null ? itemIndex : -1;
+		if (SelectedAmunition == null && !byPlayer)
+		{
+			SetAmunitionIfEmpty();
+		}
 		UpdatemainPanel();
+	}
+
+	// the ammunition button: the next cannonballs held in the hold are loaded
+	public void NextAmunition()
+	{
+		int count = ConfigPanel.Unvrs_item_Count.Length;
+		for (int k = 1; k <= count; k++)
+		{
+			int item = (Mathf.Max(SelectedAmunition_index, 0) + k) % count;
+			int towar = ConfigPanel.Unvrs_item_Towar[item].Get();
+			if (ConfigPanel.Unvrs_item_Count[item].Get() > 0 && ConfigPanel.Unvrs_item_Where[item].Get() == 0 && towar >= 0
+				&& ConfigPanel.Singleton.TowarsList.GetChild(towar).GetComponent<Tovar>()._Type == AWE_global.SlotType.Canonballs)
+			{
+				SetAmunition(item, true);
+				return;
+			}
+		}
 	}
 
 	// the first cannonballs equipped in a slot are loaded when none are
