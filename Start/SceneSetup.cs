@@ -129,6 +129,7 @@ public static class SceneSetup
 		items.prefTowar = Prefab("Towar", typeof(Tovar));
 		TowarLootLoad loot = Object("TowarLootLoad", managers).AddComponent<TowarLootLoad>();
 		loot.prefLoot = Prefab("Loot", typeof(Loot));
+		loot.TovarList = items.transform;
 		ShipListLoader ships = Object("ShipListLoader", managers).AddComponent<ShipListLoader>();
 		ships.prefShip = Prefab("ShipParams", typeof(ShipParams));
 		ships.Filename = "ShipList";
@@ -142,12 +143,14 @@ public static class SceneSetup
 		foreach (GameObject button in config.buttonsCONFIG) button.AddComponent<ConfigButtonParams>();
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
+		(config.BackBtnMobile = Object("BackBtnMobile", config.gameObject).AddComponent<Button>()).gameObject.SetActive(false);
 		Elements(config, "HerbListIconsAsTextures", 20);
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
 		GameObject ship = Prefab("Ship", typeof(Ship));
 		tcore.Pref_Ranks = new[] { ship, ship, ship, ship, ship, ship, ship, ship };
+		tcore.LootTable = loot.transform;
 		tcore._Telegraph = Prefab("Telegraph", typeof(Telegraph));
 		Object("Model", ship);
 		ship.tag = "Ship";
@@ -171,11 +174,13 @@ public static class SceneSetup
 			Elements(tcore, field, 6);
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
+		Object("SkyBox", managers).AddComponent<SkyBoxAlign>(); Object("SeaReflector", managers).AddComponent<Sea_reflector>();
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
 		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
+		Object("SpeedUpDown", controls.gameObject).AddComponent<ButtonSpeedUpDown>();
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
@@ -188,6 +193,8 @@ public static class SceneSetup
 		Elements(location, "PlayerSpoun", 7);
 		Elements(location, "Prefabs", 101);
 		location.Prefabs[100].AddComponent<ShipSpoun>();
+		foreach (Type effect in new[] { typeof(LightHouse), typeof(H_Seagulls), typeof(H_Seagulls2), typeof(H_Flag), typeof(WindPalms), typeof(lampada), typeof(LightOnlyNight), typeof(FoamAligning) })
+			typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(effect).Invoke(Object(effect.Name, location.Prefabs[1]), null);
 		location.Loca_Holder = Prefab("Location");
 		Object("WeatherController", managers).AddComponent<WeatherController>();
 		Object("H_Achieves", managers).AddComponent<H_Achieves>();
