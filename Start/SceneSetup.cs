@@ -167,6 +167,10 @@ public static class SceneSetup
 		ship.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", ship).transform;
 		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, ship.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		ship.GetComponent<Ship>().Telegraph_LEFT.Cone = ship.GetComponent<Ship>().Telegraph_RIGHT.Cone = tcore._Telegraph.GetComponent<Telegraph>().Cone = true;
+		(ship.GetComponent<Ship>().BoardingArea1 = Object("BoardingArea1", ship)).transform.localPosition = new Vector3(0.6f, 0f, 0f); ship.GetComponent<Ship>().BoardingArea1.SetActive(false);
+		(ship.GetComponent<Ship>().BoardingArea2 = Object("BoardingArea2", ship)).transform.localPosition = new Vector3(-0.6f, 0f, 0f); ship.GetComponent<Ship>().BoardingArea2.SetActive(false);
+		Elements(ship.GetComponent<Ship>().BoardingMAIN = Object("Boarding", ship).AddComponent<Boarding>(), "_Crew", 8);
+		foreach (GameObject man in ship.GetComponent<Ship>().BoardingMAIN._Crew) { Crew crew = man.AddComponent<Crew>(); crew.Men = Object("Men", Object("Pivot", man)).AddComponent<Animation>(); crew.HP_bar = Object("HP_bar", Object("HP_frame", man)); Elements(crew, "Miss", 3); }
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
 		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
@@ -180,7 +184,6 @@ public static class SceneSetup
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
 		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
-		Object("SpeedUpDown", controls.gameObject).AddComponent<ButtonSpeedUpDown>();
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();

@@ -7,11 +7,13 @@ using Xunit;
 public class SeaTests
 {
 	// nw_save0 lines (H_Core.GLOBAL_SAVE): int_z values are 8 lines each
-	const int Piastr = 159, HullHP = 167, SailHP = 175, Canonballs = 399, Kills = 415, Items = 1335;
+	const int Trophies = 101, Gold = 151, HullHP = 167, SailHP = 175, Canonballs = 399, Kills = 415, Pirates = 711, Items = 1335;
+	// the catalogue (ItemsList): XP, rum, medicine, round shot, chain shot, boarders, their wounded
+	const int Xp = 0, Rum = 3, Medicine = 7, RoundShot = 16, ChainShot = 18, Boarders = 41, Wounded = 51;
 
 	static readonly string[] ToSea = { "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" };
-	// full sails, the helm hard over and the fight sped up: the ship circles the pirate, firing as it bears
-	static readonly string[] Circle = { "click NewControlling.SetParusSpeed 1", "click NewControlling.setLeft_touch true", "click ButtonSpeedUpDown.SetSlowMo_nonstatc 3" };
+	// half sails and the helm hard over: the ship circles the pirate, firing as it bears
+	static readonly string[] Circle = { "click NewControlling.SetParusSpeed 0.5", "click NewControlling.setLeft_touch true" };
 
 	static string[] Play(params IEnumerable<string>[] parts) => parts.SelectMany(p => p).ToArray();
 	static IEnumerable<string> Repeat(int n, params string[] commands) => Enumerable.Repeat(commands, n).SelectMany(c => c);
@@ -30,11 +32,11 @@ public class SeaTests
 	public void J22_BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
 	{
 		string data = GameRun.NewDataDir();
-		string output = GameRun.Play(data, Play(ToSea, Circle, Repeat(120, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		string output = GameRun.Play(data, Play(ToSea, Circle, Repeat(200, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		int[] damage = Regex.Matches(output, "^MyText: (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.NotEmpty(damage);
 		Assert.All(damage, d => Assert.InRange(d, 1, 3 * 10 - 3));
-		Assert.True(Hold(data, 16) < 200, "cannonballs were fired");
+		Assert.True(Hold(data, RoundShot) < 200, "cannonballs were fired");
 		Assert.True(Saved(data, Canonballs) > 0);
 		Assert.True(Saved(data, SailHP) < 1000, "the pirate's shots hit the ship (its damage is recorded; 10000 stands for undamaged)");
 	}
@@ -43,11 +45,25 @@ public class SeaTests
 	public void J23_ThePirateSunkDropsLootThatComesAboardAndGivesXpAndReputation()
 	{
 		string data = GameRun.NewDataDir();
-		GameRun.Play(data, Play(ToSea, Circle, Repeat(500, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		GameRun.Play(data, Play(ToSea, Circle, Repeat(1000, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(1, Saved(data, Kills));
-		Assert.Equal(10 + 15, Hold(data, 0));
-		Assert.Equal(20 - 69, Saved(data, 711));
-		Assert.True(Hold(data, 3) + Hold(data, 18) + Hold(data, 7) > 5 + 0 + 3 || Saved(data, 151) > 50, "the loot came aboard");
+		Assert.Equal(0, Saved(data, Trophies));
+		Assert.Equal(10 + 15, Hold(data, Xp));
+		Assert.Equal(20 - 69, Saved(data, Pirates));
+		Assert.True(Hold(data, Rum) + Hold(data, ChainShot) + Hold(data, Medicine) > 5 + 30 + 3 || Saved(data, Gold) > 50, "the loot came aboard");
+	}
+
+	[Fact]
+	public void J24_ChainShotBreaksTheSailsAndTheCrewsFightTheBoardingToAWin()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, Play(ToSea, Circle, new[] { "click NewControlling.NextAmunition" }, Repeat(1000, "click NewControlling.Manual_Shoot", "frames 9"),
+			new[] { "click NewControlling.CloseBoardingResult", "frames 20", "click ConfigPanel.Call_Exit", "frames 100" }));
+		Assert.Equal(1, Saved(data, Trophies));
+		Assert.Equal(1, Saved(data, Kills));
+		Assert.True(Hold(data, ChainShot) < 30 && Hold(data, RoundShot) == 200, "chain shot was fired");
+		Assert.InRange(Hold(data, Boarders), 1, 3);
+		Assert.InRange(Hold(data, Wounded), 0, 4 - Hold(data, Boarders));
 	}
 
 	[Fact]

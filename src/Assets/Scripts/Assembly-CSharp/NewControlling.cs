@@ -81,6 +81,10 @@ public class NewControlling : MonoBehaviour
 		ship.FindNearesShip(true, 400f, false, true);
 		EnemyInAGR = ship.NearestEnemyShip;
 		Vector3 pos = ship.transform.position;
+		if (ship.UnderAbordage == null && !ship.DEFEATED && !BoardingResult.activeSelf)
+		{
+			StartBoarding(ship, pos);
+		}
 		if (H_input.Click[0] && !H_input.OnGui && !zoom && !ship.DEFEATED && ship.UnderAbordage == null && (!TUT.TUT_enabled || TUT.Allow_PointSwim))
 		{
 			PointTargetPos = H_input.PlaneIntersect[0];
@@ -114,6 +118,41 @@ public class NewControlling : MonoBehaviour
 		{
 			H_math.Fade(ref ship.Ship_RotationChange, 0f, 2f);
 		}
+	}
+
+	// the ship sails into the boarding area that an enemy with broken sails shows: both crews fight (as H_Network starts a remote one)
+	void StartBoarding(Ship ship, Vector3 pos)
+	{
+		foreach (GameObject go in Ship.ShipsArray)
+		{
+			Ship enemy = go.GetComponent<Ship>();
+			GameObject area = enemy.BoardingArea1 != null && enemy.BoardingArea1.activeSelf ? enemy.BoardingArea1 : enemy.BoardingArea2;
+			if (enemy != ship && area != null && area.activeSelf && !enemy.DEFEATED && (area.transform.position - pos).sqrMagnitude < 1f)
+			{
+				ship.UnderAbordage = enemy;
+				enemy.UnderAbordage = ship;
+				enemy.BoardingArea1.SetActive(false);
+				enemy.BoardingArea2.SetActive(false);
+				ship.SetShipView(2);
+				enemy.SetShipView(2);
+				return;
+			}
+		}
+	}
+
+	// the boarding result's button: the crews go home, the ships part
+	public void CloseBoardingResult()
+	{
+		Ship ship = T_Core.MyShip;
+		BoardingResult.SetActive(false);
+		if (ship.UnderAbordage != null)
+		{
+			ship.UnderAbordage.UnderAbordage = null;
+		}
+		ship.UnderAbordage = null;
+		ship.SetShipView(0);
+		Auto_camera.singletone.enabled = true;
+		H_camera.CurCamera.Pan_As_Align_To_Object = ship.CameraOffsetGO.transform;
 	}
 
 	void StopPointTarget()
