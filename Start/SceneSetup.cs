@@ -200,6 +200,8 @@ public static class SceneSetup
 			typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(effect).Invoke(Object(effect.Name, location.Prefabs[1]), null);
 		location.Loca_Holder = Prefab("Location");
 		Object("WeatherController", managers).AddComponent<WeatherController>();
+		ColossusAttack leviathan = Object("ColossusAttack", managers).AddComponent<ColossusAttack>(); leviathan.Collosus_Seconds_min = 3f; leviathan.Collosus_Seconds_max = 6f;
+		(leviathan.MyTelegraph = Object("Telegraph", leviathan.gameObject).AddComponent<Telegraph>()).Radius = 2.5f;
 		Object("H_Achieves", managers).AddComponent<H_Achieves>();
 		Object("H_Sound_Music", managers).AddComponent<H_Sound_Music>();
 		New_Event_Loader eventLoader = Object("New_Event_Loader", managers).AddComponent<New_Event_Loader>();

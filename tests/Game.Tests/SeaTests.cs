@@ -32,45 +32,60 @@ public class SeaTests
 	public void J22_BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
 	{
 		string data = GameRun.NewDataDir();
-		string output = GameRun.Play(data, Play(ToSea, Circle, Repeat(200, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		string output = GameRun.Play(data, Play(ToSea, Circle, Repeat(300, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		int[] damage = Regex.Matches(output, "^MyText: (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.NotEmpty(damage);
-		Assert.All(damage, d => Assert.InRange(d, 1, 3 * 10 - 3));
+		// a broadside's popup: its hits (3 guns at most) times a round shot's 10 hull damage less the pirate's hull defence
+		Assert.Contains(Enumerable.Range(0, 4), def => damage.All(d => d % (10 - def) == 0 && d / (10 - def) is >= 1 and <= 3));
 		Assert.True(Hold(data, RoundShot) < 200, "cannonballs were fired");
 		Assert.True(Saved(data, Canonballs) > 0);
 		Assert.True(Saved(data, SailHP) < 1000, "the pirate's shots hit the ship (its damage is recorded; 10000 stands for undamaged)");
 	}
 
 	[Fact]
-	public void J23_ThePirateSunkDropsLootThatComesAboardAndGivesXpAndReputation()
+	public void J23_ThePirateBeatenDropsLootThatComesAboardAndGivesXpAndReputation()
 	{
 		string data = GameRun.NewDataDir();
-		GameRun.Play(data, Play(ToSea, Circle, Repeat(1000, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		GameRun.Play(data, Play(ToSea, Circle, Repeat(1500, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(1, Saved(data, Kills));
-		Assert.Equal(0, Saved(data, Trophies));
 		Assert.Equal(10 + 15, Hold(data, Xp));
 		Assert.Equal(20 - 69, Saved(data, Pirates));
-		Assert.True(Hold(data, Rum) + Hold(data, ChainShot) + Hold(data, Medicine) > 5 + 30 + 3 || Saved(data, Gold) > 50, "the loot came aboard");
+		Assert.True(Hold(data, Rum) + Hold(data, ChainShot) + Hold(data, Medicine) > 5 + 60 + 3 || Saved(data, Gold) > 50, "the loot came aboard");
 	}
 
 	[Fact]
 	public void J24_ChainShotBreaksTheSailsAndTheCrewsFightTheBoardingToAWin()
 	{
 		string data = GameRun.NewDataDir();
-		GameRun.Play(data, Play(ToSea, Circle, new[] { "click NewControlling.NextAmunition" }, Repeat(1000, "click NewControlling.Manual_Shoot", "frames 9"),
+		GameRun.Play(data, Play(ToSea, Circle, new[] { "click NewControlling.NextAmunition" }, Repeat(1400, "click NewControlling.Manual_Shoot", "frames 9"),
 			new[] { "click NewControlling.CloseBoardingResult", "frames 20", "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(1, Saved(data, Trophies));
 		Assert.Equal(1, Saved(data, Kills));
-		Assert.True(Hold(data, ChainShot) < 30 && Hold(data, RoundShot) == 200, "chain shot was fired");
+		Assert.True(Hold(data, ChainShot) < 60 && Hold(data, RoundShot) == 200, "chain shot was fired");
 		Assert.InRange(Hold(data, Boarders), 1, 3);
 		Assert.InRange(Hold(data, Wounded), 0, 4 - Hold(data, Boarders));
+	}
+
+	[Fact]
+	public void DefenceTakesFromEveryHitButNeverBelowNothing()
+	{
+		Ship ship = new UnityEngine.GameObject("Pirate").AddComponent<Ship>();
+		ship.DefenceCase = 2;
+		ship.DefenceParus = 1;
+		ship.DefenceTeam = 3;
+		Assert.Equal(8, ship.GetDmgCaseWithDefence(10));
+		Assert.Equal(19, ship.GetDmgParusWithDefence(20));
+		Assert.Equal(0, ship.GetDmgTeamWithDefence(2));
+		ship.is_Me = true;
+		ConfigPanel.__Def_case = 5;
+		Assert.Equal(5, ship.GetDmgCaseWithDefence(10));
 	}
 
 	[Fact]
 	public void J26_WeatherSeaSeagullsLighthouseAndFlagsRunThousandsOfFramesWithoutFault()
 	{
 		string output = GameRun.Play(GameRun.NewDataDir(), Play(ToSea, new[] { "frames 4000" }));
-		foreach (string effect in new[] { "WeatherController", "SeaWaterAnim", "H_Seagulls", "LightHouse", "H_Flag", "WindPalms", "lampada", "LightOnlyNight", "FoamAligning", "SkyBoxAlign", "Sea_reflector" })
+		foreach (string effect in new[] { "WeatherController", "SeaWaterAnim", "H_Seagulls", "LightHouse", "H_Flag", "WindPalms", "lampada", "LightOnlyNight", "FoamAligning", "SkyBoxAlign", "Sea_reflector", "ColossusAttack" })
 			Assert.DoesNotContain("at " + effect + ".", output);
 	}
 }

@@ -54,10 +54,11 @@ namespace UnityEngine
 				op.isDone = true;
 			}
 			tick++;
-			var list = Components(false).OfType<MonoBehaviour>().ToList();
+			var live = Components(false).ToList();
+			var list = live.OfType<MonoBehaviour>().ToList();
 			foreach (var mb in list) if (Live(mb) && !mb.started) { mb.started = true; Call(mb, Start); }
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, FixedUpdate);
-			foreach (var body in Components(false).OfType<Rigidbody>().ToList()) body.Step(Time.deltaTime);
+			foreach (var body in live.OfType<Rigidbody>()) if (!body.destroyed && body.go.activeInHierarchy) body.Step(Time.deltaTime);
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, Update);
 			foreach (var c in coroutines.ToList()) Step(c);
 			coroutines.RemoveAll(c => c.done);

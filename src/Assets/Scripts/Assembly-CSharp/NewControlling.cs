@@ -127,7 +127,7 @@ public class NewControlling : MonoBehaviour
 		{
 			Ship enemy = go.GetComponent<Ship>();
 			GameObject area = enemy.BoardingArea1 != null && enemy.BoardingArea1.activeSelf ? enemy.BoardingArea1 : enemy.BoardingArea2;
-			if (enemy != ship && area != null && area.activeSelf && !enemy.DEFEATED && (area.transform.position - pos).sqrMagnitude < 1f)
+			if (enemy != ship && area != null && area.activeSelf && !enemy.DEFEATED && (area.transform.position - pos).sqrMagnitude < 4f)
 			{
 				ship.UnderAbordage = enemy;
 				enemy.UnderAbordage = ship;
