@@ -62,9 +62,9 @@ namespace UnityEngine
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, Update);
 			foreach (var c in coroutines.ToList()) Step(c);
 			coroutines.RemoveAll(c => c.done);
-			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, LateUpdate);
 			foreach (var d in pendingDestroy.ToList())
 				if (d.due <= Time.time) { pendingDestroy.Remove(d); DestroyNow(d.obj, true); }
+			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, LateUpdate);
 			Time.Advance();
 			Input.EndFrame();
 		}
@@ -128,10 +128,9 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject g)
 			{
-				bool wasActive = g.activeInHierarchy;
+				if (callbacks && g.activeInHierarchy) Walk(g, false, true);
+				g._active = false; // as in Unity, an object being destroyed is no longer active in its OnDestroy
 				var tree = g.Tree(true).ToList();
-				foreach (var x in tree) x.dying = true; // as in Unity, an object being destroyed is no longer active (Find skips it)
-				if (callbacks && wasActive) Walk(g, false, true);
 				if (callbacks) foreach (var c in tree.SelectMany(x => x.comps).ToList()) if (c.awoken && c is MonoBehaviour mb) Call(mb, OnDestroy);
 				g.transform._parent?.children.Remove(g.transform);
 				g.transform._parent = null;
