@@ -123,7 +123,7 @@ public static class SceneSetup
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
 		H_camera mainCamera = Object("H_Camera_Main", managers).AddComponent<H_camera>();
-		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
+		H_camera mapCamera = Object("H_Camera_Map", managers).AddComponent<H_camera>();
 
 		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
 		items.prefTowar = Prefab("Towar", typeof(Tovar));
