@@ -197,6 +197,8 @@ public static class SceneSetup
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
 		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
+		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
+		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
 		Elements(settings, "Resol", 9);
 		Elements(settings, "AA", 3);
@@ -208,11 +210,18 @@ public static class SceneSetup
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
+		typeof(Settings_mobile).GetField("googlePlayButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
+		typeof(Settings_mobile).GetField("androidAchievesButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
+		GameObject logInIcon = Object("LogInIcon", settingsMobile.GetComponentInChildren<GPGSButton>().gameObject);
+		logInIcon.SetActive(false);
+		Object("SignInLabel", logInIcon).AddComponent<Text>().text = "not_signed_in";
+		typeof(GPGSButton).GetField("logInIcon", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile.GetComponentInChildren<GPGSButton>(), logInIcon);
 		Object("H_profile", canvas).AddComponent<H_profile>();
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		(message.MsgWin = Object("MsgWin", message.gameObject)).SetActive(false);
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
@@ -234,7 +243,8 @@ public static class SceneSetup
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
-		Object("H_Network", canvas).AddComponent<H_Network>();
+		H_Network network = Object("H_Network", canvas).AddComponent<H_Network>();
+		(network.NewChatInput = Object("NewChatInput", network.gameObject).AddComponent<InputField>()).gameObject.SetActive(false);
 		Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
 		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
