@@ -245,6 +245,9 @@ public static class SceneSetup
 		Elements(monetiz, "MonetizRaw", 5);
 		H_Network network = Object("H_Network", canvas).AddComponent<H_Network>();
 		(network.NewChatInput = Object("NewChatInput", network.gameObject).AddComponent<InputField>()).gameObject.SetActive(false);
+		network.OtherShipOnMap_Prefab = Prefab("OtherShipOnMap", typeof(SpriteRenderer), typeof(MapShip));
+		Transform otherShipFlags = Object("Model", network.OtherShipOnMap_Prefab).transform;
+		foreach (int flag in new[] { 3, 4 }) otherShipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
 		Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
 		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
