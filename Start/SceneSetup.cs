@@ -160,6 +160,7 @@ public static class SceneSetup
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
+		Elements(tcore.SingletoneMobile, "waterAnim", 28);
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
@@ -208,12 +209,24 @@ public static class SceneSetup
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
+		typeof(Settings_mobile).GetField("googlePlayButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
+		typeof(Settings_mobile).GetField("androidAchievesButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
 		Object("H_profile", canvas).AddComponent<H_profile>();
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
-		Object("H_Notify", canvas).AddComponent<H_Notify>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		GameObject messageBody = Object("MessageWindow", message.gameObject);
+		typeof(BaseWindow).GetField("windowBody", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(message, messageBody);
+		message.MessageText = Object("MessageText", messageBody).AddComponent<Text>();
+		message.Btns = new[] { Object("Btn1", messageBody).AddComponent<Button>(), Object("Btn2", messageBody).AddComponent<Button>(), Object("Btn3", messageBody).AddComponent<Button>() };
+		message.Btns[0].onClick.AddListener(message.Act_Btn_1);
+		message.Btns[1].onClick.AddListener(message.Act_Btn_2);
+		message.Btns[2].onClick.AddListener(message.Act_Btn_3);
+		messageBody.SetActive(false);
+		H_Notify notify = Object("H_Notify", canvas).AddComponent<H_Notify>();
+		Elements(notify, "Notify", 9);
+		Elements(notify, "NotifyIcon", 9);
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
 		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
