@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -143,6 +144,7 @@ public static class SceneSetup
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
+		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -212,28 +214,45 @@ public static class SceneSetup
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		Elements(message, "Btns", 3);
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
-		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
+		QWEST_window qwest = Object("QWEST_window", canvas).AddComponent<QWEST_window>();
+		qwest.MyWindow = Object("MyWindow", qwest.gameObject);
+		qwest.MyWindow.SetActive(false);
+		foreach (string field in new[] { "Fraction_spec_button", "qwests_titles", "qwests_buttons", "qwests_available" })
+			Elements(qwest, field, field == "Fraction_spec_button" ? 9 : 10);
 		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
 		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
 		resultWin.MySelf.SetActive(false);
+		Elements(resultWin, "Choose", 5);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
 		Elements(journal, "ReputationICONS", 5);
 		Elements(journal, "Reputation_Percent", 5);
+		foreach (string field in new[] { "Status_StatePoints", "Status_StateName", "Status_Flags", "Status_Progress" })
+			Elements(journal, field, 9);
 		Object("Skills", canvas).AddComponent<Skills>();
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
-			Elements(trum, field, 10);
+			Elements(trum, field, 11);
 		Object("UI_Hold", windows).AddComponent<UI_Hold>();
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
 		Elements(team, "team_hire", 4);
+		foreach (string field in new[] { "team_rest", "team_wund", "team_paru", "team_abor", "team_case", "count_rest", "count_wund", "count_paru", "count_abor", "count_case", "price_hire" })
+			Elements(team, field, 5);
+		foreach (Image crew in team.team_paru.Concat(team.team_abor).Concat(team.team_case)) crew.gameObject.AddComponent<Dragable>();
+		Elements(team, "GradeButtons", 12);
+		Elements(team, "MoveBtns", 23);
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
+		Monetiz_Bought bought = Object("Monetiz_Bought", canvas).AddComponent<Monetiz_Bought>();
+		ui.UI_monetization_bougth = bought.gameObject;
+		Elements(bought, "TowImage", 5);
+		bought.gameObject.SetActive(false);
 		Object("H_Network", canvas).AddComponent<H_Network>();
 		Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
