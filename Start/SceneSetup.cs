@@ -232,7 +232,9 @@ public static class SceneSetup
 		Elements(journal, "Reputation_Percent", 5);
 		foreach (string field in new[] { "Status_StatePoints", "Status_StateName", "Status_Flags", "Status_Progress" })
 			Elements(journal, field, 9);
-		Object("Skills", canvas).AddComponent<Skills>();
+		Skills skills = Object("Skills", canvas).AddComponent<Skills>();
+		foreach (string field in new[] { "ButtonsPos", "ButtonsLOCK", "SkillLevelTexts", "SkillLevelPrices", "SkillLevelImages", "LearnedRepair", "LearnedHeal", "LearnedShoot", "LearnedArtef", "LearnedSail", "LearnedAbord" })
+			Elements(skills, field, field.StartsWith("Button") ? 12 : 4);
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
 			Elements(trum, field, 11);

@@ -1,0 +1,69 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+// J15 skills, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
+public class ServicesTests
+{
+	static string Speed(string output)
+	{
+		MatchCollection all = Regex.Matches(output, @"titleText: Speed\r?\nvalueText: \d+\r?\ndeltaText: (\S+)");
+		return all[all.Count - 1].Groups[1].Value;
+	}
+
+	[Fact]
+	public void SkillsLearnedCostXpAndRaiseTheShipAndAResetRefundsAllButTwo()
+	{
+		string output = GameRun.Play(GameRun.NewDataDir(), "click Monetiz.Act_Monetiz_BTN 1", "click ConfigPanel.CallHeroXP",
+			"click Skills.SelectSkill 9", "show", "click Skills.Learn", "click Skills.Learn", "click Skills.Learn", "show",
+			"click Skills.ResetAct", "click H_Message.Act_Btn_1", "show");
+		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline);
+		Assert.Equal("The ship sails faster.", GameRun.Screen(shows[1], "Desription"));
+		Assert.Equal("-50", GameRun.Screen(shows[1], "SkillLevelPrices0"));
+		Assert.Equal("+3", Speed(shows[1]));
+		Assert.Equal("10", GameRun.Screen(shows[2], "XpPointsCount"));
+		Assert.Equal("+6", Speed(shows[2]));
+		Assert.Equal("60", GameRun.Screen(shows[3], "XpPointsCount"));
+		Assert.Equal("+3", Speed(shows[3]));
+	}
+
+	[Fact]
+	public void AShopOfferBoughtWithGoldGivesItsRewardAndTooLittleGoldIsRefused()
+	{
+		string output = GameRun.Play(GameRun.NewDataDir(), "click Monetiz.Act_Monetiz_BTN 0", "show",
+			"click Monetiz.Act_Monetiz_BTN 4", "click Monetiz.Act_Monetiz_BTN 4", "show");
+		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline);
+		Assert.Equal("45", GameRun.Screen(shows[1], "GoldOutput"));
+		Assert.Equal("2500", GameRun.Screen(shows[1], "PiastrOutput"));
+		Assert.Equal("+500", GameRun.Screen(shows[1], "Child0"));
+		Assert.Equal("15", GameRun.Screen(shows[2], "GoldOutput"));
+		Assert.Equal("Not enough gold", GameRun.Screen(shows[2], "MessageText"));
+	}
+
+	[Fact]
+	public void TheFactionOfficeShowsTheReputationGivesQuestsSellsServicesAndKeepsTheBank()
+	{
+		string output = GameRun.Play(GameRun.NewDataDir(), "frames 10", "click TownDetector.Enter_TOWN", "click QWEST_window.CallWindow", "show",
+			"click QWEST_window.Run_QWEST 0", "click QWEST_window.CALL_SPEC 5", "show", "click QWEST_window.CALL_SPEC 55",
+			"click QWEST_window.CALL_SPEC 7", "click QWEST_window.CallWindow", "click QWEST_window.CallWindow", "show");
+		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline);
+		Assert.Equal("+20", GameRun.Screen(shows[1], "ReputatoionPoints"));
+		Assert.Equal("Neutral", GameRun.Screen(shows[1], "ReputatoionText"));
+		Assert.Equal("Hunt a patrol", GameRun.Screen(shows[1], "qwests_titles0"));
+		Assert.Equal("For friends", GameRun.Screen(shows[1], "qwests_available4"));
+		Assert.Equal("Taken", GameRun.Screen(shows[2], "qwests_available0"));
+		Assert.Equal("Hunt a patrol", GameRun.Screen(shows[2], "EventTitle"));
+		Assert.Equal("1000", GameRun.Screen(shows[2], "Bank_output"));
+		Assert.Equal("1000", GameRun.Screen(shows[2], "PiastrOutput"));
+		Assert.Equal("0", GameRun.Screen(shows[3], "Bank_output"));
+		Assert.Equal("1500", GameRun.Screen(shows[3], "PiastrOutput"));
+		Assert.Equal("-5", GameRun.Screen(shows[3], "Status_StatePoints8"));
+	}
+
+	[Fact]
+	public void TheFactionOfficeOpensOnlyInAPort()
+	{
+		string output = GameRun.Play(GameRun.NewDataDir(), "click QWEST_window.CallWindow", "show");
+		Assert.Equal("Only in a port", GameRun.Screen(output, "MessageText"));
+		Assert.Null(GameRun.Screen(output, "ReputatoionPoints"));
+	}
+}
