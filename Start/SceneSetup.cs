@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -123,7 +124,7 @@ public static class SceneSetup
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
 		H_camera mainCamera = Object("H_Camera_Main", managers).AddComponent<H_camera>();
-		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
+		H_camera mapCamera = Object("H_Camera_Map", managers).AddComponent<H_camera>();
 
 		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
 		items.prefTowar = Prefab("Towar", typeof(Tovar));
@@ -143,6 +144,7 @@ public static class SceneSetup
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
+		(config.BackBtn = Object("BackBtn", config.gameObject)).SetActive(false);
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -158,12 +160,15 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>(), "ArtefactTovar", 4);
 		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
+		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
+		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
+		(controls.Morale = Object("Morale", controls.gameObject).AddComponent<Slider>()).maxValue = 100f;
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
@@ -193,6 +198,7 @@ public static class SceneSetup
 		map.MapHider = Prefab("MapHider", typeof(SpriteRenderer), typeof(MapHider));
 		Elements(map, "AllMapSliced", 512);
 		Elements(map, "FractionFlags", 9);
+		Elements(map, "WayPoints", 270);
 
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
@@ -204,6 +210,7 @@ public static class SceneSetup
 		settings.KeysArray = new int[30];
 		settings.cam_main = settings.mainCam = settings.zoomCam = settings.cam_zoom = mainCamera;
 		settings.cam_map = mapCamera;
+		(settings.SettingsWindow = Object("SettingsWindow", settings.gameObject)).SetActive(false);
 		Settings_mobile settingsMobile = Object("Settings_mobile", canvas).AddComponent<Settings_mobile>();
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
@@ -212,7 +219,9 @@ public static class SceneSetup
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		(message.MsgWin = Object("MsgWin", message.gameObject)).SetActive(false);
+		Elements(message, "Btns", 3);
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
@@ -231,6 +240,11 @@ public static class SceneSetup
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
 		Elements(team, "team_hire", 4);
+		foreach (string field in new[] { "team_rest", "team_wund", "team_paru", "team_abor", "team_case", "count_rest", "count_wund", "count_paru", "count_abor", "count_case", "price_hire" })
+			Elements(team, field, 5);
+		foreach (Image crew in team.team_paru.Concat(team.team_abor).Concat(team.team_case)) crew.gameObject.AddComponent<Dragable>();
+		Elements(team, "GradeButtons", 12);
+		Elements(team, "MoveBtns", 23);
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);

@@ -21,7 +21,7 @@ public static class AdvCnfg {
 
 	public static float DistanceEtalon = 1f;
 	public static float MapSpeed_K = 1f;
-	public static float Time_Speed = 1f;
+	public static float Time_Speed = 24f;
 
 	public static int Starter_GOL = 0;
 	public static int Starter_PIA = 0;
