@@ -234,7 +234,7 @@ public static class SceneSetup
 		Object("Skills", canvas).AddComponent<Skills>();
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
-			Elements(trum, field, 10);
+			Elements(trum, field, 11);
 		Object("UI_Hold", windows).AddComponent<UI_Hold>();
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
