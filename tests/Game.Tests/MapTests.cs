@@ -5,8 +5,8 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// J8 world map, J9 calendar, J10 open world, J11 port. The start has no pointer position: the map's click
-// (key Mouse0) lands where the pointer rests, the map's centre, which marks the town Louisa beside it.
+// J8 world map, J9 calendar, J10 open world, J11 port. The start sets no pointer position: the map's click (key Mouse0)
+// lands where the pointer rests, which the scene's map camera leaves at the map's centre, marking the town Louisa beside it.
 public class MapTests : IClassFixture<MapTests.Voyage>
 {
 	// nw_save0 lines: respawn point, last town, day, deposit, hour, piastres, hull HP, faction 0, crew wages (from the end)
