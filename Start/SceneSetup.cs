@@ -145,6 +145,7 @@ public static class SceneSetup
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
 		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
+		(config.BackBtn = Object("BackBtn", config.gameObject)).SetActive(false);
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -160,6 +161,7 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>(), "ArtefactTovar", 4);
 		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
+		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
 		Elements(tcore.SingletoneMobile, "waterAnim", 28);
@@ -167,6 +169,8 @@ public static class SceneSetup
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
+		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
+		(controls.Morale = Object("Morale", controls.gameObject).AddComponent<Slider>()).maxValue = 100f;
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
@@ -196,6 +200,7 @@ public static class SceneSetup
 		map.MapHider = Prefab("MapHider", typeof(SpriteRenderer), typeof(MapHider));
 		Elements(map, "AllMapSliced", 512);
 		Elements(map, "FractionFlags", 9);
+		Elements(map, "WayPoints", 270);
 
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
@@ -209,6 +214,7 @@ public static class SceneSetup
 		settings.KeysArray = new int[30];
 		settings.cam_main = settings.mainCam = settings.zoomCam = settings.cam_zoom = mainCamera;
 		settings.cam_map = mapCamera;
+		(settings.SettingsWindow = Object("SettingsWindow", settings.gameObject)).SetActive(false);
 		Settings_mobile settingsMobile = Object("Settings_mobile", canvas).AddComponent<Settings_mobile>();
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
