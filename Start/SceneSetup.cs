@@ -123,7 +123,7 @@ public static class SceneSetup
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
 		H_camera mainCamera = Object("H_Camera_Main", managers).AddComponent<H_camera>();
-		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
+		H_camera mapCamera = Object("H_Camera_Map", managers).AddComponent<H_camera>();
 
 		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
 		items.prefTowar = Prefab("Towar", typeof(Tovar));
@@ -143,6 +143,12 @@ public static class SceneSetup
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
+		Elements(config, "PerkSlotsAllToHideOrShow", 3);
+		config.ItemsPredlog_LIST = (RectTransform)Object("ItemsPredlog_LIST", Object("Viewport", Object("SlotPredlog", config.gameObject))).transform;
+		Object("ListStart", config.ItemsPredlog_LIST.gameObject);
+		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
+		config.ItemPredlogPrefab = Prefab("ItemPredlog", typeof(PredlogItem));
+		config.ItemPredlogPrefab.tag = "ItemInventory";
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -212,7 +218,8 @@ public static class SceneSetup
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		Elements(message, "Btns", 3);
 		Object("H_Notify", canvas).AddComponent<H_Notify>();
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
 		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
@@ -225,8 +232,14 @@ public static class SceneSetup
 		Object("Skills", canvas).AddComponent<Skills>();
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
-			Elements(trum, field, 10);
-		Object("UI_Hold", windows).AddComponent<UI_Hold>();
+			Elements(trum, field, 11);
+		(ui.UI_trum_storage_market = Object("TradeWindow", canvas)).SetActive(false);
+		UI_Hold hold = Object("UI_Hold", windows).AddComponent<UI_Hold>();
+		ui.UI_Hold_Window = hold.gameObject;
+		hold.ItemList = Object("ItemList", hold.gameObject);
+		Object("Item", hold.ItemList).AddComponent<Hold_Item>().gameObject.AddComponent<PredlogItem>().gameObject.SetActive(false);
+		hold.ContentList = config.ItemsPredlog_LIST.gameObject;
+		Elements(hold, "Trum_Categories", 6);
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
@@ -238,6 +251,6 @@ public static class SceneSetup
 		Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
 		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
-		windows.SetActive(false);
+		for (int i = 0; i < windows.transform.childCount; i++) windows.transform.GetChild(i).gameObject.SetActive(false);
 	}
 }

@@ -60,9 +60,9 @@ namespace UnityEngine
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, Update);
 			foreach (var c in coroutines.ToList()) Step(c);
 			coroutines.RemoveAll(c => c.done);
-			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, LateUpdate);
 			foreach (var d in pendingDestroy.ToList())
 				if (d.due <= Time.time) { pendingDestroy.Remove(d); DestroyNow(d.obj, true); }
+			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, LateUpdate);
 			Time.Advance();
 			Input.EndFrame();
 		}
