@@ -145,6 +145,7 @@ public static class SceneSetup
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
 		Elements(config, "PerkSlotsAllToHideOrShow", 3);
+		Elements(config, "Hire_Price_output", 3);
 		config.ItemsPredlog_LIST = (RectTransform)Object("ItemsPredlog_LIST", Object("Viewport", Object("SlotPredlog", config.gameObject))).transform;
 		Object("ListStart", config.ItemsPredlog_LIST.gameObject);
 		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
@@ -205,6 +206,7 @@ public static class SceneSetup
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
 		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
+		(ui.UI_FactionBtnChange = Object("UI_FactionBtnChange", ui.gameObject).AddComponent<EquipSlot_new>()).EquipType = AWE_global.SlotType.Fraction;
 		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
 		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
@@ -262,7 +264,7 @@ public static class SceneSetup
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
 			Elements(trum, field, 11);
-		(ui.UI_trum_storage_market = Object("TradeWindow", canvas)).SetActive(false);
+		ui.UI_trum_storage_market = trum.gameObject;
 		UI_Hold hold = Object("UI_Hold", windows).AddComponent<UI_Hold>();
 		ui.UI_Hold_Window = hold.gameObject;
 		hold.ItemList = Object("ItemList", hold.gameObject);
@@ -278,6 +280,7 @@ public static class SceneSetup
 		foreach (Image crew in team.team_paru.Concat(team.team_abor).Concat(team.team_case)) crew.gameObject.AddComponent<Dragable>();
 		Elements(team, "GradeButtons", 12);
 		Elements(team, "MoveBtns", 23);
+		team.FlyPrefab = Prefab("Fly", typeof(flyAnim));
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
@@ -292,7 +295,8 @@ public static class SceneSetup
 		foreach (int flag in new[] { 3, 4 }) otherShipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
 		Object("TUT", canvas).AddComponent<TUT>();
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
-		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		H_InterfacePresetup presetup = Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		trum.transform.SetParent(presetup.transform);
 		for (int i = 0; i < windows.transform.childCount; i++) windows.transform.GetChild(i).gameObject.SetActive(false);
 	}
 }

@@ -472,7 +472,7 @@ public class UI_Hold : MonoBehaviour
             }
             if (intAmountToShow != 0) //Обновляем цену
             {
-                singletne.ItemAmountParam.text = (Convert.ToInt32(singletne.ItemAmountParam.text) + currentAmountValue).ToString();
+                singletne.ItemAmountParam.text = intAmountToShow.ToString();
 
                 singletne.ItemPriceParam.text = (singletne.seletdedItem.t_curr._Price_SELL.Get() * intAmountToShow).ToString();
                 singletne.ItemWeightParam.text = Math.Ceiling((singletne.seletdedItem.t_curr._Mass / 100f) * intAmountToShow).ToString();
