@@ -91,25 +91,27 @@ public class TownTests
 		return null;
 	}
 
-	// The rules under the jobs, in-process in the same port: the market's buy with materials (no button calls
-	// BUY_TOVAR_MOBILE), a rank upgrade offered only with the experience it costs, a locked slot bought for piastres.
+	// The rules under the jobs, in-process: the market's buy with materials (no button calls BUY_TOVAR_MOBILE),
+	// a rank upgrade offered only with the experience it costs, a locked slot bought for piastres.
 	[Fact]
 	public void BuyingTakesMaterialsGradesNeedExperienceALockedSlotIsBought()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
 		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+		Player.Reset();
 		SceneSetup.Boot();
-		foreach (string command in InPort) Commands.Run(command);
 		Tovar cannon = Item("Cannon_12lb"), planks = Item("Planks");
+		ConfigPanel.ChangePiastr(2000);
+		int piastres = ConfigPanel.Piastr.Get();
 		Assert.False(ConfigPanel.Singleton.BUY_TOVAR_MOBILE(cannon));
 		Assert.Equal("Not enough materials", H_Message.singletone.MessageText.text);
 		ConfigPanel.AddTovarUNIVERSAL(planks._SysIndex, 6, 0);
 		Assert.True(ConfigPanel.Singleton.BUY_TOVAR_MOBILE(cannon));
-		Assert.Equal(1100, ConfigPanel.Piastr.Get());
+		Assert.Equal(piastres - 900, ConfigPanel.Piastr.Get());
 		Assert.Equal(1, ConfigPanel.GetTowarCountUNIVERSAL(planks._SysIndex));
 		Assert.Equal(1, ConfigPanel.GetTowarCountUNIVERSAL(cannon._SysIndex));
 
-		ConfigPanel.ChangeXpPoints(-10);
+		ConfigPanel.ChangeXpPoints(-ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex));
 		Team_managment_new.singletone.Refresh();
 		Assert.False(Team_managment_new.singletone.GradeButtons[0].activeSelf);
 		ConfigPanel.ChangeXpPoints(1);
@@ -122,6 +124,6 @@ public class TownTests
 		Assert.Equal("Open this slot?", H_Message.singletone.MessageText.text);
 		H_Message.singletone.Act_Btn_1();
 		Assert.True(perk.BuyedPerkSlot);
-		Assert.Equal(850, ConfigPanel.Piastr.Get());
+		Assert.Equal(piastres - 1150, ConfigPanel.Piastr.Get());
 	}
 }
