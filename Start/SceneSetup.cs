@@ -212,6 +212,12 @@ public static class SceneSetup
 		GameObject windows = Object("Windows", canvas);
 		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
 		(ui.UI_FactionBtnChange = Object("UI_FactionBtnChange", ui.gameObject).AddComponent<EquipSlot_new>()).EquipType = AWE_global.SlotType.Fraction;
+		ui.UI_FactionBtnChange.Auto_InedxNumber = ui.UI_FactionBtnChange.MyMainLink = 54;
+		config.AllSlots_New[54].EquipType = AWE_global.SlotType.Fraction;
+		FactionChangeMobile faction = Object("FactionChange", canvas).AddComponent<FactionChangeMobile>();
+		(ui.UI_faction_change_mobile = faction.gameObject).SetActive(false);
+		typeof(FactionChangeMobile).GetField("factionEquipSlot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, ui.UI_FactionBtnChange);
+		typeof(FactionChangeMobile).GetField("factionItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, Prefab("FactionItem", typeof(Toggle), typeof(CanvasGroup), typeof(CustomizeItemMobile)).GetComponent<CustomizeItemMobile>());
 		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
 		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();

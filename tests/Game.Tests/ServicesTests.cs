@@ -60,6 +60,20 @@ public class ServicesTests
 	}
 
 	[Fact]
+	public void AFactionFlagBoughtInThePortIsHoistedAndStaysWithTheSails()
+	{
+		string output = GameRun.Play(GameRun.NewDataDir(), "frames 10", "click TownDetector.Enter_TOWN", "click ConfigPanel.Call_Trum_Store_Storage",
+			"click NEW_UI_aditional.onHoldPointUP 1", "click UI_Hold.SelectCategory 1", "click Hold_Item.SelectItem true", "click UI_Hold.SellOne",
+			"click ConfigPanel.Call_BACK", "click ConfigPanel.Call_BACK", "click ConfigPanel.CallFactionChange", "type CustomizeItemMobile.toggle true",
+			"click ConfigPanel.Call_BACK", "click ConfigPanel.CallFactionChange", "show", "click ConfigPanel.Call_BACK", "click ConfigPanel.CallEquipment",
+			"click EquipSlot_new.ClickME", "show");
+		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline);
+		Assert.Equal("1500", GameRun.Screen(shows[1], "PiastrOutput"));
+		Assert.Equal("Pirate flag", GameRun.Screen(shows[1], "factionTitleText"));
+		Assert.Equal("Linen sails", GameRun.Screen(shows[2], "DescName"));
+	}
+
+	[Fact]
 	public void TheFactionOfficeOpensOnlyInAPort()
 	{
 		string output = GameRun.Play(GameRun.NewDataDir(), "click QWEST_window.CallWindow", "show");

@@ -83,6 +83,16 @@ public class TownTests
 		Assert.Equal("1700", GameRun.Screen(shows[2], "PiastrOutput"));
 	}
 
+	[Fact]
+	public void SellingTenWithFiveInTheHoldPaysNothingAndKeepsTheFive()
+	{
+		string[] shows = Shows("click NEW_UI_aditional.onHoldPointUP 0", "click UI_Hold.SelectCategory 6", "click Hold_Item.SelectItem true",
+			"click UI_Hold.SelectAmount 1", "click UI_Hold.SellOne", "show");
+		Assert.Equal("SELL 10", GameRun.Screen(shows[1], "SellOneTitle"));
+		Assert.Equal("5", GameRun.Screen(shows[1], "ItemAmountParam"));
+		Assert.Equal("2000", GameRun.Screen(shows[1], "PiastrOutput"));
+	}
+
 	static Tovar Item(string id)
 	{
 		Transform all = ConfigPanel.Singleton.TowarsList;

@@ -460,6 +460,7 @@ public partial class ConfigPanel : MonoBehaviour
 
 	public void SELL_Selected (int amount)
 	{
+		if (GetTowarCountUNIVERSAL(LAST_InList._SysIndex, LAST_ListStorage==true && Events.Town_Event!=null ? Events.Town_Event.SaveIndex : 0) >= amount)
    ChangePiastr(Mathf.RoundToInt(PredlogItem.CURRENT._Price_SELL.Get() * Events.InTown_serv_OFFER) * amount, true);
 		if (LAST_ListClicked) 
 			if (LAST_InList != null) {
