@@ -57,6 +57,7 @@ namespace UnityEngine
 			var list = Components(false).OfType<MonoBehaviour>().ToList();
 			foreach (var mb in list) if (Live(mb) && !mb.started) { mb.started = true; Call(mb, Start); }
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, FixedUpdate);
+			foreach (var body in Components(false).OfType<Rigidbody>().ToList()) body.Step(Time.fixedDeltaTime);
 			foreach (var mb in list) if (Live(mb) && mb.started) Call(mb, Update);
 			foreach (var c in coroutines.ToList()) Step(c);
 			coroutines.RemoveAll(c => c.done);
@@ -127,6 +128,7 @@ namespace UnityEngine
 			if (obj is GameObject g)
 			{
 				if (callbacks && g.activeInHierarchy) Walk(g, false, true);
+				g._active = false; // as in Unity, an object being destroyed is no longer active in its OnDestroy
 				var tree = g.Tree(true).ToList();
 				if (callbacks) foreach (var c in tree.SelectMany(x => x.comps).ToList()) if (c.awoken && c is MonoBehaviour mb) Call(mb, OnDestroy);
 				g.transform._parent?.children.Remove(g.transform);

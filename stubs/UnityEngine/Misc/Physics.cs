@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: physics with no colliders, so a ray finds nothing; bodies hold their values.
+// Stand-in for the Unity engine: physics with no colliders, so a ray finds nothing; bodies move by their velocities.
 namespace UnityEngine
 {
 	public static class Physics
@@ -41,12 +41,14 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 	}
 
-	// Velocity changes as the forces say; nothing integrates it (no physics step).
+	// Velocity changes as the forces say; each physics step (after FixedUpdate) moves the body by it, less its drag.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
 		public bool isKinematic { get; set; }
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 
@@ -65,5 +67,15 @@ namespace UnityEngine
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(transform.rotation * torque, mode);
 		public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddRelativeTorque(new Vector3(x, y, z), mode);
 		public void MovePosition(Vector3 position) => transform.position = position;
+
+		internal void Step(float dt)
+		{
+			if (isKinematic) return;
+			velocity *= Mathf.Clamp01(1f - drag * dt);
+			angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+			transform.position += velocity * dt;
+			if (angularVelocity != Vector3.zero)
+				transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized) * transform.rotation;
+		}
 	}
 }

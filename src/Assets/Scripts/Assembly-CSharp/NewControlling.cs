@@ -243,6 +243,10 @@ public class NewControlling : MonoBehaviour
 	public void Manual_Shoot()
 	{
 		Ship ship = T_Core.MyShip;
+		if (TUT.TUT_enabled && (TUT.step == 2.1f || TUT.step == 3f))
+		{
+			TUT.step = TUT.step == 3f ? 4f : 2.2f; // the tutorial's steps that wait for the shoot button
+		}
 		if (SelectedAmunition == null || SelectedAmunition_index < 0 || ConfigPanel.Unvrs_item_Count[SelectedAmunition_index].Get() <= 0)
 		{
 			return;
