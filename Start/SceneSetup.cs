@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -123,7 +124,7 @@ public static class SceneSetup
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
 		H_camera mainCamera = Object("H_Camera_Main", managers).AddComponent<H_camera>();
-		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
+		H_camera mapCamera = Object("H_Camera_Map", managers).AddComponent<H_camera>();
 
 		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
 		items.prefTowar = Prefab("Towar", typeof(Tovar));
@@ -143,6 +144,7 @@ public static class SceneSetup
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
+		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -163,6 +165,7 @@ public static class SceneSetup
 		Elements(tcore, "BigExplose", 2);
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
+		Elements(tcore.SingletoneMobile, "waterAnim", 28);
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
@@ -200,6 +203,8 @@ public static class SceneSetup
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
 		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
+		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
+		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
 		Elements(settings, "Resol", 9);
 		Elements(settings, "AA", 3);
@@ -211,33 +216,72 @@ public static class SceneSetup
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
+		typeof(Settings_mobile).GetField("googlePlayButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
+		typeof(Settings_mobile).GetField("androidAchievesButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
+		GameObject logInIcon = Object("LogInIcon", settingsMobile.GetComponentInChildren<GPGSButton>().gameObject);
+		logInIcon.SetActive(false);
+		Object("SignInLabel", logInIcon).AddComponent<Text>().text = "not_signed_in";
+		typeof(GPGSButton).GetField("logInIcon", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile.GetComponentInChildren<GPGSButton>(), logInIcon);
 		Object("H_profile", canvas).AddComponent<H_profile>();
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>();
-		Object("H_Notify", canvas).AddComponent<H_Notify>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		(message.MsgWin = Object("MsgWin", message.gameObject)).SetActive(false);
+		GameObject messageBody = Object("MessageWindow", message.gameObject);
+		typeof(BaseWindow).GetField("windowBody", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(message, messageBody);
+		message.MessageText = Object("MessageText", messageBody).AddComponent<Text>();
+		message.Btns = new[] { Object("Btn1", messageBody).AddComponent<Button>(), Object("Btn2", messageBody).AddComponent<Button>(), Object("Btn3", messageBody).AddComponent<Button>() };
+		message.Btns[0].onClick.AddListener(message.Act_Btn_1);
+		message.Btns[1].onClick.AddListener(message.Act_Btn_2);
+		message.Btns[2].onClick.AddListener(message.Act_Btn_3);
+		messageBody.SetActive(false);
+		H_Notify notify = Object("H_Notify", canvas).AddComponent<H_Notify>();
+		Elements(notify, "Notify", 9);
+		Elements(notify, "NotifyIcon", 9);
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
-		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
+		QWEST_window qwest = Object("QWEST_window", canvas).AddComponent<QWEST_window>();
+		qwest.MyWindow = Object("MyWindow", qwest.gameObject);
+		qwest.MyWindow.SetActive(false);
+		foreach (string field in new[] { "Fraction_spec_button", "qwests_titles", "qwests_buttons", "qwests_available" })
+			Elements(qwest, field, field == "Fraction_spec_button" ? 9 : 10);
 		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
 		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
 		resultWin.MySelf.SetActive(false);
+		Elements(resultWin, "Choose", 5);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
 		Elements(journal, "ReputationICONS", 5);
 		Elements(journal, "Reputation_Percent", 5);
-		Object("Skills", canvas).AddComponent<Skills>();
+		foreach (string field in new[] { "Status_StatePoints", "Status_StateName", "Status_Flags", "Status_Progress" })
+			Elements(journal, field, 9);
+		Skills skills = Object("Skills", canvas).AddComponent<Skills>();
+		foreach (string field in new[] { "ButtonsPos", "ButtonsLOCK", "SkillLevelTexts", "SkillLevelPrices", "SkillLevelImages", "LearnedRepair", "LearnedHeal", "LearnedShoot", "LearnedArtef", "LearnedSail", "LearnedAbord" })
+			Elements(skills, field, field.StartsWith("Button") ? 12 : 4);
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
-			Elements(trum, field, 10);
+			Elements(trum, field, 11);
 		Object("UI_Hold", windows).AddComponent<UI_Hold>();
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
 		Elements(team, "team_hire", 4);
+		foreach (string field in new[] { "team_rest", "team_wund", "team_paru", "team_abor", "team_case", "count_rest", "count_wund", "count_paru", "count_abor", "count_case", "price_hire" })
+			Elements(team, field, 5);
+		foreach (Image crew in team.team_paru.Concat(team.team_abor).Concat(team.team_case)) crew.gameObject.AddComponent<Dragable>();
+		Elements(team, "GradeButtons", 12);
+		Elements(team, "MoveBtns", 23);
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
-		Object("H_Network", canvas).AddComponent<H_Network>();
+		Monetiz_Bought bought = Object("Monetiz_Bought", canvas).AddComponent<Monetiz_Bought>();
+		ui.UI_monetization_bougth = bought.gameObject;
+		Elements(bought, "TowImage", 5);
+		bought.gameObject.SetActive(false);
+		H_Network network = Object("H_Network", canvas).AddComponent<H_Network>();
+		(network.NewChatInput = Object("NewChatInput", network.gameObject).AddComponent<InputField>()).gameObject.SetActive(false);
+		network.OtherShipOnMap_Prefab = Prefab("OtherShipOnMap", typeof(SpriteRenderer), typeof(MapShip));
+		Transform otherShipFlags = Object("Model", network.OtherShipOnMap_Prefab).transform;
+		foreach (int flag in new[] { 3, 4 }) otherShipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
 		TUT tut = Object("TUT", canvas).AddComponent<TUT>();
 		Elements(tut, "TutorImages", 15);
 		Octopus_kraken kraken = Prefab("Location_tutor4", typeof(Ship), typeof(Octopus_kraken)).GetComponent<Octopus_kraken>();
