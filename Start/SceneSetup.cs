@@ -144,6 +144,7 @@ public static class SceneSetup
 		config.AllSlots_New = EquipSlots(Object("EquipSlots", managers));
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
+		Elements(config, "PerkSlotsAllToHideOrShow", 3);
 		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
@@ -182,6 +183,7 @@ public static class SceneSetup
 		Elements(location, "PlayerSpoun", 7);
 		Elements(location, "Prefabs", 101);
 		location.Prefabs[100].AddComponent<ShipSpoun>();
+		location.Prefabs[81].name = "StarsTarget";
 		location.Loca_Holder = Prefab("Location");
 		Object("WeatherController", managers).AddComponent<WeatherController>();
 		Object("H_Achieves", managers).AddComponent<H_Achieves>();
@@ -248,12 +250,28 @@ public static class SceneSetup
 		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
 		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
 		resultWin.MySelf.SetActive(false);
+		foreach (string field in new[] { "EventTitle", "mainText", "TrophyToChoose" })
+			typeof(M_Event_ResultWin).GetField(field).SetValue(resultWin, Object(field, resultWin.MySelf).AddComponent<Text>());
 		Elements(resultWin, "Choose", 5);
+		foreach (Button choice in resultWin.Choose) choice.transform.SetParent(resultWin.MySelf.transform, false);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
 		Elements(journal, "ReputationICONS", 5);
 		Elements(journal, "Reputation_Percent", 5);
 		foreach (string field in new[] { "Status_StatePoints", "Status_StateName", "Status_Flags", "Status_Progress" })
 			Elements(journal, field, 9);
+		(ui.UI_Journal = Object("UI_Journal", journal.gameObject)).SetActive(false);
+		foreach (string page in new[] { "Task", "Task_describe", "Legend", "Goods", "Statistic" })
+			typeof(Journal).GetField(page).SetValue(journal, Object(page, ui.UI_Journal));
+		foreach (GameObject page in new[] { journal.Task_describe, journal.Legend, journal.Goods, journal.Statistic }) page.SetActive(false);
+		foreach (var (field, count, page) in new[] { ("Task_List", 10, journal.Task), ("Legend_List", 10, journal.Legend), ("Goods_List", 3, journal.Goods), ("Goods_Tovars", 9, journal.Goods), ("Statistic_Text", 15, journal.Statistic) })
+		{
+			Elements(journal, field, count);
+			foreach (object row in (Array)typeof(Journal).GetField(field).GetValue(journal)) (row is GameObject g ? g.transform : ((Component)row).transform).SetParent(page.transform, false);
+		}
+		foreach (var (field, page) in new[] { ("Task_pages_out", journal.Task), ("Task_ev_desc", journal.Task_describe), ("Legend_pages_out", journal.Legend), ("Legend_Describe", journal.Legend), ("Goods_pages_out", journal.Goods) })
+			typeof(Journal).GetField(field).SetValue(journal, Object(field, page).AddComponent<Text>());
+		journal.Task_show_on_map = Object("Task_show_on_map", journal.Task_describe).AddComponent<Toggle>();
+		journal.Task_show_on_map.onValueChanged.AddListener(journal.OnTaskMakeActiveValueChanged);
 		Skills skills = Object("Skills", canvas).AddComponent<Skills>();
 		foreach (string field in new[] { "ButtonsPos", "ButtonsLOCK", "SkillLevelTexts", "SkillLevelPrices", "SkillLevelImages", "LearnedRepair", "LearnedHeal", "LearnedShoot", "LearnedArtef", "LearnedSail", "LearnedAbord" })
 			Elements(skills, field, field.StartsWith("Button") ? 12 : 4);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // J19 events and quests, J20 the journal, J21 the tutorial.
@@ -14,6 +15,33 @@ public class QuestTests
 		"click M_Event_ResultWin.BgOnPointerDown", "frames 300", "show", "click M_Event_ResultWin.BgOnPointerDown", "frames 800", "show",
 		"click M_Event_ResultWin.BgOnPointerDown", "frames 300", "show" };
 
+	// after the tutorial the ship comes to Janetta: its note tapped away, the team lesson left with Back, the quests there are offered
+	static readonly string[] InJanetta = { "click M_Event_ResultWin.BgOnPointerDown", "frames 10", "click ConfigPanel.Call_BACK", "frames 20", "show" };
+
+	static string[] Run(string data, params string[] commands) => Screens(GameRun.Play(data, Tutorial.Concat(InJanetta).Concat(commands).ToArray())).Skip(7).ToArray();
+
+	[Fact]
+	public void QuestDialogsAcceptedGiveTheirRewardsAdvanceTheEventsAndSaveAVisitAdvancesOneAndADeclinedOneIsDisabled()
+	{
+		string data = GameRun.NewDataDir();
+		string[] screens = Run(data, "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "show", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+			"show", "click M_Event_ResultWin.BgOnPointerDown", "frames 100", "show", "click Journal.Choose_Btn_Act 0", "click M_Event_ResultWin.BgOnPointerDown",
+			"frames 60", "show", "click QWEST_window.CallWindow", "click QWEST_window.Run_QWEST 0", "frames 10", "show", "click M_Event_ResultWin.DeclineBtnAct", "frames 60", "show");
+		Assert.Equal("Rum for Amelia", GameRun.Screen(screens[0], "EventTitle"));
+		Assert.Equal("+5", GameRun.Screen(screens[0], "Child0"));
+		Assert.Equal("The old wreck", GameRun.Screen(screens[1], "EventTitle"));
+		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[2], "EventTitle"));
+		Assert.Equal("Choose your reward", GameRun.Screen(screens[3], "TrophyToChoose"));
+		Assert.Equal("1,400", GameRun.Screen(screens[4], "PiastrOutputMobile"));
+		Assert.Equal("Hunt a patrol", GameRun.Screen(screens[5], "EventTitle"));
+		Assert.Equal("Taken", GameRun.Screen(screens[5], "qwests_available0"));
+		Assert.Null(GameRun.Screen(screens[6], "EventTitle"));
+		Assert.Equal("Available", GameRun.Screen(screens[6], "qwests_available0"));
+		Assert.Equal(1400, GameRun.SavedInt(data, "nw_save0.save", 159));
+		Assert.Equal(4, GameRun.SavedInt(data, "nw_save2.save", 197));
+		Assert.Equal(0, GameRun.SavedInt(data, "nw_save2.save", 248));
+	}
+
 	[Fact]
 	public void TheTutorialRunsByItselfThroughItsStepsToTheSaveAndTheReloadIntoTheRealGame()
 	{
@@ -26,7 +54,7 @@ public class QuestTests
 		Assert.Equal("The sea is yours, captain. ", GameRun.Screen(screens[5], "mainText"));
 		Assert.Equal("Leave tutorial", GameRun.Screen(screens[5], "MenuTutorBtnTitle"));
 		Assert.Equal("Tutorial", GameRun.Screen(screens[6], "MenuTutorBtnTitle"));
-		Assert.Equal("1 January 1700", GameRun.Screen(screens[6], "DateOutput"));
+		Assert.Equal("The market buys and sells goods", GameRun.Screen(screens[6], "mainText"));
 		string[] settings = File.ReadAllLines(Path.Combine(data, "nw_settings.save"));
 		Assert.Equal("True", settings[settings.Length - 10]);
 		string second = GameRun.Play(data, "frames 100", "show");

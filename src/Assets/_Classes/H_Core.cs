@@ -670,6 +670,7 @@ public class H_Core : MonoBehaviour
 				T_Core.MyShip.GetComponent<Collider>().enabled = false;
 				T_Core.MyShip.GetComponent<Rigidbody>().isKinematic = true;
 				NewGlobalMap.singletone.gameObject.SetActive(true);
+				if (T_Core.MyShip.DEFEATED) T_Core.HEAL_SHIP(false);
 				foreach (GameObject shp in Ship.ShipsArray) {
 					if (shp != T_Core.MyShip.gameObject && !shp.GetComponent<Ship>().IsTower) {
 						Destroy(shp);
