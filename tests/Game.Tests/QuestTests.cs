@@ -43,6 +43,32 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void TheJournalShowsTasksLegendsGoodsWhereToBuyThemFactionsAndStatisticsAndClosingSaves()
+	{
+		string data = GameRun.NewDataDir();
+		string[] screens = Run(data, "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+			"click M_Event_ResultWin.BgOnPointerDown", "frames 100", "click Journal.Choose_Btn_Act 1", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+			"click NEW_UI_aditional.Call_Journal", "click Journal.Task_refresh", "click Journal.Task_List_Click 0", "show", "click Journal.Legend_refresh", "show",
+			"click Journal.Goods_category 0", "show", "click Journal.Goods_category 2", "click Journal.Goods_Show_Descr 0", "show",
+			"click Journal.Status_Refresh", "click Journal.Statistic_Refresh", "show",
+			"click Journal.Task_refresh", "click Journal.Task_List_Click 0", "type Journal.Task_show_on_map false", "click Journal.Close_Journal", "frames 60", "show");
+		Assert.Equal("Rum for Amelia", GameRun.Screen(screens[1], "Task_List0"));
+		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[1], "Task_List1"));
+		Assert.Equal("Bring 5 rum to {Amelia}", GameRun.Screen(screens[1], "Task_ev_desc"));
+		Assert.Contains("Legend_Describe: 1 January 1700:\nAn old sailor tells of a beast that drags ships under.", screens[2]);
+		Assert.Contains("Child0: 10\n", screens[3]);
+		Assert.Equal("1,000", GameRun.Screen(screens[3], "PiastrOutputMobile"));
+		Assert.Equal("Rum", GameRun.Screen(screens[4], "DescName"));
+		Assert.Contains("You can buy it in:\n\nJanetta", screens[4]);
+		Assert.Equal("Neutral", GameRun.Screen(screens[5], "Status_StateName0"));
+		Assert.Equal("1", GameRun.Screen(screens[5], "Statistic_Text2"));
+		Assert.Null(GameRun.Screen(screens[6], "Task_List0"));
+		string[] events = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Events_NEW.txt")).Split("END_")[0].Split("NEW_EVNT ").Skip(1).ToArray();
+		string[] quests = File.ReadAllLines(Path.Combine(data, "nw_save2.save"));
+		Assert.Equal("False", quests[quests.Length - events.Length + Array.FindIndex(events, e => e.StartsWith("Q_RumRun"))]);
+	}
+
+	[Fact]
 	public void TheTutorialRunsByItselfThroughItsStepsToTheSaveAndTheReloadIntoTheRealGame()
 	{
 		string data = GameRun.NewDataDir();
