@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 // J19 events and quests, J20 the journal, J21 the tutorial.
@@ -66,6 +68,44 @@ public class QuestTests
 		string[] events = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Events_NEW.txt")).Split("END_")[0].Split("NEW_EVNT ").Skip(1).ToArray();
 		string[] quests = File.ReadAllLines(Path.Combine(data, "nw_save2.save"));
 		Assert.Equal("False", quests[quests.Length - events.Length + Array.FindIndex(events, e => e.StartsWith("Q_RumRun"))]);
+	}
+
+	[Fact]
+	public void EventRulesHoursEnableAnEventKillsAreCountedAndARewardNotChosenIsNotGiven()
+	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+		Player.Reset();
+		SceneSetup.Boot();
+		Commands.Run("click H_Menu.MM_PlayTutorial");
+		Commands.Run("frames 20");
+		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
+		NewGlobalMap.DayProcAdd(1f, true);
+		NewGlobalMap.DayProcAdd(1f, true);
+		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
+		NewGlobalMap.DayProcAdd(1f, true);
+		Assert.Equal(1, Event("Q_Bounty").ENABLE.Get());
+		Assert.Equal(0, Event("Ev_Rumors").ENABLE.Get());
+
+		NewEvent bounty = Event("Q_Bounty");
+		bounty.EXE.Set(3);
+		bounty.SCR[3].param_int_save.Set(1);
+		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
+		Assert.Null(Events.ShowText_Event);
+		bounty.SCR[3].param_int_save.Set(2);
+		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
+		Assert.Same(bounty, Events.ShowText_Event);
+		M_Event_ResultWin.singletone.AcceptBtnAct();
+		Assert.Equal(1600, ConfigPanel.Piastr.Get());
+
+		NewEvent wreck = Event("Q_Wreck");
+		wreck.EXE.Set(4);
+		Events.Singletone.NEW_DisablingEnablingEventsPoint(wreck, false, false);
+		Assert.True(M_Event_ResultWin.RequireChoose);
+		M_Event_ResultWin.singletone.AcceptBtnAct();
+		Assert.Equal(1600, ConfigPanel.Piastr.Get());
+		Assert.Equal(0, ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
+		Assert.Equal(0, wreck.ENABLE.Get());
 	}
 
 	[Fact]
