@@ -95,16 +95,18 @@ public class QuestTests
 		bounty.SCR[3].param_int_save.Set(2);
 		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
 		Assert.Same(bounty, Events.ShowText_Event);
+		int piastres = ConfigPanel.Piastr.Get();
 		M_Event_ResultWin.singletone.AcceptBtnAct();
-		Assert.Equal(1600, ConfigPanel.Piastr.Get());
+		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
 
 		NewEvent wreck = Event("Q_Wreck");
 		wreck.EXE.Set(4);
 		Events.Singletone.NEW_DisablingEnablingEventsPoint(wreck, false, false);
 		Assert.True(M_Event_ResultWin.RequireChoose);
+		int pearls = ConfigPanel.GetTowarCountUNIVERSAL(8, 0);
 		M_Event_ResultWin.singletone.AcceptBtnAct();
-		Assert.Equal(1600, ConfigPanel.Piastr.Get());
-		Assert.Equal(0, ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
+		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
+		Assert.Equal(pearls, ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
 		Assert.Equal(0, wreck.ENABLE.Get());
 	}
 
