@@ -145,7 +145,13 @@ public static class SceneSetup
 		config.TowarsList = items.transform;
 		Elements(config, "HerbListIconsAsTextures", 20);
 		Elements(config, "PerkSlotsAllToHideOrShow", 3);
+		Elements(config, "Hire_Price_output", 3);
+		config.ItemsPredlog_LIST = (RectTransform)Object("ItemsPredlog_LIST", Object("Viewport", Object("SlotPredlog", config.gameObject))).transform;
+		Object("ListStart", config.ItemsPredlog_LIST.gameObject);
 		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
+		(config.BackBtn = Object("BackBtn", config.gameObject)).SetActive(false);
+		config.ItemPredlogPrefab = Prefab("ItemPredlog", typeof(PredlogItem));
+		config.ItemPredlogPrefab.tag = "ItemInventory";
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -164,6 +170,7 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		Elements(tcore, "BigExplose", 2);
+		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
 		Elements(tcore.SingletoneMobile, "waterAnim", 28);
@@ -171,6 +178,8 @@ public static class SceneSetup
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
+		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
+		(controls.Morale = Object("Morale", controls.gameObject).AddComponent<Slider>()).maxValue = 100f;
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
@@ -201,10 +210,12 @@ public static class SceneSetup
 		map.MapHider = Prefab("MapHider", typeof(SpriteRenderer), typeof(MapHider));
 		Elements(map, "AllMapSliced", 512);
 		Elements(map, "FractionFlags", 9);
+		Elements(map, "WayPoints", 270);
 
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
 		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
+		(ui.UI_FactionBtnChange = Object("UI_FactionBtnChange", ui.gameObject).AddComponent<EquipSlot_new>()).EquipType = AWE_global.SlotType.Fraction;
 		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
 		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
@@ -214,6 +225,7 @@ public static class SceneSetup
 		settings.KeysArray = new int[30];
 		settings.cam_main = settings.mainCam = settings.zoomCam = settings.cam_zoom = mainCamera;
 		settings.cam_map = mapCamera;
+		(settings.SettingsWindow = Object("SettingsWindow", settings.gameObject)).SetActive(false);
 		Settings_mobile settingsMobile = Object("Settings_mobile", canvas).AddComponent<Settings_mobile>();
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
@@ -278,7 +290,13 @@ public static class SceneSetup
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
 			Elements(trum, field, 11);
-		Object("UI_Hold", windows).AddComponent<UI_Hold>();
+		ui.UI_trum_storage_market = trum.gameObject;
+		UI_Hold hold = Object("UI_Hold", windows).AddComponent<UI_Hold>();
+		ui.UI_Hold_Window = hold.gameObject;
+		hold.ItemList = Object("ItemList", hold.gameObject);
+		Object("Item", hold.ItemList).AddComponent<Hold_Item>().gameObject.AddComponent<PredlogItem>().gameObject.SetActive(false);
+		hold.ContentList = config.ItemsPredlog_LIST.gameObject;
+		Elements(hold, "Trum_Categories", 6);
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
@@ -288,6 +306,7 @@ public static class SceneSetup
 		foreach (Image crew in team.team_paru.Concat(team.team_abor).Concat(team.team_case)) crew.gameObject.AddComponent<Dragable>();
 		Elements(team, "GradeButtons", 12);
 		Elements(team, "MoveBtns", 23);
+		team.FlyPrefab = Prefab("Fly", typeof(flyAnim));
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
@@ -318,7 +337,8 @@ public static class SceneSetup
 		kraken.Attack.DmgEndAfterSec = 5f;
 		kraken.Attack.DmdDestroyAfter = false;
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
-		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
-		windows.SetActive(false);
+		H_InterfacePresetup presetup = Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		trum.transform.SetParent(presetup.transform);
+		for (int i = 0; i < windows.transform.childCount; i++) windows.transform.GetChild(i).gameObject.SetActive(false);
 	}
 }

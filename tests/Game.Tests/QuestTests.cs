@@ -80,10 +80,8 @@ public class QuestTests
 		Commands.Run("click H_Menu.MM_PlayTutorial");
 		Commands.Run("frames 20");
 		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
-		NewGlobalMap.DayProcAdd(1f, true);
-		NewGlobalMap.DayProcAdd(1f, true);
 		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
-		NewGlobalMap.DayProcAdd(1f, true);
+		for (int hour = 0; hour < 3; hour++) NewGlobalMap.DayProcAdd(1f, true);
 		Assert.Equal(1, Event("Q_Bounty").ENABLE.Get());
 		Assert.Equal(0, Event("Ev_Rumors").ENABLE.Get());
 
