@@ -71,7 +71,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void EventRulesHoursEnableAnEventKillsAreCountedAndARewardNotChosenIsNotGiven()
+	public void EventRulesHoursEnableAnEventKillsAreCountedAGuardSunkAdvancesAndARewardNotChosenIsNotGiven()
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
@@ -97,9 +97,23 @@ public class QuestTests
 		M_Event_ResultWin.singletone.AcceptBtnAct();
 		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
 
+		Commands.Run("click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat");
+		Commands.Run("frames 60");
 		NewEvent wreck = Event("Q_Wreck");
-		wreck.EXE.Set(4);
-		Events.Singletone.NEW_DisablingEnablingEventsPoint(wreck, false, false);
+		wreck.EXE.Set(3);
+		Transform list = ShipListLoader.SingletoneEnemy.transform;
+		ShipParams pirate = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).GetComponent<ShipParams>()).First(p => p.ID == "Пират_3");
+		Vector3 at = T_Core.MyShip.transform.position + new Vector3(30f, 0f, 0f);
+		Ship guard = T_Core.MySelf.InitShipAsPlayer(pirate, -1, 0, at.x, at.z, 0f, false, true, 0f, true, true, 0);
+		MicroEvent micro = new GameObject("WreckGuarded").AddComponent<MicroEvent>();
+		micro.MyEvent = wreck;
+		micro.MyCMDindex = 3;
+		guard.transform.SetParent(micro.transform);
+		Commands.Run("frames 100");
+		Assert.Equal(3, wreck.EXE.Get());
+		guard.DEFEATED = true;
+		Commands.Run("frames 100");
+		Assert.Same(wreck, Events.ShowText_Event);
 		Assert.True(M_Event_ResultWin.RequireChoose);
 		int pearls = ConfigPanel.GetTowarCountUNIVERSAL(8, 0);
 		M_Event_ResultWin.singletone.AcceptBtnAct();
