@@ -159,6 +159,8 @@ public static class SceneSetup
 		tcore.Pref_Ranks = new[] { ship, ship, ship, ship, ship, ship, ship, ship };
 		tcore._Telegraph = Prefab("Telegraph", typeof(Telegraph));
 		Object("Model", ship);
+		ship.tag = "Ship";
+		Rigidbody shipBody = ship.AddComponent<Rigidbody>(); shipBody.drag = 8f; shipBody.angularDrag = 8f;
 		ship.GetComponent<Ship>().Telegraph_LEFT = Object("Telegraph_LEFT", ship).AddComponent<Telegraph>();
 		ship.GetComponent<Ship>().Telegraph_RIGHT = Object("Telegraph_RIGHT", ship).AddComponent<Telegraph>();
 		Elements(ship.GetComponent<Ship>(), "Compass", 4);
@@ -167,6 +169,7 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>(), "ArtefactTovar", 4);
 		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
+		Elements(tcore, "BigExplose", 2);
 		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
@@ -189,6 +192,7 @@ public static class SceneSetup
 		Elements(location, "PlayerSpoun", 7);
 		Elements(location, "Prefabs", 101);
 		location.Prefabs[100].AddComponent<ShipSpoun>();
+		location.Prefabs[81].name = "StarsTarget";
 		location.Loca_Holder = Prefab("Location");
 		Object("WeatherController", managers).AddComponent<WeatherController>();
 		Object("H_Achieves", managers).AddComponent<H_Achieves>();
@@ -264,12 +268,28 @@ public static class SceneSetup
 		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
 		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
 		resultWin.MySelf.SetActive(false);
+		foreach (string field in new[] { "EventTitle", "mainText", "TrophyToChoose" })
+			typeof(M_Event_ResultWin).GetField(field).SetValue(resultWin, Object(field, resultWin.MySelf).AddComponent<Text>());
 		Elements(resultWin, "Choose", 5);
+		foreach (Button choice in resultWin.Choose) choice.transform.SetParent(resultWin.MySelf.transform, false);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
 		Elements(journal, "ReputationICONS", 5);
 		Elements(journal, "Reputation_Percent", 5);
 		foreach (string field in new[] { "Status_StatePoints", "Status_StateName", "Status_Flags", "Status_Progress" })
 			Elements(journal, field, 9);
+		(ui.UI_Journal = Object("UI_Journal", journal.gameObject)).SetActive(false);
+		foreach (string page in new[] { "Task", "Task_describe", "Legend", "Goods", "Statistic" })
+			typeof(Journal).GetField(page).SetValue(journal, Object(page, ui.UI_Journal));
+		foreach (GameObject page in new[] { journal.Task_describe, journal.Legend, journal.Goods, journal.Statistic }) page.SetActive(false);
+		foreach (var (field, count, page) in new[] { ("Task_List", 10, journal.Task), ("Legend_List", 10, journal.Legend), ("Goods_List", 3, journal.Goods), ("Goods_Tovars", 9, journal.Goods), ("Statistic_Text", 15, journal.Statistic) })
+		{
+			Elements(journal, field, count);
+			foreach (object row in (Array)typeof(Journal).GetField(field).GetValue(journal)) (row is GameObject g ? g.transform : ((Component)row).transform).SetParent(page.transform, false);
+		}
+		foreach (var (field, page) in new[] { ("Task_pages_out", journal.Task), ("Task_ev_desc", journal.Task_describe), ("Legend_pages_out", journal.Legend), ("Legend_Describe", journal.Legend), ("Goods_pages_out", journal.Goods) })
+			typeof(Journal).GetField(field).SetValue(journal, Object(field, page).AddComponent<Text>());
+		journal.Task_show_on_map = Object("Task_show_on_map", journal.Task_describe).AddComponent<Toggle>();
+		journal.Task_show_on_map.onValueChanged.AddListener(journal.OnTaskMakeActiveValueChanged);
 		Skills skills = Object("Skills", canvas).AddComponent<Skills>();
 		foreach (string field in new[] { "ButtonsPos", "ButtonsLOCK", "SkillLevelTexts", "SkillLevelPrices", "SkillLevelImages", "LearnedRepair", "LearnedHeal", "LearnedShoot", "LearnedArtef", "LearnedSail", "LearnedAbord" })
 			Elements(skills, field, field.StartsWith("Button") ? 12 : 4);
@@ -305,7 +325,23 @@ public static class SceneSetup
 		network.OtherShipOnMap_Prefab = Prefab("OtherShipOnMap", typeof(SpriteRenderer), typeof(MapShip));
 		Transform otherShipFlags = Object("Model", network.OtherShipOnMap_Prefab).transform;
 		foreach (int flag in new[] { 3, 4 }) otherShipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
-		Object("TUT", canvas).AddComponent<TUT>();
+		TUT tut = Object("TUT", canvas).AddComponent<TUT>();
+		Elements(tut, "TutorImages", 15);
+		Octopus_kraken kraken = Prefab("Location_tutor4", typeof(Ship), typeof(Octopus_kraken)).GetComponent<Octopus_kraken>();
+		tut.Location_tutor4 = kraken.gameObject;
+		kraken.Me = kraken.GetComponent<Ship>();
+		kraken.Me.IsTower = true;
+		kraken.gameObject.tag = "Ship";
+		kraken.Me.Sys_config = "SYS_kraken";
+		Elements(kraken, "Laps", 12);
+		kraken.Attack = Object("Attack", kraken.gameObject).AddComponent<Telegraph>();
+		kraken.Attack.WithDamage = true;
+		kraken.Attack.DmgCase = 1500;
+		kraken.Attack.Radius = 8f;
+		kraken.Attack.DmgStartAfterSec = 1f;
+		kraken.Attack.DmgFrecSec = 0.5f;
+		kraken.Attack.DmgEndAfterSec = 5f;
+		kraken.Attack.DmdDestroyAfter = false;
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
 		H_InterfacePresetup presetup = Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
 		trum.transform.SetParent(presetup.transform);
