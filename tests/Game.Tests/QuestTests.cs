@@ -60,7 +60,7 @@ public class QuestTests
 		Assert.Contains("Legend_Describe: 1 January 1700:\nAn old sailor tells of a beast that drags ships under.", screens[2]);
 		Assert.Contains("Child0: 10\n", screens[3]);
 		Assert.Equal("1,000", GameRun.Screen(screens[3], "PiastrOutputMobile"));
-		Assert.Equal("Rum", GameRun.Screen(screens[4], "DescName"));
+		Assert.Equal("Pirate flag", GameRun.Screen(screens[4], "DescName"));
 		Assert.Contains("You can buy it in:\n\nJanetta", screens[4]);
 		Assert.Equal("Neutral", GameRun.Screen(screens[5], "Status_StateName0"));
 		Assert.Equal("1", GameRun.Screen(screens[5], "Statistic_Text2"));
