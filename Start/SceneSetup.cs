@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -123,7 +124,7 @@ public static class SceneSetup
 		Object("MainDirectionLight").AddComponent<Light>();
 		GameObject managers = Object("Managers");
 		H_camera mainCamera = Object("H_Camera_Main", managers).AddComponent<H_camera>();
-		H_camera mapCamera = Object("MapCamera", managers).AddComponent<H_camera>();
+		H_camera mapCamera = Object("H_Camera_Map", managers).AddComponent<H_camera>();
 
 		TowarListLoad items = Object("TowarListLoad", managers).AddComponent<TowarListLoad>();
 		items.prefTowar = Prefab("Towar", typeof(Tovar));
@@ -145,6 +146,14 @@ public static class SceneSetup
 		config.TowarsList = items.transform;
 		(config.BackBtnMobile = Object("BackBtnMobile", config.gameObject).AddComponent<Button>()).gameObject.SetActive(false);
 		Elements(config, "HerbListIconsAsTextures", 20);
+		Elements(config, "PerkSlotsAllToHideOrShow", 3);
+		Elements(config, "Hire_Price_output", 3);
+		config.ItemsPredlog_LIST = (RectTransform)Object("ItemsPredlog_LIST", Object("Viewport", Object("SlotPredlog", config.gameObject))).transform;
+		Object("ListStart", config.ItemsPredlog_LIST.gameObject);
+		config.OffersOutput = Object("OffersOutput", Object("Offers", config.gameObject)).AddComponent<Text>();
+		(config.BackBtn = Object("BackBtn", config.gameObject)).SetActive(false);
+		config.ItemPredlogPrefab = Prefab("ItemPredlog", typeof(PredlogItem));
+		config.ItemPredlogPrefab.tag = "ItemInventory";
 		H_Localization localization = Object("Localization", managers).AddComponent<H_Localization>();
 		localization.LocalizationFilenames = new[] { "Localization" };
 		T_Core tcore = Object("T_Core", managers).AddComponent<T_Core>();
@@ -162,15 +171,16 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>(), "ArtefactOnBoard", 4);
 		Elements(ship.GetComponent<Ship>(), "ArtefactTovar", 4);
 		Elements(ship.GetComponent<Ship>(), "ParusesDamage", 3);
-		ship.GetComponent<Ship>().MyShootPoints = Object("ShootPoints", ship).transform;
-		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, ship.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
-		ship.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", ship).transform;
-		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, ship.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		ship.GetComponent<Ship>().Telegraph_LEFT.Cone = ship.GetComponent<Ship>().Telegraph_RIGHT.Cone = tcore._Telegraph.GetComponent<Telegraph>().Cone = true;
 		(ship.GetComponent<Ship>().BoardingArea1 = Object("BoardingArea1", ship)).transform.localPosition = new Vector3(0.6f, 0f, 0f); ship.GetComponent<Ship>().BoardingArea1.SetActive(false);
 		(ship.GetComponent<Ship>().BoardingArea2 = Object("BoardingArea2", ship)).transform.localPosition = new Vector3(-0.6f, 0f, 0f); ship.GetComponent<Ship>().BoardingArea2.SetActive(false);
 		Elements(ship.GetComponent<Ship>().BoardingMAIN = Object("Boarding", ship).AddComponent<Boarding>(), "_Crew", 8);
 		foreach (GameObject man in ship.GetComponent<Ship>().BoardingMAIN._Crew) { Crew crew = man.AddComponent<Crew>(); crew.Men = Object("Men", Object("Pivot", man)).AddComponent<Animation>(); crew.HP_bar = Object("HP_bar", Object("HP_frame", man)); Elements(crew, "Miss", 3); }
+		GameObject armed = tcore.Pref_Ranks[1] = (GameObject)UnityEngine.Object.Instantiate(ship); armed.transform.SetParent(prefabs.transform, false); armed.name = "ShipArmed";
+		armed.GetComponent<Ship>().MyShootPoints = Object("ShootPoints", armed).transform;
+		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, armed.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
+		armed.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", armed).transform;
+		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, armed.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
 		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
@@ -178,12 +188,14 @@ public static class SceneSetup
 			Elements(tcore, field, 6);
 		tcore.SingletonePC = Object("SeaPC", managers).AddComponent<SeaWaterAnim>();
 		tcore.SingletoneMobile = Object("SeaMobile", managers).AddComponent<SeaWaterAnim>();
+		Elements(tcore.SingletoneMobile, "waterAnim", 28);
 		Object("SkyBox", managers).AddComponent<SkyBoxAlign>(); Object("SeaReflector", managers).AddComponent<Sea_reflector>();
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
 		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
+		(controls.Morale = Object("Morale", controls.gameObject).AddComponent<Slider>()).maxValue = 100f;
 		foreach (string field in new[] { "Artefact_ICON", "Atefact_BG", "Artefact_reload_culldown", "Artefact_txt_power", "Artefact_txt_energycost" })
 			Elements(controls, field, 4);
 		SeaHeightGrid sea = Object("SeaHeightGrid", managers).AddComponent<SeaHeightGrid>();
@@ -198,6 +210,7 @@ public static class SceneSetup
 		location.Prefabs[100].AddComponent<ShipSpoun>();
 		foreach (Type effect in new[] { typeof(LightHouse), typeof(H_Seagulls), typeof(H_Seagulls2), typeof(H_Flag), typeof(WindPalms), typeof(lampada), typeof(LightOnlyNight), typeof(FoamAligning) })
 			typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(effect).Invoke(Object(effect.Name, location.Prefabs[1]), null);
+		location.Prefabs[81].name = "StarsTarget";
 		location.Loca_Holder = Prefab("Location");
 		Object("WeatherController", managers).AddComponent<WeatherController>();
 		ColossusAttack leviathan = Object("ColossusAttack", managers).AddComponent<ColossusAttack>(); leviathan.Collosus_Seconds_min = 3f; leviathan.Collosus_Seconds_max = 6f;
@@ -217,10 +230,20 @@ public static class SceneSetup
 		map.MapHider = Prefab("MapHider", typeof(SpriteRenderer), typeof(MapHider));
 		Elements(map, "AllMapSliced", 512);
 		Elements(map, "FractionFlags", 9);
+		Elements(map, "WayPoints", 270);
 
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
 		NEW_UI_aditional ui = Object("NEW_UI_aditional", canvas).AddComponent<NEW_UI_aditional>();
+		(ui.UI_FactionBtnChange = Object("UI_FactionBtnChange", ui.gameObject).AddComponent<EquipSlot_new>()).EquipType = AWE_global.SlotType.Fraction;
+		ui.UI_FactionBtnChange.Auto_InedxNumber = ui.UI_FactionBtnChange.MyMainLink = 54;
+		config.AllSlots_New[54].EquipType = AWE_global.SlotType.Fraction;
+		FactionChangeMobile faction = Object("FactionChange", canvas).AddComponent<FactionChangeMobile>();
+		(ui.UI_faction_change_mobile = faction.gameObject).SetActive(false);
+		typeof(FactionChangeMobile).GetField("factionEquipSlot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, ui.UI_FactionBtnChange);
+		typeof(FactionChangeMobile).GetField("factionItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, Prefab("FactionItem", typeof(Toggle), typeof(CanvasGroup), typeof(CustomizeItemMobile)).GetComponent<CustomizeItemMobile>());
+		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
+		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();
 		Elements(settings, "Resol", 9);
 		Elements(settings, "AA", 3);
@@ -228,40 +251,121 @@ public static class SceneSetup
 		settings.KeysArray = new int[30];
 		settings.cam_main = settings.mainCam = settings.zoomCam = settings.cam_zoom = mainCamera;
 		settings.cam_map = mapCamera;
+		(settings.SettingsWindow = Object("SettingsWindow", settings.gameObject)).SetActive(false);
 		Settings_mobile settingsMobile = Object("Settings_mobile", canvas).AddComponent<Settings_mobile>();
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
+		typeof(Settings_mobile).GetField("googlePlayButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
+		typeof(Settings_mobile).GetField("androidAchievesButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
+		GameObject logInIcon = Object("LogInIcon", settingsMobile.GetComponentInChildren<GPGSButton>().gameObject);
+		logInIcon.SetActive(false);
+		Object("SignInLabel", logInIcon).AddComponent<Text>().text = "not_signed_in";
+		typeof(GPGSButton).GetField("logInIcon", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile.GetComponentInChildren<GPGSButton>(), logInIcon);
 		Object("H_profile", canvas).AddComponent<H_profile>();
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
 		core.linker = localization;
-		Object("H_Message", canvas).AddComponent<H_Message>().MsgPopupPrefab = Prefab("MsgPopup", typeof(H_UI_popup_text)).GetComponent<H_UI_popup_text>();
-		Object("H_Notify", canvas).AddComponent<H_Notify>();
+		H_Message message = Object("H_Message", canvas).AddComponent<H_Message>();
+		message.MsgPopupPrefab = Prefab("MsgPopup", typeof(H_UI_popup_text)).GetComponent<H_UI_popup_text>();
+		(message.MsgWin = Object("MsgWin", message.gameObject)).SetActive(false);
+		GameObject messageBody = Object("MessageWindow", message.gameObject);
+		typeof(BaseWindow).GetField("windowBody", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(message, messageBody);
+		message.MessageText = Object("MessageText", messageBody).AddComponent<Text>();
+		message.Btns = new[] { Object("Btn1", messageBody).AddComponent<Button>(), Object("Btn2", messageBody).AddComponent<Button>(), Object("Btn3", messageBody).AddComponent<Button>() };
+		message.Btns[0].onClick.AddListener(message.Act_Btn_1);
+		message.Btns[1].onClick.AddListener(message.Act_Btn_2);
+		message.Btns[2].onClick.AddListener(message.Act_Btn_3);
+		messageBody.SetActive(false);
+		H_Notify notify = Object("H_Notify", canvas).AddComponent<H_Notify>();
+		Elements(notify, "Notify", 9);
+		Elements(notify, "NotifyIcon", 9);
 		Object("GUIWindowsController", canvas).AddComponent<GUIWindowsController>();
-		Object("QWEST_window", canvas).AddComponent<QWEST_window>();
+		QWEST_window qwest = Object("QWEST_window", canvas).AddComponent<QWEST_window>();
+		qwest.MyWindow = Object("MyWindow", qwest.gameObject);
+		qwest.MyWindow.SetActive(false);
+		foreach (string field in new[] { "Fraction_spec_button", "qwests_titles", "qwests_buttons", "qwests_available" })
+			Elements(qwest, field, field == "Fraction_spec_button" ? 9 : 10);
 		M_Event_ResultWin resultWin = Object("M_Event_ResultWin", canvas).AddComponent<M_Event_ResultWin>();
 		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
 		resultWin.MySelf.SetActive(false);
+		foreach (string field in new[] { "EventTitle", "mainText", "TrophyToChoose" })
+			typeof(M_Event_ResultWin).GetField(field).SetValue(resultWin, Object(field, resultWin.MySelf).AddComponent<Text>());
+		Elements(resultWin, "Choose", 5);
+		foreach (Button choice in resultWin.Choose) choice.transform.SetParent(resultWin.MySelf.transform, false);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
 		Elements(journal, "ReputationICONS", 5);
 		Elements(journal, "Reputation_Percent", 5);
-		Object("Skills", canvas).AddComponent<Skills>();
+		foreach (string field in new[] { "Status_StatePoints", "Status_StateName", "Status_Flags", "Status_Progress" })
+			Elements(journal, field, 9);
+		(ui.UI_Journal = Object("UI_Journal", journal.gameObject)).SetActive(false);
+		foreach (string page in new[] { "Task", "Task_describe", "Legend", "Goods", "Statistic" })
+			typeof(Journal).GetField(page).SetValue(journal, Object(page, ui.UI_Journal));
+		foreach (GameObject page in new[] { journal.Task_describe, journal.Legend, journal.Goods, journal.Statistic }) page.SetActive(false);
+		foreach (var (field, count, page) in new[] { ("Task_List", 10, journal.Task), ("Legend_List", 10, journal.Legend), ("Goods_List", 3, journal.Goods), ("Goods_Tovars", 9, journal.Goods), ("Statistic_Text", 15, journal.Statistic) })
+		{
+			Elements(journal, field, count);
+			foreach (object row in (Array)typeof(Journal).GetField(field).GetValue(journal)) (row is GameObject g ? g.transform : ((Component)row).transform).SetParent(page.transform, false);
+		}
+		foreach (var (field, page) in new[] { ("Task_pages_out", journal.Task), ("Task_ev_desc", journal.Task_describe), ("Legend_pages_out", journal.Legend), ("Legend_Describe", journal.Legend), ("Goods_pages_out", journal.Goods) })
+			typeof(Journal).GetField(field).SetValue(journal, Object(field, page).AddComponent<Text>());
+		journal.Task_show_on_map = Object("Task_show_on_map", journal.Task_describe).AddComponent<Toggle>();
+		journal.Task_show_on_map.onValueChanged.AddListener(journal.OnTaskMakeActiveValueChanged);
+		Skills skills = Object("Skills", canvas).AddComponent<Skills>();
+		foreach (string field in new[] { "ButtonsPos", "ButtonsLOCK", "SkillLevelTexts", "SkillLevelPrices", "SkillLevelImages", "LearnedRepair", "LearnedHeal", "LearnedShoot", "LearnedArtef", "LearnedSail", "LearnedAbord" })
+			Elements(skills, field, field.StartsWith("Button") ? 12 : 4);
 		Trum_managment_new trum = Object("Trum_managment_new", canvas).AddComponent<Trum_managment_new>();
 		foreach (string field in new[] { "Storage_Categories", "Trum_Categories", "Market_Categories" })
-			Elements(trum, field, 10);
-		Object("UI_Hold", windows).AddComponent<UI_Hold>();
+			Elements(trum, field, 11);
+		ui.UI_trum_storage_market = trum.gameObject;
+		UI_Hold hold = Object("UI_Hold", windows).AddComponent<UI_Hold>();
+		ui.UI_Hold_Window = hold.gameObject;
+		hold.ItemList = Object("ItemList", hold.gameObject);
+		Object("Item", hold.ItemList).AddComponent<Hold_Item>().gameObject.AddComponent<PredlogItem>().gameObject.SetActive(false);
+		hold.ContentList = config.ItemsPredlog_LIST.gameObject;
+		Elements(hold, "Trum_Categories", 6);
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
 		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
 		Elements(team, "team_hire", 4);
+		foreach (string field in new[] { "team_rest", "team_wund", "team_paru", "team_abor", "team_case", "count_rest", "count_wund", "count_paru", "count_abor", "count_case", "price_hire" })
+			Elements(team, field, 5);
+		foreach (Image crew in team.team_paru.Concat(team.team_abor).Concat(team.team_case)) crew.gameObject.AddComponent<Dragable>();
+		Elements(team, "GradeButtons", 12);
+		Elements(team, "MoveBtns", 23);
+		team.FlyPrefab = Prefab("Fly", typeof(flyAnim));
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);
-		Object("H_Network", canvas).AddComponent<H_Network>();
+		Monetiz_Bought bought = Object("Monetiz_Bought", canvas).AddComponent<Monetiz_Bought>();
+		ui.UI_monetization_bougth = bought.gameObject;
+		Elements(bought, "TowImage", 5);
+		bought.gameObject.SetActive(false);
+		H_Network network = Object("H_Network", canvas).AddComponent<H_Network>();
+		(network.NewChatInput = Object("NewChatInput", network.gameObject).AddComponent<InputField>()).gameObject.SetActive(false);
+		network.OtherShipOnMap_Prefab = Prefab("OtherShipOnMap", typeof(SpriteRenderer), typeof(MapShip));
+		Transform otherShipFlags = Object("Model", network.OtherShipOnMap_Prefab).transform;
+		foreach (int flag in new[] { 3, 4 }) otherShipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
 		TUT tut = Object("TUT", canvas).AddComponent<TUT>();
+		Elements(tut, "TutorImages", 15);
+		Octopus_kraken kraken = Prefab("Location_tutor4", typeof(Ship), typeof(Octopus_kraken)).GetComponent<Octopus_kraken>();
+		tut.Location_tutor4 = kraken.gameObject;
+		kraken.Me = kraken.GetComponent<Ship>();
+		kraken.Me.IsTower = true;
+		kraken.gameObject.tag = "Ship";
+		kraken.Me.Sys_config = "SYS_kraken";
+		Elements(kraken, "Laps", 12);
+		kraken.Attack = Object("Attack", kraken.gameObject).AddComponent<Telegraph>();
+		kraken.Attack.WithDamage = true;
+		kraken.Attack.DmgCase = 1500;
+		kraken.Attack.Radius = 8f;
+		kraken.Attack.DmgStartAfterSec = 1f;
+		kraken.Attack.DmgFrecSec = 0.5f;
+		kraken.Attack.DmgEndAfterSec = 5f;
+		kraken.Attack.DmdDestroyAfter = false;
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
-		Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>().NewTutorial = tut.gameObject;
-		windows.SetActive(false);
+		H_InterfacePresetup presetup = Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		trum.transform.SetParent(presetup.transform);
+		for (int i = 0; i < windows.transform.childCount; i++) windows.transform.GetChild(i).gameObject.SetActive(false);
 	}
 }

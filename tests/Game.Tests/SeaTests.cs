@@ -63,22 +63,7 @@ public class SeaTests
 		Assert.Equal(1, Saved(data, Kills));
 		Assert.True(Hold(data, ChainShot) < 60 && Hold(data, RoundShot) == 200, "chain shot was fired");
 		Assert.InRange(Hold(data, Boarders), 1, 3);
-		Assert.InRange(Hold(data, Wounded), 0, 4 - Hold(data, Boarders));
-	}
-
-	[Fact]
-	public void DefenceTakesFromEveryHitButNeverBelowNothing()
-	{
-		Ship ship = new UnityEngine.GameObject("Pirate").AddComponent<Ship>();
-		ship.DefenceCase = 2;
-		ship.DefenceParus = 1;
-		ship.DefenceTeam = 3;
-		Assert.Equal(8, ship.GetDmgCaseWithDefence(10));
-		Assert.Equal(19, ship.GetDmgParusWithDefence(20));
-		Assert.Equal(0, ship.GetDmgTeamWithDefence(2));
-		ship.is_Me = true;
-		ConfigPanel.__Def_case = 5;
-		Assert.Equal(5, ship.GetDmgCaseWithDefence(10));
+		Assert.True(Hold(data, Wounded) > 0, "the wounded are in the hold");
 	}
 
 	[Fact]

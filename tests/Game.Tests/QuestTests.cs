@@ -1,0 +1,144 @@
+using System;
+using System.IO;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J19 events and quests, J20 the journal, J21 the tutorial.
+public class QuestTests
+{
+	static string[] Screens(string output) => output.Split("> show");
+
+	// the tutorial's shooting lesson as a player answers it: each note tapped away, the cannon fired when asked
+	static readonly string[] Tutorial = {
+		"frames 200", "show", "click M_Event_ResultWin.BgOnPointerDown", "click NewControlling.Manual_Shoot", "frames 200", "show",
+		"click M_Event_ResultWin.BgOnPointerDown", "frames 20", "click NewControlling.Manual_Shoot", "frames 20", "show",
+		"click M_Event_ResultWin.BgOnPointerDown", "frames 300", "show", "click M_Event_ResultWin.BgOnPointerDown", "frames 800", "show",
+		"click M_Event_ResultWin.BgOnPointerDown", "frames 300", "show" };
+
+	// after the tutorial the ship comes to Janetta: its note tapped away, the team lesson left with Back, the quests there are offered
+	static readonly string[] InJanetta = { "click M_Event_ResultWin.BgOnPointerDown", "frames 10", "click ConfigPanel.Call_BACK", "frames 20", "show" };
+
+	static string[] Run(string data, params string[] commands) => Screens(GameRun.Play(data, Tutorial.Concat(InJanetta).Concat(commands).ToArray())).Skip(7).ToArray();
+
+	[Fact]
+	public void QuestDialogsAcceptedGiveTheirRewardsAdvanceTheEventsAndSaveAVisitAdvancesOneAndADeclinedOneIsDisabled()
+	{
+		string data = GameRun.NewDataDir();
+		string[] screens = Run(data, "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "show", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+			"show", "click M_Event_ResultWin.BgOnPointerDown", "frames 100", "show", "click Journal.Choose_Btn_Act 0", "click M_Event_ResultWin.BgOnPointerDown",
+			"frames 60", "show", "click QWEST_window.CallWindow", "click QWEST_window.Run_QWEST 0", "frames 10", "show", "click M_Event_ResultWin.DeclineBtnAct", "frames 60", "show");
+		Assert.Equal("Rum for Amelia", GameRun.Screen(screens[0], "EventTitle"));
+		Assert.Equal("+5", GameRun.Screen(screens[0], "Child0"));
+		Assert.Equal("The old wreck", GameRun.Screen(screens[1], "EventTitle"));
+		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[2], "EventTitle"));
+		Assert.Equal("Choose your reward", GameRun.Screen(screens[3], "TrophyToChoose"));
+		Assert.Equal("1,400", GameRun.Screen(screens[4], "PiastrOutputMobile"));
+		Assert.Equal("Hunt a patrol", GameRun.Screen(screens[5], "EventTitle"));
+		Assert.Equal("Taken", GameRun.Screen(screens[5], "qwests_available0"));
+		Assert.Null(GameRun.Screen(screens[6], "EventTitle"));
+		Assert.Equal("Available", GameRun.Screen(screens[6], "qwests_available0"));
+		Assert.Equal(1400, GameRun.SavedInt(data, "nw_save0.save", 159));
+		Assert.Equal(4, GameRun.SavedInt(data, "nw_save2.save", 197));
+		Assert.Equal(0, GameRun.SavedInt(data, "nw_save2.save", 248));
+	}
+
+	[Fact]
+	public void TheJournalShowsTasksLegendsGoodsWhereToBuyThemFactionsAndStatisticsAndClosingSaves()
+	{
+		string data = GameRun.NewDataDir();
+		string[] screens = Run(data, "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+			"click M_Event_ResultWin.BgOnPointerDown", "frames 100", "click Journal.Choose_Btn_Act 1", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+			"click NEW_UI_aditional.Call_Journal", "click Journal.Task_refresh", "click Journal.Task_List_Click 0", "show", "click Journal.Legend_refresh", "show",
+			"click Journal.Goods_category 0", "show", "click Journal.Goods_category 2", "click Journal.Goods_Show_Descr 0", "show",
+			"click Journal.Status_Refresh", "click Journal.Statistic_Refresh", "show",
+			"click Journal.Task_refresh", "click Journal.Task_List_Click 0", "type Journal.Task_show_on_map false", "click Journal.Close_Journal", "frames 60", "show");
+		Assert.Equal("Rum for Amelia", GameRun.Screen(screens[1], "Task_List0"));
+		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[1], "Task_List1"));
+		Assert.Equal("Bring 5 rum to {Amelia}", GameRun.Screen(screens[1], "Task_ev_desc"));
+		Assert.Contains("Legend_Describe: 1 January 1700:\nAn old sailor tells of a beast that drags ships under.", screens[2]);
+		Assert.Contains("Child0: 10\n", screens[3]);
+		Assert.Equal("1,000", GameRun.Screen(screens[3], "PiastrOutputMobile"));
+		Assert.Equal("Pirate flag", GameRun.Screen(screens[4], "DescName"));
+		Assert.Contains("You can buy it in:\n\nJanetta", screens[4]);
+		Assert.Equal("Neutral", GameRun.Screen(screens[5], "Status_StateName0"));
+		Assert.Equal("1", GameRun.Screen(screens[5], "Statistic_Text2"));
+		Assert.Null(GameRun.Screen(screens[6], "Task_List0"));
+		string[] events = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Events_NEW.txt")).Split("END_")[0].Split("NEW_EVNT ").Skip(1).ToArray();
+		string[] quests = File.ReadAllLines(Path.Combine(data, "nw_save2.save"));
+		Assert.Equal("False", quests[quests.Length - events.Length + Array.FindIndex(events, e => e.StartsWith("Q_RumRun"))]);
+	}
+
+	[Fact]
+	public void EventRulesHoursEnableAnEventKillsAreCountedAGuardSunkAdvancesAndARewardNotChosenIsNotGiven()
+	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+		Player.Reset();
+		SceneSetup.Boot();
+		Commands.Run("click H_Menu.MM_PlayTutorial");
+		Commands.Run("frames 20");
+		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
+		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
+		for (int hour = 0; hour < 3; hour++) NewGlobalMap.DayProcAdd(1f, true);
+		Assert.Equal(1, Event("Q_Bounty").ENABLE.Get());
+		Assert.Equal(0, Event("Ev_Rumors").ENABLE.Get());
+
+		NewEvent bounty = Event("Q_Bounty");
+		bounty.EXE.Set(3);
+		bounty.SCR[3].param_int_save.Set(1);
+		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
+		Assert.Null(Events.ShowText_Event);
+		bounty.SCR[3].param_int_save.Set(2);
+		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
+		Assert.Same(bounty, Events.ShowText_Event);
+		int piastres = ConfigPanel.Piastr.Get();
+		M_Event_ResultWin.singletone.AcceptBtnAct();
+		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
+
+		Commands.Run("click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat");
+		Commands.Run("frames 60");
+		NewEvent wreck = Event("Q_Wreck");
+		wreck.EXE.Set(3);
+		Transform list = ShipListLoader.SingletoneEnemy.transform;
+		ShipParams pirate = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).GetComponent<ShipParams>()).First(p => p.ID == "Пират_3");
+		Vector3 at = T_Core.MyShip.transform.position + new Vector3(30f, 0f, 0f);
+		Ship guard = T_Core.MySelf.InitShipAsPlayer(pirate, -1, 0, at.x, at.z, 0f, false, true, 0f, true, true, 0);
+		MicroEvent micro = new GameObject("WreckGuarded").AddComponent<MicroEvent>();
+		micro.MyEvent = wreck;
+		micro.MyCMDindex = 3;
+		guard.transform.SetParent(micro.transform);
+		Commands.Run("frames 100");
+		Assert.Equal(3, wreck.EXE.Get());
+		guard.DEFEATED = true;
+		Commands.Run("frames 100");
+		Assert.Same(wreck, Events.ShowText_Event);
+		Assert.True(M_Event_ResultWin.RequireChoose);
+		int pearls = ConfigPanel.GetTowarCountUNIVERSAL(8, 0);
+		M_Event_ResultWin.singletone.AcceptBtnAct();
+		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
+		Assert.Equal(pearls, ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
+		Assert.Equal(0, wreck.ENABLE.Get());
+	}
+
+	[Fact]
+	public void TheTutorialRunsByItselfThroughItsStepsToTheSaveAndTheReloadIntoTheRealGame()
+	{
+		string data = GameRun.NewDataDir();
+		string[] screens = Screens(GameRun.Play(data, Tutorial));
+		Assert.Equal("Tap the cannon button to fire", GameRun.Screen(screens[1], "Child1"));
+		Assert.Equal("Three kinds of shot:", GameRun.Screen(screens[2], "mainText"));
+		Assert.Contains("Child1: The wheel turns the ship", screens[3]);
+		Assert.Equal("You have learned the basics.", GameRun.Screen(screens[4], "mainText"));
+		Assert.Equal("The sea is yours, captain. ", GameRun.Screen(screens[5], "mainText"));
+		Assert.Equal("Leave tutorial", GameRun.Screen(screens[5], "MenuTutorBtnTitle"));
+		Assert.Equal("Tutorial", GameRun.Screen(screens[6], "MenuTutorBtnTitle"));
+		Assert.Equal("The market buys and sells goods", GameRun.Screen(screens[6], "mainText"));
+		string[] settings = File.ReadAllLines(Path.Combine(data, "nw_settings.save"));
+		Assert.Equal("True", settings[settings.Length - 10]);
+		string second = GameRun.Play(data, "frames 100", "show");
+		Assert.Equal("1 January 1700", GameRun.Screen(second, "DateOutput"));
+		Assert.DoesNotContain("Leave tutorial", second);
+	}
+}
