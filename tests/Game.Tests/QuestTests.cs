@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -75,10 +76,13 @@ public class QuestTests
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+		PhotonNetwork.Disconnect(); // what another in-process run left: a room joined, texts localized, a black screen half shown
+		H_Localization.FirstInit = true;
+		typeof(H_blackScreen).GetField("WasShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Player.Reset();
 		SceneSetup.Boot();
-		Commands.Run("click H_Menu.MM_PlayTutorial");
-		Commands.Run("frames 20");
+		if (TUT.TUT_enabled) Commands.Run("click H_Menu.MM_PlayTutorial");
+		for (int i = 0; i < 300 && !NewGlobalMap.MapShowed; i++) Player.Frame();
 		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
 		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
 		for (int hour = 0; hour < 3; hour++) NewGlobalMap.DayProcAdd(1f, true);
@@ -98,7 +102,7 @@ public class QuestTests
 		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
 
 		Commands.Run("click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat");
-		Commands.Run("frames 60");
+		for (int i = 0; i < 300 && NewGlobalMap.MapShowed; i++) Player.Frame();
 		NewEvent wreck = Event("Q_Wreck");
 		wreck.EXE.Set(3);
 		Transform list = ShipListLoader.SingletoneEnemy.transform;

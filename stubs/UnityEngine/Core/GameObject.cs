@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool keep;
-		internal bool _active = true;
+		internal bool _active = true, dying;
 		internal bool placeholder, filled; // filled: made for an empty field of a component // stands for an object of the unwritten scene: it has the children and engine components asked of it
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
@@ -24,7 +24,7 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf => _active;
-		public bool activeInHierarchy => _active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => _active && !destroyed && !dying && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive(bool value)
 		{

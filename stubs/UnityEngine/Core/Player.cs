@@ -127,9 +127,10 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject g)
 			{
-				if (callbacks && g.activeInHierarchy) Walk(g, false, true);
-				g._active = false; // as in Unity, an object being destroyed is no longer active in its OnDestroy
+				bool wasActive = g.activeInHierarchy;
 				var tree = g.Tree(true).ToList();
+				foreach (var x in tree) x.dying = true; // as in Unity, an object being destroyed is no longer active (Find skips it)
+				if (callbacks && wasActive) Walk(g, false, true);
 				if (callbacks) foreach (var c in tree.SelectMany(x => x.comps).ToList()) if (c.awoken && c is MonoBehaviour mb) Call(mb, OnDestroy);
 				g.transform._parent?.children.Remove(g.transform);
 				g.transform._parent = null;
