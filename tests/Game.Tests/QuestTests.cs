@@ -86,17 +86,16 @@ public class QuestTests
 		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
 		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
 		for (int hour = 0; hour < 3; hour++) NewGlobalMap.DayProcAdd(1f, true);
-		Assert.Equal(1, Event("Q_Bounty").ENABLE.Get());
-		Assert.Equal(0, Event("Ev_Rumors").ENABLE.Get());
+		Assert.Equal((1, 0), (Event("Q_Bounty").ENABLE.Get(), Event("Ev_Rumors").ENABLE.Get()));
 
 		NewEvent bounty = Event("Q_Bounty");
 		bounty.EXE.Set(3);
-		bounty.SCR[3].param_int_save.Set(1);
-		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
-		Assert.Null(Events.ShowText_Event);
-		bounty.SCR[3].param_int_save.Set(2);
-		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
-		Assert.Same(bounty, Events.ShowText_Event);
+		foreach (int kills in new[] { 1, 2 })
+		{
+			bounty.SCR[3].param_int_save.Set(kills);
+			Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
+			Assert.Equal(kills == 2 ? bounty : null, Events.ShowText_Event);
+		}
 		int piastres = ConfigPanel.Piastr.Get();
 		M_Event_ResultWin.singletone.AcceptBtnAct();
 		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
@@ -110,20 +109,16 @@ public class QuestTests
 		Vector3 at = T_Core.MyShip.transform.position + new Vector3(30f, 0f, 0f);
 		Ship guard = T_Core.MySelf.InitShipAsPlayer(pirate, -1, 0, at.x, at.z, 0f, false, true, 0f, true, true, 0);
 		MicroEvent micro = new GameObject("WreckGuarded").AddComponent<MicroEvent>();
-		micro.MyEvent = wreck;
-		micro.MyCMDindex = 3;
+		(micro.MyEvent, micro.MyCMDindex) = (wreck, 3);
 		guard.transform.SetParent(micro.transform);
 		Commands.Run("frames 100");
 		Assert.Equal(3, wreck.EXE.Get());
 		guard.DEFEATED = true;
 		Commands.Run("frames 100");
-		Assert.Same(wreck, Events.ShowText_Event);
-		Assert.True(M_Event_ResultWin.RequireChoose);
+		Assert.True(wreck == Events.ShowText_Event && M_Event_ResultWin.RequireChoose);
 		int pearls = ConfigPanel.GetTowarCountUNIVERSAL(8, 0);
 		M_Event_ResultWin.singletone.AcceptBtnAct();
-		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
-		Assert.Equal(pearls, ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
-		Assert.Equal(0, wreck.ENABLE.Get());
+		Assert.Equal((piastres + 600, pearls, 0), (ConfigPanel.Piastr.Get(), ConfigPanel.GetTowarCountUNIVERSAL(8, 0), wreck.ENABLE.Get()));
 	}
 
 	[Fact]
