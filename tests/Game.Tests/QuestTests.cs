@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -75,30 +76,32 @@ public class QuestTests
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+		PhotonNetwork.Disconnect(); // what another in-process run left: a room joined, texts localized, a black screen half shown
+		H_Localization.FirstInit = true;
+		typeof(H_blackScreen).GetField("WasShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Player.Reset();
 		SceneSetup.Boot();
-		Commands.Run("click H_Menu.MM_PlayTutorial");
-		Commands.Run("frames 20");
+		if (TUT.TUT_enabled) Commands.Run("click H_Menu.MM_PlayTutorial");
+		for (int i = 0; i < 300 && !NewGlobalMap.MapShowed; i++) Player.Frame();
 		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
 		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
 		for (int hour = 0; hour < 3; hour++) NewGlobalMap.DayProcAdd(1f, true);
-		Assert.Equal(1, Event("Q_Bounty").ENABLE.Get());
-		Assert.Equal(0, Event("Ev_Rumors").ENABLE.Get());
+		Assert.Equal((1, 0), (Event("Q_Bounty").ENABLE.Get(), Event("Ev_Rumors").ENABLE.Get()));
 
 		NewEvent bounty = Event("Q_Bounty");
 		bounty.EXE.Set(3);
-		bounty.SCR[3].param_int_save.Set(1);
-		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
-		Assert.Null(Events.ShowText_Event);
-		bounty.SCR[3].param_int_save.Set(2);
-		Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
-		Assert.Same(bounty, Events.ShowText_Event);
+		foreach (int kills in new[] { 1, 2 })
+		{
+			bounty.SCR[3].param_int_save.Set(kills);
+			Events.Singletone.NEW_DisablingEnablingEventsPoint(bounty, false, false);
+			Assert.Equal(kills == 2 ? bounty : null, Events.ShowText_Event);
+		}
 		int piastres = ConfigPanel.Piastr.Get();
 		M_Event_ResultWin.singletone.AcceptBtnAct();
 		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
 
 		Commands.Run("click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat");
-		Commands.Run("frames 60");
+		for (int i = 0; i < 300 && NewGlobalMap.MapShowed; i++) Player.Frame();
 		NewEvent wreck = Event("Q_Wreck");
 		wreck.EXE.Set(3);
 		Transform list = ShipListLoader.SingletoneEnemy.transform;
@@ -106,20 +109,16 @@ public class QuestTests
 		Vector3 at = T_Core.MyShip.transform.position + new Vector3(30f, 0f, 0f);
 		Ship guard = T_Core.MySelf.InitShipAsPlayer(pirate, -1, 0, at.x, at.z, 0f, false, true, 0f, true, true, 0);
 		MicroEvent micro = new GameObject("WreckGuarded").AddComponent<MicroEvent>();
-		micro.MyEvent = wreck;
-		micro.MyCMDindex = 3;
+		(micro.MyEvent, micro.MyCMDindex) = (wreck, 3);
 		guard.transform.SetParent(micro.transform);
 		Commands.Run("frames 100");
 		Assert.Equal(3, wreck.EXE.Get());
 		guard.DEFEATED = true;
 		Commands.Run("frames 100");
-		Assert.Same(wreck, Events.ShowText_Event);
-		Assert.True(M_Event_ResultWin.RequireChoose);
+		Assert.True(wreck == Events.ShowText_Event && M_Event_ResultWin.RequireChoose);
 		int pearls = ConfigPanel.GetTowarCountUNIVERSAL(8, 0);
 		M_Event_ResultWin.singletone.AcceptBtnAct();
-		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
-		Assert.Equal(pearls, ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
-		Assert.Equal(0, wreck.ENABLE.Get());
+		Assert.Equal((piastres + 600, pearls, 0), (ConfigPanel.Piastr.Get(), ConfigPanel.GetTowarCountUNIVERSAL(8, 0), wreck.ENABLE.Get()));
 	}
 
 	[Fact]
