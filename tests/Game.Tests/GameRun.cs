@@ -23,12 +23,12 @@ public static class GameRun
 		info.Environment["GAME_DATA_DIR"] = dataDir;
 		using (Process p = Process.Start(info))
 		{
+			var output = p.StandardOutput.ReadToEndAsync();
 			var error = p.StandardError.ReadToEndAsync();
 			foreach (string c in commands) p.StandardInput.WriteLine(c);
 			p.StandardInput.Close();
-			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
-			return output + error.Result;
+			return output.Result + error.Result;
 		}
 	}
 
