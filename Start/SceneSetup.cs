@@ -304,7 +304,9 @@ public static class SceneSetup
 		hold.ContentList = config.ItemsPredlog_LIST.gameObject;
 		Elements(hold, "Trum_Categories", 6);
 		Object("UI_Equip", windows).AddComponent<UI_Equip>();
-		Object("Services_Repair", canvas).AddComponent<Services_Repair>();
+		Services_Repair repair = Object("Services_Repair", canvas).AddComponent<Services_Repair>();
+		(repair.RepairVal = Object("RepairVal", repair.gameObject).AddComponent<Slider>()).maxValue = 100f;
+		repair.RepairVal.onValueChanged.AddListener(value => repair.ProgerssbarChanging());
 		Team_managment_new team = Object("Team_managment_new", canvas).AddComponent<Team_managment_new>();
 		Elements(team, "team_hire", 4);
 		foreach (string field in new[] { "team_rest", "team_wund", "team_paru", "team_abor", "team_case", "count_rest", "count_wund", "count_paru", "count_abor", "count_case", "price_hire" })

@@ -1,7 +1,9 @@
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J15 skills, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
+// J15 skills, J16 repair, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
 public class ServicesTests
 {
 	static string Speed(string output)
@@ -37,6 +39,32 @@ public class ServicesTests
 		Assert.Equal("+500", GameRun.Screen(shows[1], "Child0"));
 		Assert.Equal("15", GameRun.Screen(shows[2], "GoldOutput"));
 		Assert.Equal("Not enough gold", GameRun.Screen(shows[2], "MessageText"));
+	}
+
+	// A first start's save given 300 piastres and a hull of 100 HP (nw_save0 lines 159, 167); the second start leaves
+	// the tutorial and sails to Louisa (as MapTests), where the repair slider prices and repairs the hull.
+	[Fact]
+	public void TheRepairIsPricedByTheSlidersPercentageRaisesTheHullForPiastresOrGoldAndIsRefusedWithoutThem()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, "frames 50");
+		string[] lines = File.ReadAllLines(Path.Combine(data, "nw_save0.save"));
+		new int_z(300).Zerg.Select(z => z.ToString()).ToArray().CopyTo(lines, 159);
+		new int_z(100).Zerg.Select(z => z.ToString()).ToArray().CopyTo(lines, 167);
+		File.WriteAllLines(Path.Combine(data, "nw_save0.save"), lines);
+		string[] shows = Regex.Split(GameRun.Play(data, "frames 50", "click H_Menu.MM_PlayTutorial", "frames 20", "key Mouse0", "frames 200",
+			"type Services_Repair.RepairVal 100", "click Services_Repair.Repair_Act_Btn", "show", "click H_Message.Act_Btn_1",
+			"type Services_Repair.RepairVal 20", "show", "click Services_Repair.Repair_Act_Btn", "show",
+			"type Services_Repair.RepairVal 100", "click Services_Repair.Repair_PREM_Act_Btn", "show"), "^> show", RegexOptions.Multiline);
+		Assert.Equal("770", GameRun.Screen(shows[1], "Pricing_Piastr"));
+		Assert.Equal("Not enough gold", GameRun.Screen(shows[1], "MessageText"));
+		Assert.Equal("300", GameRun.Screen(shows[1], "PiastrOutput"));
+		Assert.Equal("20%", GameRun.Screen(shows[2], "Pricing_Perc"));
+		Assert.Equal("154", GameRun.Screen(shows[2], "Pricing_Piastr"));
+		Assert.Equal("146", GameRun.Screen(shows[3], "PiastrOutput"));
+		Assert.Equal("68%", GameRun.Screen(shows[3], "___info_SHIP_HP"));
+		Assert.Equal("42", GameRun.Screen(shows[4], "GoldOutput"));
+		Assert.Equal("100%", GameRun.Screen(shows[4], "___info_SHIP_HP"));
 	}
 
 	[Fact]

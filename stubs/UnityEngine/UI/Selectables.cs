@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UI controls holding their values; Button and Toggle raise real UnityEvents.
+// Stand-in for the Unity engine: UI controls holding their values; Button, Toggle and Slider raise real UnityEvents.
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -74,10 +74,21 @@ namespace UnityEngine.UI
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		float min, max = 1f, v;
 
+		public class SliderEvent : UnityEvent<float> { }
+		public SliderEvent onValueChanged = new SliderEvent();
 		public Direction direction { get; set; }
 		public float minValue { get => min; set { min = value; this.value = v; } }
 		public float maxValue { get => max; set { max = value; this.value = v; } }
-		public float value { get => v; set => v = Mathf.Clamp(value, min, max); }
+		public float value
+		{
+			get => v;
+			set
+			{
+				float was = v;
+				v = Mathf.Clamp(value, min, max);
+				if (v != was) onValueChanged.Invoke(v);
+			}
+		}
 	}
 
 	public class Scrollbar : Selectable
