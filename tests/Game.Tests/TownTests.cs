@@ -84,13 +84,15 @@ public class TownTests
 	}
 
 	[Fact]
-	public void SellingTenWithFiveInTheHoldPaysNothingAndKeepsTheFive()
+	public void SellingOrStoringTenWithFiveInTheHoldPaysAndStoresNothingAndKeepsTheFive()
 	{
 		string[] shows = Shows("click NEW_UI_aditional.onHoldPointUP 0", "click UI_Hold.SelectCategory 6", "click Hold_Item.SelectItem true",
-			"click UI_Hold.SelectAmount 1", "click UI_Hold.SellOne", "show");
+			"click UI_Hold.SelectAmount 1", "click UI_Hold.SellOne", "click UI_Hold.SellTen", "show", "click ConfigPanel.Call_BACK",
+			"click NEW_UI_aditional.onHoldPointUP 2", "click UI_Hold.SelectCategory 6", "show");
 		Assert.Equal("SELL 10", GameRun.Screen(shows[1], "SellOneTitle"));
 		Assert.Equal("5", GameRun.Screen(shows[1], "ItemAmountParam"));
 		Assert.Equal("2000", GameRun.Screen(shows[1], "PiastrOutput"));
+		Assert.Null(GameRun.Screen(shows[2], "ItemName"));
 	}
 
 	static Tovar Item(string id)

@@ -368,7 +368,7 @@ public partial class ConfigPanel : MonoBehaviour
     {
         if (LAST_ListClicked && !(LAST_InList == null))
         {
-            DecTowarUNIVERSAL(LAST_InList._SysIndex, value, 0);
+            if (DecTowarUNIVERSAL(LAST_InList._SysIndex, value, 0))
             AddTovarUNIVERSAL(LAST_InList._SysIndex, value, Events.Town_Event.SaveIndex, false, true);
             Refresh_Predlog_List(LAST_InList);
             RecalcMass();
@@ -388,7 +388,7 @@ public partial class ConfigPanel : MonoBehaviour
     {
         if (LAST_ListClicked && !(LAST_InList == null))
         {
-            DecTowarUNIVERSAL(LAST_InList._SysIndex, value, Events.Town_Event.SaveIndex);
+            if (DecTowarUNIVERSAL(LAST_InList._SysIndex, value, Events.Town_Event.SaveIndex))
             AddTovarUNIVERSAL(LAST_InList._SysIndex, value, 0, false, true);
             Refresh_Predlog_List(LAST_InList);
             RecalcMass();
