@@ -53,6 +53,7 @@ public static class SceneSetup
 		Array items = Array.CreateInstance(type, count);
 		for (int i = 0; i < count; i++)
 		{
+			if (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass) items.SetValue(Wired(type, owner.transform, field + i), i);
 			if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || type == typeof(Tovar)) continue;
 			GameObject go = Player.Placeholder(owner.transform, field + i);
 			if (type == typeof(GameObject)) items.SetValue(go, i);
@@ -62,6 +63,31 @@ public static class SceneSetup
 			else items.SetValue(Activator.CreateInstance(type), i);
 		}
 		f.SetValue(f.IsStatic ? null : owner, items);
+	}
+
+	// A serialized plain class (an array's element, a field) whose engine objects the scene file holds: each a blank object
+	// of the unwritten scene; its game components the builder sets.
+	static object Wired(Type type, Transform parent, string name)
+	{
+		object o = Activator.CreateInstance(type, true);
+		for (Type t = type; t != typeof(object); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			{
+				if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType.Assembly != typeof(GameObject).Assembly) continue;
+				GameObject go = Player.Placeholder(parent, name + "." + f.Name.Trim('_'));
+				f.SetValue(o, f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(Transform) ? go.transform : typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(go, null));
+			}
+		return o;
+	}
+
+	static void Set(object owner, string field, object value)
+	{
+		owner.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+	}
+
+	static object Get(object owner, string field)
+	{
+		return owner.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 	}
 
 	// Scene 0: the logos (H_logos) over the black screen (H_blackScreen).
@@ -315,6 +341,30 @@ public static class SceneSetup
 		Elements(team, "GradeButtons", 12);
 		Elements(team, "MoveBtns", 23);
 		team.FlyPrefab = Prefab("Fly", typeof(flyAnim));
+		ConfigTeamMobile crewWindow = Object("ConfigTeamMobile", windows).AddComponent<ConfigTeamMobile>();
+		ui.UI_conf_team_mobile = crewWindow.gameObject;
+		TeamManageShipMobile crewShip = crewWindow.teamManageShip = Object("TeamManageShip", crewWindow.gameObject).AddComponent<TeamManageShipMobile>();
+		foreach (Component popup in new Component[] { crewWindow.teamManageTavern = Object("TeamManageTavern", crewWindow.gameObject).AddComponent<TeamManageTavernMobile>(),
+			Object("UpgradeWindow", crewWindow.gameObject).AddComponent<UpgradeCrewmanWindowMobile>(), Object("CrewmanInfoWindow", crewWindow.gameObject).AddComponent<CrewmanInfoWindowMobile>() }) popup.gameObject.SetActive(false);
+		foreach (var (field, state) in new[] { ("teamParu", CrewmanShipMobile.States.Paru), ("teamAboard", CrewmanShipMobile.States.Aboard), ("teamCanon", CrewmanShipMobile.States.Canon), ("teamWounded", CrewmanShipMobile.States.Wounded) })
+		{
+			Elements(crewShip, field, 5);
+			for (int rank = 1; rank <= 5; rank++) { Set(((CrewmanShipMobile[])Get(crewShip, field))[rank - 1], "rank", rank); Set(((CrewmanShipMobile[])Get(crewShip, field))[rank - 1], "state", state); }
+		}
+		Elements(crewShip, "decksStats", 3);
+		for (int deck = 0; deck < 3; deck++)
+		{
+			DeckStatsMobile stats = ((DeckStatsMobile[])Get(crewShip, "decksStats"))[deck];
+			Set(stats, "efficiencyControls", Wired(typeof(DeckStatsMobile).GetField("efficiencyControls", BindingFlags.NonPublic | BindingFlags.Instance).FieldType, stats.transform, "efficiency" + deck));
+			Elements(stats, "extraStatsControls", 3);
+			Elements(stats, "officerSlots", 1);
+			Set(((DeckStatsMobile.OfficerSlot[])Get(stats, "officerSlots"))[0], "equipSlot", config.AllSlots_New[new[] { 57, 63, 58 }[deck]]);
+			Set(((DeckStatsMobile.OfficerSlot[])Get(stats, "officerSlots"))[0], "popupInfo", Object("PopupInfo", stats.gameObject).AddComponent<PopupInfoMobile>());
+		}
+		OfficersWindowMobile officers = Object("OfficersWindow", crewWindow.gameObject).AddComponent<OfficersWindowMobile>();
+		officers.gameObject.SetActive(false);
+		Elements(officers, "officerSlots", 3);
+		for (int slot = 0; slot < 3; slot++) { int index = slot; ((Toggle)Get(((Array)Get(officers, "officerSlots")).GetValue(slot), "toggle")).onValueChanged.AddListener(on => officers.OfficerSlotToggleOnChanged(index)); }
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
 		Elements(monetiz, "MonetizRaw", 5);

@@ -12,14 +12,14 @@ public class QuestTests
 	static string[] Screens(string output) => output.Split("> show");
 
 	// the tutorial's shooting lesson as a player answers it: each note tapped away, the cannon fired when asked
-	static readonly string[] Tutorial = {
+	internal static readonly string[] Tutorial = {
 		"frames 200", "show", "click M_Event_ResultWin.BgOnPointerDown", "click NewControlling.Manual_Shoot", "frames 200", "show",
 		"click M_Event_ResultWin.BgOnPointerDown", "frames 20", "click NewControlling.Manual_Shoot", "frames 20", "show",
 		"click M_Event_ResultWin.BgOnPointerDown", "frames 300", "show", "click M_Event_ResultWin.BgOnPointerDown", "frames 800", "show",
 		"click M_Event_ResultWin.BgOnPointerDown", "frames 300", "show" };
 
 	// after the tutorial the ship comes to Janetta: its note tapped away, the team lesson left with Back, the quests there are offered
-	static readonly string[] InJanetta = { "click M_Event_ResultWin.BgOnPointerDown", "frames 10", "click ConfigPanel.Call_BACK", "frames 20", "show" };
+	internal static readonly string[] InJanetta = { "click M_Event_ResultWin.BgOnPointerDown", "frames 10", "click ConfigPanel.Call_BACK", "frames 20", "show" };
 
 	static string[] Run(string data, params string[] commands) => Screens(GameRun.Play(data, Tutorial.Concat(InJanetta).Concat(commands).ToArray())).Skip(7).ToArray();
 

@@ -3,13 +3,33 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J15 skills, J16 repair, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
+// J14 officers, J15 skills, J16 repair, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
 public class ServicesTests
 {
 	static string Speed(string output)
 	{
 		MatchCollection all = Regex.Matches(output, @"titleText: Speed\r?\nvalueText: \d+\r?\ndeltaText: (\S+)");
 		return all[all.Count - 1].Groups[1].Value;
+	}
+
+	// An officer comes as a quest's reward: the wreck's chest in Janetta after the tutorial (as QuestTests) holds the bosun,
+	// whom the crew window's sail deck assigns (the deck works better) and removes.
+	[Fact]
+	public void TheBosunChosenAsTheWrecksRewardIsAssignedToTheSailDeckAndRemoved()
+	{
+		string[] shows = Regex.Split(GameRun.Play(GameRun.NewDataDir(), QuestTests.Tutorial.Concat(QuestTests.InJanetta).Concat(new[] {
+			"click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown",
+			"frames 100", "click Journal.Choose_Btn_Act 2", "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click ConfigPanel.Call_TeamWindow",
+			"click DeckStatsMobile.OfficerSlotOnClick 0", "show", "click OfficersWindowMobile.ActionButtonOnClick", "show",
+			"click OfficersWindowMobile.ActionButtonOnClick", "show" }).ToArray()), "^> show", RegexOptions.Multiline);
+		Assert.Equal("Sail officers", GameRun.Screen(shows[^3], "windowTitleText"));
+		Assert.Equal("Bosun", GameRun.Screen(shows[^3], "officerTitleText"));
+		Assert.Equal("Assign", GameRun.Screen(shows[^3], "actionButtonText"));
+		Assert.Equal("100%", GameRun.Screen(shows[^3], "efficiency0.value"));
+		Assert.Equal("Unequip", GameRun.Screen(shows[^2], "actionButtonText"));
+		Assert.Equal("120%", GameRun.Screen(shows[^2], "efficiency0.value"));
+		Assert.Equal("Assign", GameRun.Screen(shows[^1], "actionButtonText"));
+		Assert.Equal("100%", GameRun.Screen(shows[^1], "efficiency0.value"));
 	}
 
 	[Fact]
