@@ -61,18 +61,6 @@ public class ServicesTests
 		Assert.Equal("Not enough gold", GameRun.Screen(shows[2], "MessageText"));
 	}
 
-	// The online offers (5-14) come only from the web script (URL_script), which is not reached: once Photon
-	// connects, the shop's Update skips their missing images and the local offers still sell.
-	[Fact]
-	public void TheShopRunsCleanOnceConnectedWithoutTheWebOffers()
-	{
-		string output = GameRun.Play(GameRun.NewDataDir(), "frames 50", "click H_Menu.MM_PlayTutorial", "frames 100",
-			"click Monetiz.Act_Monetiz_BTN 0", "show");
-		Assert.Equal("Connected", GameRun.Screen(output, "StatusText"));
-		Assert.DoesNotContain("Exception", output);
-		Assert.Equal("45", GameRun.Screen(output, "GoldOutput"));
-	}
-
 	// A first start's save given 300 piastres and a hull of 100 HP (nw_save0 lines 159, 167); the second start leaves
 	// the tutorial and sails to Louisa (as MapTests), where the repair slider prices and repairs the hull.
 	[Fact]

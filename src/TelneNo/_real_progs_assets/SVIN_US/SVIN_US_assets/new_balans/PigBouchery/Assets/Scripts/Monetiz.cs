@@ -337,7 +337,7 @@ public class Monetiz : MonoBehaviour {
 		if (PhotonNetwork.connectionState == ConnectionState.Connected && !WEB_alldone && !OutputOnce) {
 			bool nestedAlldone = true;
 			for (int i = 0; i < 10; i++) {
-				if (!string.IsNullOrEmpty(ImageFilename[i + 5])) {
+				if (ImageFilename[i + 5].Length > 0) {
 					if (!WEB_SpriteSetuped[i]) {
 						nestedAlldone = false;
 					}
