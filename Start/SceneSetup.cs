@@ -388,7 +388,8 @@ public static class SceneSetup
 		for (int slot = 0; slot < 3; slot++) { int index = slot; ((Toggle)Get(((Array)Get(officers, "officerSlots")).GetValue(slot), "toggle")).onValueChanged.AddListener(on => officers.OfficerSlotToggleOnChanged(index)); }
 		Monetiz monetiz = Object("Monetiz", canvas).AddComponent<Monetiz>();
 		Elements(monetiz, "MonetizBtn", 15);
-		Elements(monetiz, "MonetizRaw", 5);
+		Elements(monetiz, "MonetizRaw", 15);
+		monetiz.URL_script = "file://" + System.IO.Path.Combine(AppContext.BaseDirectory, "Monetization_Web.txt");
 		Monetiz_Bought bought = Object("Monetiz_Bought", canvas).AddComponent<Monetiz_Bought>();
 		ui.UI_monetization_bougth = bought.gameObject;
 		Elements(bought, "TowImage", 5);

@@ -61,6 +61,15 @@ public class ServicesTests
 		Assert.Equal("Not enough gold", GameRun.Screen(shows[2], "MessageText"));
 	}
 
+	[Fact]
+	public void OnceOnlineTheWebOffersAreReadAndOneBoughtGivesItsReward()
+	{
+		string output = GameRun.Play(GameRun.NewDataDir(), "click H_Menu.MM_PlayTutorial", "frames 300", "click Monetiz.Act_Monetiz_BTN 9", "frames 5", "show");
+		Assert.Equal("42", GameRun.Screen(output, "GoldOutput"));
+		Assert.Equal("+30", GameRun.Screen(output, "Child0"));
+		Assert.DoesNotContain("Exception", output);
+	}
+
 	// A first start's save given 300 piastres and a hull of 100 HP (nw_save0 lines 159, 167); the second start leaves
 	// the tutorial and sails to Louisa (as MapTests), where the repair slider prices and repairs the hull.
 	[Fact]
