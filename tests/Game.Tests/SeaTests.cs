@@ -32,7 +32,9 @@ public class SeaTests
 	public void J22_BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
 	{
 		string data = GameRun.NewDataDir();
-		string output = GameRun.Play(data, Play(ToSea, Circle, Repeat(1100, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		// the guns held (no autoshoot) while the pirate closes and fires, then broadsides
+		string output = GameRun.Play(data, Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 8100" },
+			Repeat(800, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		int[] damage = Regex.Matches(output, "^MyText: (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.NotEmpty(damage);
 		// a broadside's popup: its hits (3 guns at most) times a round shot's 10 hull damage less the pirate's hull defence
