@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -7,7 +8,7 @@ using Xunit;
 public class SeaTests
 {
 	// nw_save0 lines (H_Core.GLOBAL_SAVE): int_z values are 8 lines each
-	const int Trophies = 101, Gold = 151, HullHP = 167, SailHP = 175, Canonballs = 399, Kills = 415, Lost = 423, Pirates = 711, Items = 1335;
+	const int Trophies = 101, Gold = 151, Piastr = 159, HullHP = 167, SailHP = 175, Canonballs = 399, Kills = 415, Lost = 423, Pirates = 711, Items = 1335;
 	// the catalogue (ItemsList): XP, rum, medicine, round shot, chain shot, boarders, their wounded
 	const int Xp = 0, Rum = 3, Medicine = 7, RoundShot = 16, ChainShot = 18, Boarders = 41, Wounded = 51;
 
@@ -51,6 +52,21 @@ public class SeaTests
 		Assert.Equal(10 + 15, Hold(data, Xp));
 		Assert.Equal(20 - 69, Saved(data, Pirates));
 		Assert.True(Hold(data, Rum) + Hold(data, ChainShot) + Hold(data, Medicine) > 5 + 60 + 3 || Saved(data, Gold) > 50, "the loot came aboard");
+	}
+
+	[Fact]
+	public void J22_J23_BeyondTheMapsEdgeTheLeviathanSinksTheShipWhichLosesAThirdOfItsPiastresAndPerishablesAndRespawnsAtTheLastPort()
+	{
+		string data = GameRun.NewDataDir();
+		// guns quiet, full sails turned north out past the map's edge (381), then the ship lies still for the leviathan
+		GameRun.Play(data, Play(ToSea, new[] { "type Settings_mobile.Autoshoot false", "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 83",
+			"click NewControlling.setRight_touch false", "frames 14000", "click NewControlling.SetParusSpeed 0", "frames 4000" }));
+		Assert.Equal(1, Saved(data, Lost));
+		Assert.Equal(1000 - 330, Saved(data, Piastr));
+		Assert.Equal(5 - 5 / 3, Hold(data, Rum));
+		Assert.Equal(3, Hold(data, Medicine));
+		string[] respawn = File.ReadAllLines(Path.Combine(data, "nw_save0.save")), map = File.ReadAllLines(Path.Combine(data, "nw_save10.save"));
+		Assert.Equal(respawn.Take(2), map.Take(2));
 	}
 
 	[Fact]

@@ -15,15 +15,18 @@ namespace UnityEngine
 
 		readonly List<(Particle p, float dies)> alive = new List<(Particle, float)>();
 		bool playing = true;
+		float startedAt;
 
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		public float startLifetime { get; set; } = 5f;
-		public bool isPlaying => playing;
+		public bool loop { get; set; } = true;
+		public float duration { get; set; } = 5f;
+		public bool isPlaying => playing && (loop || Time.time - startedAt < duration);
 
 		public int particleCount { get { alive.RemoveAll(a => a.dies <= Time.time); return alive.Count; } }
 
-		public void Play() { playing = true; }
+		public void Play() { playing = true; startedAt = Time.time; }
 		public void Stop() { playing = false; }
 		public void Clear() { alive.Clear(); }
 
