@@ -66,6 +66,19 @@ public class SeaTests
 		Assert.True(Hold(data, Wounded) > 0, "the wounded are in the hold");
 	}
 
+	// J10: the pirate comes from the ship list with its micro-event location (ShipSpoun; J22 fights it) and goes when the
+	// map opens (the open world cleared, every ship but the player's and the towers removed). Back at sea the location
+	// loads anew, but the spawn answered its event: no pirate comes back, so no broadside finds a target.
+	[Fact]
+	public void J10_TheAmbushPirateGoesWithItsLocationWhenTheMapOpensAndDoesNotComeBack()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, Play(ToSea, Circle, new[] { "frames 2500", "click ConfigPanel.Call_Exit", "frames 100", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" },
+			Circle, Repeat(1100, "click NewControlling.Manual_Shoot", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		Assert.Equal(0, Saved(data, Canonballs));
+		Assert.Equal(200, Hold(data, RoundShot));
+	}
+
 	[Fact]
 	public void J26_WeatherSeaSeagullsLighthouseAndFlagsRunThousandsOfFramesWithoutFault()
 	{
