@@ -9,8 +9,8 @@ using Xunit;
 // lands where the pointer rests, which the scene's map camera leaves at the map's centre, marking the town Louisa beside it.
 public class MapTests : IClassFixture<MapTests.Voyage>
 {
-	// nw_save0 lines: respawn point, last town, day, deposit, hour, piastres, hull HP, sail HP, faction 0, crew wages (from the end)
-	const int Respawn = 0, LastTown = 100, Day = 133, Deposit = 141, Hour = 149, Piastres = 159, HullHP = 167, SailHP = 175, Faction0 = 711, Wages = -2;
+	// nw_save0 lines: respawn point, last town, day, deposit, hour, piastres, hull HP, faction 0, crew wages (from the end)
+	const int Respawn = 0, LastTown = 100, Day = 133, Deposit = 141, Hour = 149, Piastres = 159, HullHP = 167, Faction0 = 711, Wages = -2;
 	static readonly string[] ToLouisa = { "frames 50", "click H_Menu.MM_PlayTutorial", "frames 20", "show", "key Mouse0", "frames 200", "show" };
 
 	// A first start: the tutorial left from the menu, a course sailed to Louisa, its chest picked up, the map
@@ -106,32 +106,6 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	{
 		Assert.Contains("SPOUN_WORK", voyage.Screens[3]);
 		Assert.Equal(1000 + 120 + 120, GameRun.SavedInt(voyage.Data, "nw_save0.save", Piastres));
-	}
-
-	// A ship whose save lies on the map beside Fort_Rock (0.6, -0.3; far from the other jobs' waters) goes to sea with its
-	// sails down: the fort's tower loads with the location and fires. The map opening clears the open world: a run that
-	// keeps the map open 1000 frames longer, the ship lying in the tower's reach, saves the same hull and sails.
-	[Fact]
-	public void J10_AFortsTowerLoadsWithItsLocationHitsTheShipThroughItsArmourAndGoesWhenTheMapOpens()
-	{
-		(int hull, int sail) AtTheFort(int mapFrames)
-		{
-			string data = GameRun.NewDataDir();
-			GameRun.Play(data, "frames 50");
-			string path = Path.Combine(data, "nw_save10.save");
-			string[] lines = File.ReadAllLines(path);
-			(lines[0], lines[1]) = ("0.6", "-0.27");
-			File.WriteAllLines(path, lines);
-			GameRun.Play(data, "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "click NewControlling.SetParusSpeed 0",
-				"frames 1500", "click ConfigPanel.Call_Exit", "frames " + mapFrames, "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10");
-			return (GameRun.SavedInt(data, "nw_save0.save", HullHP), GameRun.SavedInt(data, "nw_save0.save", SailHP));
-		}
-		var (hull, sail) = AtTheFort(100);
-		Assert.InRange(hull, 1, 1199);
-		// each hit: the tower's shot (hull 10, sails 5) less the ship's armour (hull 5, sails 1)
-		Assert.Equal(0, (1200 - hull) % 5);
-		Assert.Equal((1200 - hull) / 5, (700 - sail) / 4);
-		Assert.Equal((hull, sail), AtTheFort(1100));
 	}
 
 	[Fact]

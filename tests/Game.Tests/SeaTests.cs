@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -77,6 +78,32 @@ public class SeaTests
 			Circle, Repeat(1100, "click NewControlling.Manual_Shoot", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(0, Saved(data, Canonballs));
 		Assert.Equal(200, Hold(data, RoundShot));
+	}
+
+	// A ship whose save lies on the map beside Fort_Rock (0.6, -0.3; far from the other jobs' waters) goes to sea with its
+	// sails down: the fort's tower loads with the location and fires. The map opening clears the open world: a run that
+	// keeps the map open 1000 frames longer, the ship lying in the tower's reach, saves the same hull and sails.
+	[Fact]
+	public void J10_AFortsTowerLoadsWithItsLocationHitsTheShipThroughItsArmourAndGoesWhenTheMapOpens()
+	{
+		(int hull, int sail) AtTheFort(int mapFrames)
+		{
+			string data = GameRun.NewDataDir();
+			GameRun.Play(data, "frames 50");
+			string path = Path.Combine(data, "nw_save10.save");
+			string[] lines = File.ReadAllLines(path);
+			(lines[0], lines[1]) = ("0.6", "-0.27");
+			File.WriteAllLines(path, lines);
+			GameRun.Play(data, "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "click NewControlling.SetParusSpeed 0",
+				"frames 1500", "click ConfigPanel.Call_Exit", "frames " + mapFrames, "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10");
+			return (Saved(data, HullHP), Saved(data, SailHP));
+		}
+		var (hull, sail) = AtTheFort(100);
+		Assert.InRange(hull, 1, 1199);
+		// each hit: the tower's shot (hull 10, sails 5) less the ship's armour (hull 5, sails 1)
+		Assert.Equal(0, (1200 - hull) % 5);
+		Assert.Equal((1200 - hull) / 5, (700 - sail) / 4);
+		Assert.Equal((hull, sail), AtTheFort(1100));
 	}
 
 	[Fact]
