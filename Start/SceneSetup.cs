@@ -114,7 +114,7 @@ public static class SceneSetup
 
 	// The ship's equipment slots (ConfigPanel.AllSlots_New): groups of a main slot and its two perk slots.
 	static readonly AWE_global.SlotType[] SlotGroups = {
-		AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Parus,
+		AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Zoom,
 		AWE_global.SlotType.Case, AWE_global.SlotType.Case, AWE_global.SlotType.Case, AWE_global.SlotType.Case,
 		AWE_global.SlotType.Artefact, AWE_global.SlotType.Artefact, AWE_global.SlotType.Artefact, AWE_global.SlotType.Artefact,
 		AWE_global.SlotType.Canon, AWE_global.SlotType.Canon, AWE_global.SlotType.Canonballs,
@@ -203,12 +203,14 @@ public static class SceneSetup
 		Elements(ship.GetComponent<Ship>().BoardingMAIN = Object("Boarding", ship).AddComponent<Boarding>(), "_Crew", 8);
 		foreach (GameObject man in ship.GetComponent<Ship>().BoardingMAIN._Crew) { Crew crew = man.AddComponent<Crew>(); crew.Men = Object("Men", Object("Pivot", man)).AddComponent<Animation>(); crew.HP_bar = Object("HP_bar", Object("HP_frame", man)); Elements(crew, "Miss", 3); }
 		GameObject armed = tcore.Pref_Ranks[1] = (GameObject)UnityEngine.Object.Instantiate(ship); armed.transform.SetParent(prefabs.transform, false); armed.name = "ShipArmed";
+		armed.GetComponent<Ship>().ArtefactsLimit = 1; Elements(armed.GetComponent<Ship>(), "ArtefactGO", 1);
 		armed.GetComponent<Ship>().MyShootPoints = Object("ShootPoints", armed).transform;
 		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, armed.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
 		armed.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", armed).transform;
 		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, armed.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
+		tcore.MinePrefab = Prefab("Mine", typeof(MineOnWaves)); Elements(tcore, "Pref_Artefacts", 12);
 		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
 		foreach (string field in new[] { "Shooting", "Hit", "WaterSplashes", "BigExplose", "MiddleExplose", "SmallHit", "TeamScreem", "HitShip", "FlashSnd", "CustomShooting", "BoardingShoot", "BoardingHit", "BoardingSword", "AbRanks" })
 			Elements(tcore, field, 6);
@@ -269,6 +271,9 @@ public static class SceneSetup
 		(ui.UI_faction_change_mobile = faction.gameObject).SetActive(false);
 		typeof(FactionChangeMobile).GetField("factionEquipSlot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, ui.UI_FactionBtnChange);
 		typeof(FactionChangeMobile).GetField("factionItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, Prefab("FactionItem", typeof(Toggle), typeof(CanvasGroup), typeof(CustomizeItemMobile)).GetComponent<CustomizeItemMobile>());
+		Zoom_Info zoomInfo = Object("Zoom_Info", ui.UI_Zoom = Object("UI_Zoom", ui.gameObject)).AddComponent<Zoom_Info>();
+		Elements(zoomInfo, "ArtefOutput", 4);
+		Elements(zoomInfo, "GoodsOutput", 5);
 		ui.UI_chat_list = Object("UI_chat_list", ui.gameObject);
 		foreach (string phrase in new[] { "Hello!", "Follow me!", "Help!" }) Object("Phrase", Object("Say", ui.UI_chat_list)).AddComponent<Text>().text = phrase;
 		H_Settings settings = Object("H_Settings", canvas).AddComponent<H_Settings>();

@@ -38,18 +38,30 @@ public class SeaTests
 			Repeat(800, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		int[] damage = Regex.Matches(output, "^MyText: (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.NotEmpty(damage);
-		// a broadside's popup: its hits (3 guns at most) times a round shot's 10 hull damage less the pirate's hull defence
-		Assert.Contains(Enumerable.Range(0, 4), def => damage.All(d => d % (10 - def) == 0 && d / (10 - def) is >= 1 and <= 3));
+		// a broadside's popup: its hits (3 guns at most) times a round shot's 10 hull damage less the pirate's hull defence (rolled at its spawn, 5 at most here)
+		Assert.Contains(Enumerable.Range(0, 6), def => damage.All(d => d % (10 - def) == 0 && d / (10 - def) is >= 1 and <= 3));
 		Assert.True(Hold(data, RoundShot) < 200, "cannonballs were fired");
 		Assert.True(Saved(data, Canonballs) > 0);
 		Assert.True(Saved(data, SailHP) < 1000, "the pirate's shots hit the ship (its damage is recorded; 10000 stands for undamaged)");
 	}
 
 	[Fact]
+	public void J22_ThePirateLaysMinesAndOneStrikesTheCirclingShip()
+	{
+		string data = GameRun.NewDataDir();
+		// guns quiet: the pirate (its artefact a mine) lays a mine every ten seconds as it closes; its own guns aim at the sails
+		GameRun.Play(data, Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 8600", "click ConfigPanel.Call_Exit", "frames 100" }));
+		// the hull (1200) lost one mine's blow: 150 less its armour 5
+		Assert.Equal(1200 - (150 - 5), Saved(data, HullHP));
+	}
+
+	[Fact]
 	public void J23_ThePirateBeatenDropsLootThatComesAboardAndGivesXpAndReputation()
 	{
 		string data = GameRun.NewDataDir();
-		GameRun.Play(data, Play(ToSea, Circle, Repeat(2000, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		// the pirate sinks north of the circle: the helm is let go as the bow turns toward its loot
+		GameRun.Play(data, Play(ToSea, Circle, Repeat(1415, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click NewControlling.setLeft_touch false" },
+			Repeat(585, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(1, Saved(data, Kills));
 		Assert.Equal(10 + 15, Hold(data, Xp));
 		Assert.Equal(20 - 69, Saved(data, Pirates));
@@ -82,6 +94,19 @@ public class SeaTests
 		Assert.True(Hold(data, ChainShot) < 60 && Hold(data, RoundShot) == 200, "chain shot was fired");
 		Assert.True(Hold(data, Boarders) < 4, "boarders fell");
 		Assert.True(Hold(data, Wounded) > 0, "the wounded are in the hold");
+	}
+
+	[Fact]
+	public void J25_TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoom()
+	{
+		// the starter spyglass sits in the ship's zoom slot; circling, the pirate comes to lie just right of ahead (north) when the zoom is taken
+		string output = GameRun.Play(GameRun.NewDataDir(), Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 5800", "click NewControlling.SetZoom true" }, Repeat(30, "frames 20", "show")));
+		string info = output.Substring(output.LastIndexOf("InfoText: "));
+		Assert.StartsWith("InfoText: Pirate cutter", info);
+		// its strengths as ShipList gives them, its armour (rolled at its spawn) and its guns
+		foreach (string param in new[] { "\nSail strength 120\n", "\nCrew strength 30\n", "\nHull strength 60\n", "\nShots 2\n" })
+			Assert.Contains(param, info);
+		Assert.Matches("\nHull armour \\d+\nSail armour \\d+\nCrew armour \\d+\n", info);
 	}
 
 	[Fact]
