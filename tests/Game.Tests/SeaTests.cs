@@ -136,16 +136,26 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J25_TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoom()
+	public void J25_TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoomAndWithoutItOnlyItsName()
 	{
 		// the starter spyglass sits in the ship's zoom slot; circling, the pirate comes to lie just right of ahead (north) when the zoom is taken
-		string output = GameRun.Play(GameRun.NewDataDir(), Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 5800", "click NewControlling.SetZoom true" }, Repeat(30, "frames 20", "show")));
+		string[] zoom = Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 5800", "click NewControlling.SetZoom true" }, Repeat(30, "frames 20", "show"));
+		string output = GameRun.Play(GameRun.NewDataDir(), zoom);
 		string info = output.Substring(output.LastIndexOf("InfoText: "));
 		Assert.StartsWith("InfoText: Pirate cutter", info);
 		// its strengths as ShipList gives them, its armour (rolled at its spawn) and its guns
 		foreach (string param in new[] { "\nSail strength 120\n", "\nCrew strength 30\n", "\nHull strength 60\n", "\nShots 2\n" })
 			Assert.Contains(param, info);
 		Assert.Matches("\nHull armour \\d+\nSail armour \\d+\nCrew armour \\d+\n", info);
+		// a first start's save with the zoom slot (nw_save0 line 861) emptied: the same zoom names the pirate and no more
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, "frames 50");
+		string[] lines = File.ReadAllLines(Path.Combine(data, "nw_save0.save"));
+		new int_z(-1).Zerg.Select(z => z.ToString()).ToArray().CopyTo(lines, 861);
+		File.WriteAllLines(Path.Combine(data, "nw_save0.save"), lines);
+		output = GameRun.Play(data, zoom);
+		Assert.Equal("Pirate cutter", GameRun.Screen(output, "InfoText"));
+		Assert.DoesNotContain("\nSail strength 120\n", output);
 	}
 
 	[Fact]
