@@ -99,7 +99,7 @@ public static class SceneSetup
 		H_logos logos = Object("Logos", canvas).AddComponent<H_logos>();
 		logos.antibag = black;
 		logos.logos = Objects("Logo", 2, false);
-		typeof(H_logos).GetField("android_logos", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(logos, Objects("AndroidLogo", 2, false));
+		Set(logos, "android_logos", Objects("AndroidLogo", 2, false));
 	}
 
 	static GameObject prefabs;
@@ -272,8 +272,8 @@ public static class SceneSetup
 		config.AllSlots_New[54].EquipType = AWE_global.SlotType.Fraction;
 		FactionChangeMobile faction = Object("FactionChange", canvas).AddComponent<FactionChangeMobile>();
 		(ui.UI_faction_change_mobile = faction.gameObject).SetActive(false);
-		typeof(FactionChangeMobile).GetField("factionEquipSlot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, ui.UI_FactionBtnChange);
-		typeof(FactionChangeMobile).GetField("factionItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(faction, Prefab("FactionItem", typeof(Toggle), typeof(CanvasGroup), typeof(CustomizeItemMobile)).GetComponent<CustomizeItemMobile>());
+		Set(faction, "factionEquipSlot", ui.UI_FactionBtnChange);
+		Set(faction, "factionItemPrefab", Prefab("FactionItem", typeof(Toggle), typeof(CanvasGroup), typeof(CustomizeItemMobile)).GetComponent<CustomizeItemMobile>());
 		Zoom_Info zoomInfo = Object("Zoom_Info", ui.UI_Zoom = Object("UI_Zoom", ui.gameObject)).AddComponent<Zoom_Info>();
 		Elements(zoomInfo, "ArtefOutput", 4);
 		Elements(zoomInfo, "GoodsOutput", 5);
@@ -291,12 +291,12 @@ public static class SceneSetup
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
-		typeof(Settings_mobile).GetField("googlePlayButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
-		typeof(Settings_mobile).GetField("androidAchievesButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile, Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
+		Set(settingsMobile, "googlePlayButton", Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
+		Set(settingsMobile, "androidAchievesButton", Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
 		GameObject logInIcon = Object("LogInIcon", settingsMobile.GetComponentInChildren<GPGSButton>().gameObject);
 		logInIcon.SetActive(false);
 		Object("SignInLabel", logInIcon).AddComponent<Text>().text = "not_signed_in";
-		typeof(GPGSButton).GetField("logInIcon", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settingsMobile.GetComponentInChildren<GPGSButton>(), logInIcon);
+		Set(settingsMobile.GetComponentInChildren<GPGSButton>(), "logInIcon", logInIcon);
 		Object("H_profile", canvas).AddComponent<H_profile>();
 		Object("H_UI_Resizer", canvas).AddComponent<H_UI_Resizer>();
 		H_Core core = Object("H_Core", managers).AddComponent<H_Core>();
@@ -325,7 +325,7 @@ public static class SceneSetup
 		ui.UI_evnt_revard = resultWin.MySelf = Object("ResultWindow", resultWin.gameObject);
 		resultWin.MySelf.SetActive(false);
 		foreach (string field in new[] { "EventTitle", "mainText", "TrophyToChoose" })
-			typeof(M_Event_ResultWin).GetField(field).SetValue(resultWin, Object(field, resultWin.MySelf).AddComponent<Text>());
+			Set(resultWin, field, Object(field, resultWin.MySelf).AddComponent<Text>());
 		Elements(resultWin, "Choose", 5);
 		foreach (Button choice in resultWin.Choose) choice.transform.SetParent(resultWin.MySelf.transform, false);
 		Journal journal = Object("Journal", canvas).AddComponent<Journal>();
@@ -335,15 +335,15 @@ public static class SceneSetup
 			Elements(journal, field, 9);
 		(ui.UI_Journal = Object("UI_Journal", journal.gameObject)).SetActive(false);
 		foreach (string page in new[] { "Task", "Task_describe", "Legend", "Goods", "Statistic" })
-			typeof(Journal).GetField(page).SetValue(journal, Object(page, ui.UI_Journal));
+			Set(journal, page, Object(page, ui.UI_Journal));
 		foreach (GameObject page in new[] { journal.Task_describe, journal.Legend, journal.Goods, journal.Statistic }) page.SetActive(false);
 		foreach (var (field, count, page) in new[] { ("Task_List", 10, journal.Task), ("Legend_List", 10, journal.Legend), ("Goods_List", 3, journal.Goods), ("Goods_Tovars", 9, journal.Goods), ("Statistic_Text", 15, journal.Statistic) })
 		{
 			Elements(journal, field, count);
-			foreach (object row in (Array)typeof(Journal).GetField(field).GetValue(journal)) (row is GameObject g ? g.transform : ((Component)row).transform).SetParent(page.transform, false);
+			foreach (object row in (Array)Get(journal, field)) (row is GameObject g ? g.transform : ((Component)row).transform).SetParent(page.transform, false);
 		}
 		foreach (var (field, page) in new[] { ("Task_pages_out", journal.Task), ("Task_ev_desc", journal.Task_describe), ("Legend_pages_out", journal.Legend), ("Legend_Describe", journal.Legend), ("Goods_pages_out", journal.Goods) })
-			typeof(Journal).GetField(field).SetValue(journal, Object(field, page).AddComponent<Text>());
+			Set(journal, field, Object(field, page).AddComponent<Text>());
 		journal.Task_show_on_map = Object("Task_show_on_map", journal.Task_describe).AddComponent<Toggle>();
 		journal.Task_show_on_map.onValueChanged.AddListener(journal.OnTaskMakeActiveValueChanged);
 		Skills skills = Object("Skills", canvas).AddComponent<Skills>();
