@@ -34,6 +34,7 @@ public class Hold_Item : MonoBehaviour
 		hold.UnselectItems();
 		transform.GetChild(0).gameObject.SetActive(true);
 		hold.seletdedItem = this;
+		GetComponent<PredlogItem>().ClickOnMe(); //Выбранный предмет - цель покупки/продажи
 
 		ConfigPanel.desc_CURRENT = t_curr;
 		ConfigPanel.Singleton.GenerateDescription_NEW(ref hold.ItemName, ref hold.ItemParamsTitle, ref hold.ItemParams);

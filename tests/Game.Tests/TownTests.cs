@@ -26,7 +26,8 @@ public class TownTests
 			"click UI_Hold.SelectCategory 6", "click Hold_Item.SelectItem true", "click UI_Hold.SelectAmount 1", "click UI_Hold.SellOne",
 			"click UI_Hold.SelectAmount 2", "click UI_Hold.SellOne", "click UI_Hold.SellOne", "show", "click H_Message.Act_Btn_1",
 			"click UI_Hold.SelectCategory 2", "click Hold_Item.SelectItem true", "click UI_Hold.SelectAmount 0", "click UI_Hold.SellOne", "show",
-			"click H_Message.Act_Btn_1", "click ConfigPanel.Call_BACK", "click NEW_UI_aditional.onHoldPointUP 0", "click UI_Hold.SelectCategory 6",
+			"click H_Message.Act_Btn_1", "click UI_Hold.SelectCategory 3", "click Hold_Item.SelectItem true", "click UI_Hold.SellOne", "show",
+			"click ConfigPanel.Call_BACK", "click NEW_UI_aditional.onHoldPointUP 0", "click UI_Hold.SelectCategory 6",
 			"click Hold_Item.SelectItem true", "click UI_Hold.SelectAmount 1", "click UI_Hold.SellOne", "click UI_Hold.SelectAmount 0",
 			"click UI_Hold.SellOne", "click UI_Hold.SellTen", "show", "click ConfigPanel.Call_BACK", "click NEW_UI_aditional.onHoldPointUP 2",
 			"click UI_Hold.SelectCategory 6", "click Hold_Item.SelectItem true", "show", "click UI_Hold.SellTen", "click ConfigPanel.Call_BACK",
@@ -38,13 +39,16 @@ public class TownTests
 		Assert.Equal("12-pound cannons", GameRun.Screen(shows[2], "ItemName"));
 		Assert.Equal("Not enough materials", GameRun.Screen(shows[2], "MessageText"));
 		Assert.Equal("800", GameRun.Screen(shows[2], "PiastrOutput"));
-		Assert.Equal("932", GameRun.Screen(shows[3], "PiastrOutput"));
-		Assert.Equal("53", GameRun.Screen(shows[3], "ItemAmountParam"));
-		Assert.Equal("1", GameRun.Screen(shows[4], "ItemAmountParam"));
-		Assert.Equal("TO SHIP 1", GameRun.Screen(shows[4], "SellTenTitle"));
-		Assert.Equal("THROW AWAY 1", GameRun.Screen(shows[5], "SellOneTitle"));
-		Assert.Equal("53", GameRun.Screen(shows[5], "ItemAmountParam"));
-		Assert.Equal("932", GameRun.Screen(shows[5], "PiastrOutput"));
+		Assert.Equal("Linen sails", GameRun.Screen(shows[3], "ItemName"));
+		Assert.Equal("2", GameRun.Screen(shows[3], "ItemAmountParam"));
+		Assert.Equal("400", GameRun.Screen(shows[3], "PiastrOutput"));
+		Assert.Equal("532", GameRun.Screen(shows[4], "PiastrOutput"));
+		Assert.Equal("53", GameRun.Screen(shows[4], "ItemAmountParam"));
+		Assert.Equal("1", GameRun.Screen(shows[5], "ItemAmountParam"));
+		Assert.Equal("TO SHIP 1", GameRun.Screen(shows[5], "SellTenTitle"));
+		Assert.Equal("THROW AWAY 1", GameRun.Screen(shows[6], "SellOneTitle"));
+		Assert.Equal("53", GameRun.Screen(shows[6], "ItemAmountParam"));
+		Assert.Equal("532", GameRun.Screen(shows[6], "PiastrOutput"));
 	}
 
 	[Fact]
