@@ -24,6 +24,7 @@ public class ServicesTests
 			"click OfficersWindowMobile.ActionButtonOnClick", "show" }).ToArray()), "^> show", RegexOptions.Multiline);
 		Assert.Equal("Sail officers", GameRun.Screen(shows[^3], "windowTitleText"));
 		Assert.Equal("Bosun", GameRun.Screen(shows[^3], "officerTitleText"));
+		Assert.Matches(@"titleText: Experience\r?\nvalueText: \+5", shows[^3]);
 		Assert.Equal("Assign", GameRun.Screen(shows[^3], "actionButtonText"));
 		Assert.Equal("100%", GameRun.Screen(shows[^3], "efficiency0.value"));
 		Assert.Equal("Unequip", GameRun.Screen(shows[^2], "actionButtonText"));
