@@ -221,6 +221,7 @@ public static class SceneSetup
 		Events events = Object("Events", managers).AddComponent<Events>();
 		foreach (string field in new[] { "FightBAR", "FightBAR_rect", "FightBAR_icon", "FightBAR_auto", "FightBAR_f1", "FightBAR_f2", "FightBAR_title", "FightBAR_skip1", "FightBAR_skip2", "FightBAR_skip3" })
 			Elements(events, field, 3);
+		foreach (GameObject bar in events.FightBAR) bar.SetActive(false);
 		NewControlling controls = Object("NewControlling", managers).AddComponent<NewControlling>();
 		(controls.BoardingResult = Object("BoardingResult", controls.gameObject)).SetActive(false);
 		(controls.Morale = Object("Morale", controls.gameObject).AddComponent<Slider>()).maxValue = 100f;
@@ -291,6 +292,8 @@ public static class SceneSetup
 		settingsMobile.Language = Object("Language", settingsMobile.gameObject).AddComponent<Dropdown>();
 		foreach (string language in new[] { "English", "Русский", "Deutsch", "Français" })
 			settingsMobile.Language.options.Add(new Dropdown.OptionData { text = language });
+		foreach (Dropdown levels in new[] { settingsMobile.WaterQ = Object("WaterQ", settingsMobile.gameObject).AddComponent<Dropdown>(), settingsMobile.Difficulty = Object("Difficulty", settingsMobile.gameObject).AddComponent<Dropdown>() })
+			foreach (string level in new[] { "Low", "Medium", "High" }) levels.options.Add(new Dropdown.OptionData { text = level });
 		Set(settingsMobile, "googlePlayButton", Object("GooglePlayButton", settingsMobile.gameObject).AddComponent<GPGSButton>().gameObject);
 		Set(settingsMobile, "androidAchievesButton", Object("AchievesButton", settingsMobile.gameObject).AddComponent<AchievementsButton>().gameObject);
 		GameObject logInIcon = Object("LogInIcon", settingsMobile.GetComponentInChildren<GPGSButton>().gameObject);
@@ -427,6 +430,7 @@ public static class SceneSetup
 		kraken.Attack.DmdDestroyAfter = false;
 		Object("H_Menu", canvas).AddComponent<H_Menu>();
 		H_InterfacePresetup presetup = Object("InterfacePresetup", canvas).AddComponent<H_InterfacePresetup>();
+		presetup.NewTutorial = tut.gameObject;
 		trum.transform.SetParent(presetup.transform);
 		for (int i = 0; i < windows.transform.childCount; i++) windows.transform.GetChild(i).gameObject.SetActive(false);
 	}

@@ -137,7 +137,7 @@ public class QuestTests
 		string[] settings = File.ReadAllLines(Path.Combine(data, "nw_settings.save"));
 		Assert.Equal("True", settings[settings.Length - 10]);
 		string second = GameRun.Play(data, "frames 100", "show");
-		Assert.Equal("1 January 1700", GameRun.Screen(second, "DateOutput"));
+		Assert.Equal("The market buys and sells goods", GameRun.Screen(second, "mainText")); // the town lesson goes on: the ship sails into Janetta
 		Assert.DoesNotContain("Leave tutorial", second);
 	}
 }

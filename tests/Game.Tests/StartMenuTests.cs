@@ -38,6 +38,7 @@ public class StartMenuTests
 		float played = float.Parse(File.ReadAllLines(Path.Combine(data, "nw_save0.save"))[^1], CultureInfo.InvariantCulture);
 		Assert.InRange(played, 6f, 15f); // the 300 frames after resuming count, the 1000 paused ones (20 s) do not
 		Assert.Single(Regex.Matches(output, "> show")); // MM_Exit ended the start: the last show never ran
+		Assert.Null(GameRun.Screen(GameRun.Play(data, "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 50", "show"), "DateOutput")); // at sea at the first click
 
 		Assert.Equal("Leave tutorial", GameRun.Screen(GameRun.Play(data, "click H_Menu.MM_PlayTutorial", "frames 100", "show"), "MenuTutorBtnTitle"));
 	}
@@ -84,10 +85,11 @@ public class StartMenuTests
 	public void J5_SetLangTranslatesTheScreenAndIsKeptForTheNextStart()
 	{
 		string data = GameRun.NewDataDir();
-		string output = GameRun.Play(data, "click H_Localization.SetLang 1", "show", "click H_Settings.ResetSaves", "show",
+		string output = GameRun.Play(data, "click Settings_mobile.SetLanguage", "click H_Localization.SetLang 1", "show", "click H_Settings.ResetSaves", "show",
 			"click H_Message.Act_Btn_2", "click H_Settings.CloseSettings");
 		Assert.Equal("Выйти из обучения", GameRun.Screen(output, "MenuTutorBtnTitle"));
 		Assert.Equal("Стереть весь прогресс?", GameRun.Screen(output, "MessageText"));
+		Assert.DoesNotMatch("(?m)^! ", output);
 		Assert.Equal("1", Setting(data, LangLine));
 
 		string[] shows = GameRun.Play(data, "show", "click H_Localization.SetLang 3", "show", "click H_Localization.SetLang 0", "show").Split("> show");

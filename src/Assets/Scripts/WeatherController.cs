@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 public class WeatherController : MonoBehaviour 
 {
-	public enum eAchieve { LiverAnurser = 62 }
 	[SerializeField] private InputField chTovarId;
 	[SerializeField] private InputField chTovarAmount;
 
@@ -151,7 +150,7 @@ public class WeatherController : MonoBehaviour
 
 			break;
 		case 11:
-			H_Achieves.UnlockAchieve((int)eAchieve.LiverAnurser, true);
+			H_Achieves.UnlockAchieve(eAchieve.LiverAnurser, true);
 			break;
 		}
 	}

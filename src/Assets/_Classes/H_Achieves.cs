@@ -26,4 +26,8 @@ public class H_Achieves : MonoBehaviour {
 			singletone.AchievesAsBtn[index].transform.GetChild(1).gameObject.SetActive(true);
 		}
 	}
+
+	public static void UnlockAchieve(eAchieve achieve, bool unlocked = false) {
+		UnlockAchieve((int)achieve, unlocked);
+	}
 }

@@ -429,7 +429,6 @@ public class TUT : MonoBehaviour
         TeamAddon.SetActive(value: false);
         ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
         TUT_enabled = false;
-        proc = 1000;
         H_Network.singletone.MAIN_button.SetActive(value: true);
         H_Network.singletone.MAIN_button_region.SetActive(value: true);
         Lock_MapMovement = false;

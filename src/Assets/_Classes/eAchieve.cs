@@ -1,0 +1,1 @@
+public enum eAchieve { LiverAnurser = 62 }
