@@ -210,7 +210,11 @@ public static class SceneSetup
 		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, armed.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
-		tcore.MinePrefab = Prefab("Mine", typeof(MineOnWaves)); Elements(tcore, "Pref_Artefacts", 12);
+		tcore.MinePrefab = Prefab("Mine", typeof(MineOnWaves)); Elements(tcore, "Pref_Artefacts", 16);
+		Object("Propeller", tcore.Pref_Artefacts[12]).AddComponent<H_AnimRotation>();
+		ship.GetComponent<Ship>().ArtefactsLimit = 1; Elements(ship.GetComponent<Ship>(), "ArtefactGO", 1);
+		tcore.FastRepair_Pref = Prefab("FastRepair", typeof(MeshRenderer), typeof(FxTexTrans)); tcore.FastRELOADER_Pref = Prefab("FastReloader", typeof(MeshRenderer), typeof(FxTexTrans));
+		tcore.Octopus = Prefab("Octopus", typeof(Octopus)); tcore.Meteor = Prefab("Meteor", typeof(ParticleSystem), typeof(MeteorProc)); tcore.DelayAttak = Prefab("DelayAttak", typeof(DelayDamageProc));
 		tcore.Pref_PickUp = new[] { Prefab("PickUpChest", typeof(PickUp)), Prefab("PickUpBarrel", typeof(PickUp)), Prefab("PickUpBox", typeof(PickUp)) };
 		foreach (string field in new[] { "Shooting", "Hit", "WaterSplashes", "BigExplose", "MiddleExplose", "SmallHit", "TeamScreem", "HitShip", "FlashSnd", "CustomShooting", "BoardingShoot", "BoardingHit", "BoardingSword", "AbRanks" })
 			Elements(tcore, field, 6);

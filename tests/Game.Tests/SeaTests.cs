@@ -158,6 +158,25 @@ public class SeaTests
 		Assert.DoesNotContain("\nSail strength 120\n", output);
 	}
 
+	// J29: a first start's save with the repair artefact (catalogue 59, sold in Janetta) in the hold and equipped in the artefact
+	// slot (line 991), its energy (line 99) at 50 and the hull at 600. At sea its button casts it once (again while it cools
+	// down does nothing): the energy cost spent, the cooldown shown, and the hull repaired while it works.
+	[Fact]
+	public void J29_TheArtefactButtonCastsTheEquippedRepairSpendingItsEnergyAndStartingItsCooldown()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, "frames 50");
+		string[] lines = File.ReadAllLines(Path.Combine(data, "nw_save0.save"));
+		foreach (var (line, value) in new[] { (Items + 24 * 13, 1), (Items + 24 * 13 + 8, 59), (991, 13), (HullHP, 600) })
+			new int_z(value).Zerg.Select(z => z.ToString()).ToArray().CopyTo(lines, line);
+		lines[99] = "50";
+		File.WriteAllLines(Path.Combine(data, "nw_save0.save"), lines);
+		string output = GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.UseArtefact 0", "click NewControlling.UseArtefact 0", "show", "frames 200", "click ConfigPanel.Call_Exit", "frames 100" }));
+		Assert.Equal("10", GameRun.Screen(output, "Artefact_reload_culldown0"));
+		Assert.Equal("30", File.ReadAllLines(Path.Combine(data, "nw_save0.save"))[99]);
+		Assert.InRange(Saved(data, HullHP), 700, 1200);
+	}
+
 	[Fact]
 	public void J26_WeatherSeaSeagullsLighthouseAndFlagsRunThousandsOfFramesWithoutFault()
 	{

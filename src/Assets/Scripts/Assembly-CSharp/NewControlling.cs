@@ -369,6 +369,22 @@ public class NewControlling : MonoBehaviour
 		}
 	}
 
+	// the artefact button: the slot's artefact, cooled down, is cast on the targets an AI ship takes (Ship.RunArtefact spends the energy)
+	public void UseArtefact(int slot)
+	{
+		Ship ship = T_Core.MyShip;
+		if ((TUT.TUT_enabled && TUT.Lock_Artefacts) || ship.ArtefactTovar[slot] == null || ConfigPanel.ArtefactACTIVATION[slot] > 0f)
+		{
+			return;
+		}
+		ship.FindNearesShip(false, 210f, true, true);
+		Ship octoTarget = ship.NearestEnemyShip;
+		ship.FindNearesShip(true, 210f, false, true);
+		Ship target = ship.NearestEnemyShip;
+		ship.FindNearesShip(true, 2.7f, false, true);
+		ship.RunArtefact(slot, 100f, octoTarget, target, ship.NearestEnemyShip, EnemyInVISION != null, PhotonNetwork.inRoom);
+	}
+
 	// the loot floating around the ship comes aboard: piastres (-1), gold (-2) or items
 	public void PickUP()
 	{
