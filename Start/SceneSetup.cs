@@ -237,6 +237,10 @@ public static class SceneSetup
 		Elements(location, "Prefabs", 101);
 		location.Prefabs[100].AddComponent<ShipSpoun>();
 		Ship tower = (location.Prefabs[58] = Prefab("Tower", typeof(Ship))).GetComponent<Ship>(); tower.IsTower = tower.is_AI = true; tower.tag = "Ship"; Object("Model", tower.gameObject);
+		Elements(tower, "ArtefactOnBoard", 4); Elements(tower, "ArtefactTovar", 4);
+		tower.Telegraph_LEFT = Object("Telegraph_LEFT", tower.gameObject).AddComponent<Telegraph>(); tower.Telegraph_RIGHT = Object("Telegraph_RIGHT", tower.gameObject).AddComponent<Telegraph>();
+		(tower.BoardingArea1 = Object("BoardingArea1", tower.gameObject)).SetActive(false); (tower.BoardingArea2 = Object("BoardingArea2", tower.gameObject)).SetActive(false);
+		(tower.BoardingMAIN = UnityEngine.Object.Instantiate(ship.GetComponent<Ship>().BoardingMAIN)).transform.SetParent(tower.transform, false); tower.BoardingMAIN.name = "Boarding";
 		tower.MyShootPoints = Object("ShootPoints", tower.gameObject).transform; tower.MyShootTargets = Object("ShootTargets", tower.gameObject).transform;
 		for (int i = 0; i < 4; i++) { Object("ShootPoint" + i, tower.MyShootPoints.gameObject).transform.localPosition = new Vector3(i % 2 * 0.4f - 0.2f, 0.3f, i / 2 * 0.4f - 0.2f); Object("ShootTarget" + i, tower.MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f * i, 0f); }
 		foreach (Type effect in new[] { typeof(LightHouse), typeof(H_Seagulls), typeof(H_Seagulls2), typeof(H_Flag), typeof(WindPalms), typeof(lampada), typeof(LightOnlyNight), typeof(FoamAligning) })

@@ -109,8 +109,8 @@ public class SeaTests
 		Assert.Equal(200, Hold(data, RoundShot));
 	}
 
-	// A ship whose save lies on the map beside Fort_Rock (0.6, -0.3; far from the other jobs' waters) goes to sea with its
-	// sails down: the fort's tower loads with the location and fires. The map opening clears the open world: a run that
+	// A ship whose save lies on the map beside Fort_Rock (0.615, -0.29; far from the other jobs' waters) goes to sea with its
+	// sails down: the fort's tower loads with the location and fires; the ship drifts by the tower, which is never boarded. The map opening clears the open world: a run that
 	// keeps the map open 1000 frames longer, the ship lying in the tower's reach, saves the same hull and sails.
 	[Fact]
 	public void J10_AFortsTowerLoadsWithItsLocationHitsTheShipThroughItsArmourAndGoesWhenTheMapOpens()
@@ -121,10 +121,12 @@ public class SeaTests
 			GameRun.Play(data, "frames 50");
 			string path = Path.Combine(data, "nw_save10.save");
 			string[] lines = File.ReadAllLines(path);
-			(lines[0], lines[1]) = ("0.6", "-0.27");
+			(lines[0], lines[1]) = ("0.615", "-0.29");
 			File.WriteAllLines(path, lines);
-			GameRun.Play(data, "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "click NewControlling.SetParusSpeed 0",
+			string output = GameRun.Play(data, "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "click NewControlling.SetParusSpeed 0",
 				"frames 1500", "click ConfigPanel.Call_Exit", "frames " + mapFrames, "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10");
+			// online (Photon connected) the tower is sent with the ships and never boarded: no exception is printed
+			Assert.DoesNotContain("   at ", output);
 			return (Saved(data, HullHP), Saved(data, SailHP));
 		}
 		var (hull, sail) = AtTheFort(100);
