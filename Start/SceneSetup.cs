@@ -239,6 +239,7 @@ public static class SceneSetup
 		Ship tower = (location.Prefabs[58] = Prefab("Tower", typeof(Ship))).GetComponent<Ship>(); tower.IsTower = tower.is_AI = true; tower.tag = "Ship"; Object("Model", tower.gameObject);
 		tower.MyShootPoints = Object("ShootPoints", tower.gameObject).transform; tower.MyShootTargets = Object("ShootTargets", tower.gameObject).transform;
 		for (int i = 0; i < 4; i++) { Object("ShootPoint" + i, tower.MyShootPoints.gameObject).transform.localPosition = new Vector3(i % 2 * 0.4f - 0.2f, 0.3f, i / 2 * 0.4f - 0.2f); Object("ShootTarget" + i, tower.MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f * i, 0f); }
+		Ship guard = (location.Prefabs[59] = (GameObject)UnityEngine.Object.Instantiate(tower.gameObject)).GetComponent<Ship>(); guard.transform.SetParent(prefabs.transform, false); guard.name = "PirateGuard"; guard.Sys_config = "Пират_1"; Elements(guard, "ArtefactOnBoard", 4);
 		foreach (Type effect in new[] { typeof(LightHouse), typeof(H_Seagulls), typeof(H_Seagulls2), typeof(H_Flag), typeof(WindPalms), typeof(lampada), typeof(LightOnlyNight), typeof(FoamAligning) })
 			typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(effect).Invoke(Object(effect.Name, location.Prefabs[1]), null);
 		location.Prefabs[81].name = "StarsTarget";

@@ -24,25 +24,25 @@ public class QuestTests
 	static string[] Run(string data, params string[] commands) => Screens(GameRun.Play(data, Tutorial.Concat(InJanetta).Concat(commands).ToArray())).Skip(7).ToArray();
 
 	[Fact]
-	public void QuestDialogsAcceptedGiveTheirRewardsAdvanceTheEventsAndSaveAVisitAdvancesOneAndADeclinedOneIsDisabled()
+	public void QuestDialogsAcceptedGiveTheirRewardsAdvanceTheEventsAndSaveAndADeclinedOneIsDisabled()
 	{
 		string data = GameRun.NewDataDir();
 		string[] screens = Run(data, "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "show", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
-			"show", "click M_Event_ResultWin.BgOnPointerDown", "frames 100", "show", "click Journal.Choose_Btn_Act 0", "click M_Event_ResultWin.BgOnPointerDown",
-			"frames 60", "show", "click QWEST_window.CallWindow", "click QWEST_window.Run_QWEST 0", "frames 10", "show", "click M_Event_ResultWin.DeclineBtnAct", "frames 60", "show");
+			"show", "click M_Event_ResultWin.BgOnPointerDown", "frames 100", "show", "click QWEST_window.CallWindow", "click QWEST_window.Run_QWEST 0", "frames 10",
+			"show", "click M_Event_ResultWin.DeclineBtnAct", "frames 60", "show");
 		Assert.Equal("Rum for Amelia", GameRun.Screen(screens[0], "EventTitle"));
 		Assert.Equal("+5", GameRun.Screen(screens[0], "Child0"));
 		Assert.Equal("The old wreck", GameRun.Screen(screens[1], "EventTitle"));
 		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[2], "EventTitle"));
-		Assert.Equal("Choose your reward", GameRun.Screen(screens[3], "TrophyToChoose"));
-		Assert.Equal("1,400", GameRun.Screen(screens[4], "PiastrOutputMobile"));
-		Assert.Equal("Hunt a patrol", GameRun.Screen(screens[5], "EventTitle"));
-		Assert.Equal("Taken", GameRun.Screen(screens[5], "qwests_available0"));
-		Assert.Null(GameRun.Screen(screens[6], "EventTitle"));
-		Assert.Equal("Available", GameRun.Screen(screens[6], "qwests_available0"));
-		Assert.Equal(1400, GameRun.SavedInt(data, "nw_save0.save", 159));
+		Assert.Null(GameRun.Screen(screens[3], "EventTitle"));
+		Assert.Equal("1,000", GameRun.Screen(screens[3], "PiastrOutputMobile"));
+		Assert.Equal("Hunt a patrol", GameRun.Screen(screens[4], "EventTitle"));
+		Assert.Equal("Taken", GameRun.Screen(screens[4], "qwests_available0"));
+		Assert.Null(GameRun.Screen(screens[5], "EventTitle"));
+		Assert.Equal("Available", GameRun.Screen(screens[5], "qwests_available0"));
+		Assert.Equal(1000, GameRun.SavedInt(data, "nw_save0.save", 159));
 		Assert.Equal(4, GameRun.SavedInt(data, "nw_save2.save", 197));
-		Assert.Equal(0, GameRun.SavedInt(data, "nw_save2.save", 248));
+		Assert.Equal(3, GameRun.SavedInt(data, "nw_save2.save", 240)); // the wreck waits at its circle at sea (EventRules test)
 	}
 
 	[Fact]
@@ -50,13 +50,14 @@ public class QuestTests
 	{
 		string data = GameRun.NewDataDir();
 		string[] screens = Run(data, "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
-			"click M_Event_ResultWin.BgOnPointerDown", "frames 100", "click Journal.Choose_Btn_Act 1", "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
-			"click NEW_UI_aditional.Call_Journal", "click Journal.Task_refresh", "click Journal.Task_List_Click 0", "show", "click Journal.Legend_refresh", "show",
+			"click M_Event_ResultWin.BgOnPointerDown", "frames 100", "click NEW_UI_aditional.Call_Journal", "click Journal.Task_refresh", "click Journal.Task_List_Click 0",
+			"show", "click Journal.Legend_refresh", "show",
 			"click Journal.Goods_category 0", "show", "click Journal.Goods_category 2", "click Journal.Goods_Show_Descr 0", "show",
 			"click Journal.Status_Refresh", "click Journal.Statistic_Refresh", "show",
 			"click Journal.Task_refresh", "click Journal.Task_List_Click 0", "type Journal.Task_show_on_map false", "click Journal.Close_Journal", "frames 60", "show");
 		Assert.Equal("Rum for Amelia", GameRun.Screen(screens[1], "Task_List0"));
-		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[1], "Task_List1"));
+		Assert.Equal("The old wreck", GameRun.Screen(screens[1], "Task_List1"));
+		Assert.Equal("Legend of the Kraken", GameRun.Screen(screens[1], "Task_List2"));
 		Assert.Equal("Bring 5 rum to {Amelia}", GameRun.Screen(screens[1], "Task_ev_desc"));
 		Assert.Contains("Legend_Describe: 1 January 1700:\nAn old sailor tells of a beast that drags ships under.", screens[2]);
 		Assert.Contains("Child0: 10\n", screens[3]);
@@ -64,15 +65,17 @@ public class QuestTests
 		Assert.Equal("Pirate flag", GameRun.Screen(screens[4], "DescName"));
 		Assert.Contains("You can buy it in:\n\nJanetta", screens[4]);
 		Assert.Equal("Neutral", GameRun.Screen(screens[5], "Status_StateName0"));
-		Assert.Equal("1", GameRun.Screen(screens[5], "Statistic_Text2"));
+		Assert.Equal("0", GameRun.Screen(screens[5], "Statistic_Text2")); // no quest done yet
 		Assert.Null(GameRun.Screen(screens[6], "Task_List0"));
 		string[] events = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Events_NEW.txt")).Split("END_")[0].Split("NEW_EVNT ").Skip(1).ToArray();
 		string[] quests = File.ReadAllLines(Path.Combine(data, "nw_save2.save"));
 		Assert.Equal("False", quests[quests.Length - events.Length + Array.FindIndex(events, e => e.StartsWith("Q_RumRun"))]);
 	}
 
-	[Fact]
-	public void EventRulesHoursEnableAnEventKillsAreCountedAGuardSunkAdvancesAndARewardNotChosenIsNotGiven()
+	internal static NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
+
+	// In this process: the game booted from the start, the tutorial left, the ship on the map.
+	internal static void BootToTheMap()
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
@@ -83,7 +86,27 @@ public class QuestTests
 		SceneSetup.Boot();
 		if (TUT.TUT_enabled) Commands.Run("click H_Menu.MM_PlayTutorial");
 		for (int i = 0; i < 300 && !NewGlobalMap.MapShowed; i++) Player.Frame();
-		NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
+	}
+
+	// The wreck's quest taken (as in Janetta), the ship goes from the map to sea at the wreck (east of Janetta) and lies to
+	// in its circle for 100 frames; its location holds the guard (Location_Load.Prefabs[59]), returned.
+	internal static Ship ToTheWreck()
+	{
+		NewEvent wreck = Event("Q_Wreck");
+		wreck.EXE.Set(3);
+		NewGlobalMap.singletone.ShipPoint.position = NewGlobalMap.singletone.ShipPointVirtual = new Vector3(wreck.SCR[3].param_flo[0], 0f, wreck.SCR[3].param_flo[1]) / NewGlobalMap.SCALE_COORD;
+		Commands.Run("click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat");
+		for (int i = 0; i < 300 && NewGlobalMap.MapShowed; i++) Player.Frame();
+		Commands.Run("click NewControlling.SetParusSpeed 0");
+		T_Core.MyShip.Ship_CurrentSpeed = 0f;
+		Commands.Run("frames 100");
+		return wreck.SCR[3].microLocation.GetComponent<MicroEvent>().ReqToKill.Single();
+	}
+
+	[Fact]
+	public void EventRulesHoursEnableAnEventKillsAreCountedAGuardSunkAdvancesAndARewardNotChosenIsNotGiven()
+	{
+		BootToTheMap();
 		Assert.Equal(0, Event("Q_Bounty").ENABLE.Get());
 		for (int hour = 0; hour < 3; hour++) NewGlobalMap.DayProcAdd(1f, true);
 		Assert.Equal((1, 0), (Event("Q_Bounty").ENABLE.Get(), Event("Ev_Rumors").ENABLE.Get()));
@@ -100,25 +123,17 @@ public class QuestTests
 		M_Event_ResultWin.singletone.AcceptBtnAct();
 		Assert.Equal(piastres + 600, ConfigPanel.Piastr.Get());
 
-		Commands.Run("click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat");
-		for (int i = 0; i < 300 && NewGlobalMap.MapShowed; i++) Player.Frame();
+		// at the wreck the ship lies in its circle, but the visit waits until the guard is sunk
 		NewEvent wreck = Event("Q_Wreck");
-		wreck.EXE.Set(3);
-		Transform list = ShipListLoader.SingletoneEnemy.transform;
-		ShipParams pirate = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).GetComponent<ShipParams>()).First(p => p.ID == "Пират_3");
-		Vector3 at = T_Core.MyShip.transform.position + new Vector3(30f, 0f, 0f);
-		Ship guard = T_Core.MySelf.InitShipAsPlayer(pirate, -1, 0, at.x, at.z, 0f, false, true, 0f, true, true, 0);
-		MicroEvent micro = new GameObject("WreckGuarded").AddComponent<MicroEvent>();
-		(micro.MyEvent, micro.MyCMDindex) = (wreck, 3);
-		guard.transform.SetParent(micro.transform);
-		Commands.Run("frames 100");
+		Ship guard = ToTheWreck();
 		Assert.Equal(3, wreck.EXE.Get());
-		guard.DEFEATED = true;
+		guard.DamageShip(1000, 0, 0, 0, true, true);
 		Commands.Run("frames 100");
 		Assert.True(wreck == Events.ShowText_Event && M_Event_ResultWin.RequireChoose);
-		int pearls = ConfigPanel.GetTowarCountUNIVERSAL(8, 0);
+		(piastres, int pearls) = (ConfigPanel.Piastr.Get(), ConfigPanel.GetTowarCountUNIVERSAL(8, 0));
 		M_Event_ResultWin.singletone.AcceptBtnAct();
-		Assert.Equal((piastres + 600, pearls, 0), (ConfigPanel.Piastr.Get(), ConfigPanel.GetTowarCountUNIVERSAL(8, 0), wreck.ENABLE.Get()));
+		Assert.Equal((piastres, pearls, 0), (ConfigPanel.Piastr.Get(), ConfigPanel.GetTowarCountUNIVERSAL(8, 0), wreck.ENABLE.Get()));
+		Assert.Equal(0, GameRun.SavedInt(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "nw_save2.save", 248)); // the wreck's ENABLE, saved
 	}
 
 	[Fact]

@@ -12,16 +12,16 @@ public class ServicesTests
 		return all[all.Count - 1].Groups[1].Value;
 	}
 
-	// An officer comes as a quest's reward: the wreck's chest in Janetta after the tutorial (as QuestTests) holds the bosun,
-	// whom the crew window's sail deck assigns (the deck works better) and removes.
+	// An officer comes as a quest's reward: the wreck's chest (as QuestTests, its guard sunk) holds the bosun, whom the crew
+	// window's sail deck assigns (the deck works better) and removes.
 	[Fact]
 	public void TheBosunChosenAsTheWrecksRewardIsAssignedToTheSailDeckAndRemoved()
 	{
-		string[] shows = Regex.Split(GameRun.Play(GameRun.NewDataDir(), QuestTests.Tutorial.Concat(QuestTests.InJanetta).Concat(new[] {
-			"click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown",
-			"frames 100", "click Journal.Choose_Btn_Act 2", "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click ConfigPanel.Call_TeamWindow",
-			"click DeckStatsMobile.OfficerSlotOnClick 0", "show", "click OfficersWindowMobile.ActionButtonOnClick", "show",
-			"click OfficersWindowMobile.ActionButtonOnClick", "show" }).ToArray()), "^> show", RegexOptions.Multiline);
+		QuestTests.BootToTheMap();
+		QuestTests.ToTheWreck().DamageShip(1000, 0, 0, 0, true, true);
+		string[] shows = new[] { "frames 100", "click Journal.Choose_Btn_Act 2", "click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click ConfigPanel.Call_TeamWindow",
+			"click DeckStatsMobile.OfficerSlotOnClick 0", "show", "click OfficersWindowMobile.ActionButtonOnClick", "show", "click OfficersWindowMobile.ActionButtonOnClick", "show" }
+			.Select(Commands.Run).Where(shown => shown.Length > 0).ToArray();
 		Assert.Equal("Sail officers", GameRun.Screen(shows[^3], "windowTitleText"));
 		Assert.Equal("Bosun", GameRun.Screen(shows[^3], "officerTitleText"));
 		Assert.Equal("Assign", GameRun.Screen(shows[^3], "actionButtonText"));
