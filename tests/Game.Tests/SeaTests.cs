@@ -135,6 +135,28 @@ public class SeaTests
 		Assert.Equal((hull, sail), AtTheFort(1100));
 	}
 
+	// J22 monsters: a ship saved beside the crab's lair (event Ev_Crab at map -0.4, 0.2; far from the other jobs' waters) goes
+	// to sea with its guns quiet and its sails down: the crab (Crab_AI, SYS_crab) walks up and its claws strike the hull (15
+	// less the armour 5 a blow). Then the helm goes over, the broadsides sweep around and fire as they bear: the crab sinks
+	// and gives its experience.
+	[Fact]
+	public void J22_TheCrabWalksUpToTheShipStrikesItsHullAndIsSunk()
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, "frames 50");
+		string path = Path.Combine(data, "nw_save10.save");
+		string[] lines = File.ReadAllLines(path);
+		(lines[0], lines[1]) = ("-0.379", "0.1875");
+		File.WriteAllLines(path, lines);
+		GameRun.Play(data, Play(new[] { "type Settings_mobile.Autoshoot false", "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat",
+			"click NewControlling.SetParusSpeed 0", "frames 1500", "click NewControlling.setLeft_touch true" }, Repeat(350, "click NewControlling.Manual_Shoot", "frames 9"),
+			new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		int hull = Saved(data, HullHP);
+		Assert.InRange(hull, 1, 1199);
+		Assert.Equal(0, (1200 - hull) % 10);
+		Assert.Equal(10 + 30, Hold(data, Xp)); // sunk: SYS_crab's experience
+	}
+
 	[Fact]
 	public void J25_TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoomAndWithoutItOnlyItsName()
 	{
