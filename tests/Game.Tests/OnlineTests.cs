@@ -49,6 +49,7 @@ public class OnlineTests
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+		PhotonNetwork.Disconnect(); // the room that another in-process run joined
 		Player.Reset();
 		SceneSetup.Boot();
 		foreach (string command in new[] { "click H_Menu.MM_PlayTutorial", "frames 20", "click H_Network.Toggle_AutoFind", "click H_Network.BTN_JoinRandomGme", "frames 10" })

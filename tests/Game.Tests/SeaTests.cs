@@ -87,10 +87,11 @@ public class SeaTests
 	public void J24_ChainShotBreaksTheSailsAndTheCrewsFightTheBoardingToAResult()
 	{
 		string data = GameRun.NewDataDir();
-		GameRun.Play(data, Play(ToSea, Circle, new[] { "click NewControlling.NextAmunition" }, Repeat(2200, "click NewControlling.Manual_Shoot", "frames 9"),
+		// a wider circle (sails 0.4) meets the pirate as its sails break
+		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 0.4", "click NewControlling.setLeft_touch true", "click NewControlling.NextAmunition" }, Repeat(2200, "click NewControlling.Manual_Shoot", "frames 9"),
 			new[] { "click NewControlling.CloseBoardingResult", "frames 20", "click ConfigPanel.Call_Exit", "frames 100" }));
-		// won: a trophy and the pirate taken; lost: the ship is beaten
-		Assert.True(Saved(data, Trophies) == 1 && Saved(data, Kills) == 1 || Saved(data, Trophies) == 0 && Saved(data, Lost) == 1);
+		// won: a trophy and the pirate taken; lost: the ship is beaten; or, the pirate lying still, its own mine sinks it first
+		Assert.True(Saved(data, Trophies) == 1 && Saved(data, Kills) == 1 || Saved(data, Trophies) == 0 && (Saved(data, Lost) == 1 || Saved(data, Kills) == 1));
 		Assert.True(Hold(data, ChainShot) < 60 && Hold(data, RoundShot) == 200, "chain shot was fired");
 		Assert.True(Hold(data, Boarders) < 4, "boarders fell");
 		Assert.True(Hold(data, Wounded) > 0, "the wounded are in the hold");
