@@ -29,6 +29,18 @@ public class SeaTests
 		return count;
 	}
 
+	// a first start's save with the ship on the map at (x, y), as a player's earlier game would leave it
+	static string SavedOnTheMapAt(string x, string y)
+	{
+		string data = GameRun.NewDataDir();
+		GameRun.Play(data, "frames 50");
+		string path = Path.Combine(data, "nw_save10.save");
+		string[] lines = File.ReadAllLines(path);
+		(lines[0], lines[1]) = (x, y);
+		File.WriteAllLines(path, lines);
+		return data;
+	}
+
 	[Fact]
 	public void J22_BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
 	{
@@ -118,12 +130,7 @@ public class SeaTests
 	{
 		(int hull, int sail) AtTheFort(int mapFrames)
 		{
-			string data = GameRun.NewDataDir();
-			GameRun.Play(data, "frames 50");
-			string path = Path.Combine(data, "nw_save10.save");
-			string[] lines = File.ReadAllLines(path);
-			(lines[0], lines[1]) = ("0.615", "-0.29");
-			File.WriteAllLines(path, lines);
+			string data = SavedOnTheMapAt("0.615", "-0.29");
 			string output = GameRun.Play(data, "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "click NewControlling.SetParusSpeed 0",
 				"frames 1500", "click ConfigPanel.Call_Exit", "frames " + mapFrames, "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10");
 			// online (Photon connected) the tower is sent with the ships and never boarded: no exception is printed
@@ -145,12 +152,7 @@ public class SeaTests
 	[Fact]
 	public void J22_TheCrabWalksUpToTheShipStrikesItsHullAndIsSunk()
 	{
-		string data = GameRun.NewDataDir();
-		GameRun.Play(data, "frames 50");
-		string path = Path.Combine(data, "nw_save10.save");
-		string[] lines = File.ReadAllLines(path);
-		(lines[0], lines[1]) = ("-0.379", "0.1875");
-		File.WriteAllLines(path, lines);
+		string data = SavedOnTheMapAt("-0.379", "0.1875");
 		GameRun.Play(data, Play(new[] { "type Settings_mobile.Autoshoot false", "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat",
 			"click NewControlling.SetParusSpeed 0", "frames 1500", "click NewControlling.setLeft_touch true" }, Repeat(350, "click NewControlling.Manual_Shoot", "frames 9"),
 			new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
