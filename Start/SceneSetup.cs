@@ -189,7 +189,7 @@ public static class SceneSetup
 		tcore._Telegraph = Prefab("Telegraph", typeof(Telegraph));
 		Object("Model", ship);
 		ship.tag = "Ship";
-		Rigidbody shipBody = ship.AddComponent<Rigidbody>(); shipBody.drag = 8f; shipBody.angularDrag = 8f;
+		Rigidbody shipBody = ship.AddComponent<Rigidbody>(); shipBody.drag = 20f; shipBody.angularDrag = 8f;
 		ship.GetComponent<Ship>().Telegraph_LEFT = Object("Telegraph_LEFT", ship).AddComponent<Telegraph>();
 		ship.GetComponent<Ship>().Telegraph_RIGHT = Object("Telegraph_RIGHT", ship).AddComponent<Telegraph>();
 		Elements(ship.GetComponent<Ship>(), "Compass", 4);
@@ -202,12 +202,12 @@ public static class SceneSetup
 		(ship.GetComponent<Ship>().BoardingArea2 = Object("BoardingArea2", ship)).transform.localPosition = new Vector3(-0.6f, 0f, 0f); ship.GetComponent<Ship>().BoardingArea2.SetActive(false);
 		Elements(ship.GetComponent<Ship>().BoardingMAIN = Object("Boarding", ship).AddComponent<Boarding>(), "_Crew", 8);
 		foreach (GameObject man in ship.GetComponent<Ship>().BoardingMAIN._Crew) { Crew crew = man.AddComponent<Crew>(); crew.Men = Object("Men", Object("Pivot", man)).AddComponent<Animation>(); crew.HP_bar = Object("HP_bar", Object("HP_frame", man)); Elements(crew, "Miss", 3); }
+		ship.GetComponent<Ship>().MyShootPoints = Object("ShootPoints", ship).transform;
+		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, ship.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
+		ship.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", ship).transform;
+		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, ship.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		GameObject armed = tcore.Pref_Ranks[1] = (GameObject)UnityEngine.Object.Instantiate(ship); armed.transform.SetParent(prefabs.transform, false); armed.name = "ShipArmed";
 		armed.GetComponent<Ship>().ArtefactsLimit = 1; Elements(armed.GetComponent<Ship>(), "ArtefactGO", 1);
-		armed.GetComponent<Ship>().MyShootPoints = Object("ShootPoints", armed).transform;
-		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, armed.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
-		armed.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", armed).transform;
-		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, armed.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
 		tcore.MinePrefab = Prefab("Mine", typeof(MineOnWaves)); Elements(tcore, "Pref_Artefacts", 16);
@@ -277,6 +277,8 @@ public static class SceneSetup
 		Elements(map, "AllMapSliced", 512);
 		Elements(map, "FractionFlags", 9);
 		Elements(map, "WayPoints", 270);
+		Transform shipFlags = Object("Model", (map.ShipPoint = Object("ShipPoint", map.gameObject).transform).gameObject).transform;
+		foreach (int flag in new[] { 3, 4 }) shipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
 
 		GameObject canvas = Object("Canvas");
 		GameObject windows = Object("Windows", canvas);
