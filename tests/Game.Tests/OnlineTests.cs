@@ -47,11 +47,7 @@ public class OnlineTests
 	[Fact]
 	public void AnotherPlayersShipStateReachesTheHandlerAsAnEnemyOrUnderTheAlliedToggleAnAlly()
 	{
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
-		PhotonNetwork.Disconnect(); // the room that another in-process run joined
-		Player.Reset();
-		SceneSetup.Boot();
+		QuestTests.Boot();
 		foreach (string command in new[] { "click H_Menu.MM_PlayTutorial", "frames 20", "click H_Network.Toggle_AutoFind", "click H_Network.BTN_JoinRandomGme", "frames 10" })
 			Commands.Run(command);
 		H_Network network = H_Network.singletone;

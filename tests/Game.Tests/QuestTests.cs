@@ -20,6 +20,9 @@ public class QuestTests
 
 	// after the tutorial the ship comes to Janetta: its note tapped away, the team lesson left with Back, the quests there are offered
 	internal static readonly string[] InJanetta = { "click M_Event_ResultWin.BgOnPointerDown", "frames 10", "click ConfigPanel.Call_BACK", "frames 20", "show" };
+	// then its three quest offers tapped away: the player in the port, its windows open to him
+	internal static readonly string[] InPortAfterTheTutorial = Tutorial.Concat(InJanetta).Concat(new[] { "click M_Event_ResultWin.BgOnPointerDown", "frames 60",
+		"click M_Event_ResultWin.BgOnPointerDown", "frames 60", "click M_Event_ResultWin.BgOnPointerDown", "frames 100" }).ToArray();
 
 	static string[] Run(string data, params string[] commands) => Screens(GameRun.Play(data, Tutorial.Concat(InJanetta).Concat(commands).ToArray())).Skip(7).ToArray();
 
@@ -74,16 +77,24 @@ public class QuestTests
 
 	internal static NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
 
-	// In this process: the game booted from the start, the tutorial left, the ship on the map.
-	internal static void BootToTheMap()
+	// In this process: the game booted from the start on a first start's data (the tutorial).
+	internal static void Boot()
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
-		PhotonNetwork.Disconnect(); // what another in-process run left: a room joined, texts localized, a black screen half shown
+		PhotonNetwork.Disconnect(); // what another in-process run left: a room joined, another player's ship on the map, a tutorial's step, texts localized, a black screen half shown
+		Ship.MapShipsArray = new GameObject[0];
+		TUT.step = 0f;
 		H_Localization.FirstInit = true;
 		typeof(H_blackScreen).GetField("WasShown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Player.Reset();
 		SceneSetup.Boot();
+	}
+
+	// In this process: the game booted from the start, the tutorial left, the ship on the map.
+	internal static void BootToTheMap()
+	{
+		Boot();
 		if (TUT.TUT_enabled) Commands.Run("click H_Menu.MM_PlayTutorial");
 		for (int i = 0; i < 300 && !NewGlobalMap.MapShowed; i++) Player.Frame();
 	}

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // J14 officers, J15 skills, J16 repair, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
@@ -36,16 +37,16 @@ public class ServicesTests
 	[Fact]
 	public void SkillsLearnedCostXpAndRaiseTheShipAndAResetRefundsAllButTwo()
 	{
-		string output = GameRun.Play(GameRun.NewDataDir(), "click Monetiz.Act_Monetiz_BTN 1", "click ConfigPanel.CallHeroXP",
+		string output = GameRun.Play(GameRun.NewDataDir(), QuestTests.InPortAfterTheTutorial.Concat(new[] { "click Monetiz.Act_Monetiz_BTN 1", "click ConfigPanel.CallHeroXP",
 			"click Skills.SelectSkill 9", "show", "click Skills.Learn", "click Skills.Learn", "click Skills.Learn", "show",
-			"click Skills.ResetAct", "click H_Message.Act_Btn_1", "show");
-		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline);
+			"click Skills.ResetAct", "click H_Message.Act_Btn_1", "show" }).ToArray());
+		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline).Skip(7).ToArray();
 		Assert.Equal("The ship sails faster.", GameRun.Screen(shows[1], "Desription"));
 		Assert.Equal("-50", GameRun.Screen(shows[1], "SkillLevelPrices0"));
 		Assert.Equal("+3", Speed(shows[1]));
-		Assert.Equal("10", GameRun.Screen(shows[2], "XpPointsCount"));
+		Assert.Equal("20", GameRun.Screen(shows[2], "XpPointsCount"));
 		Assert.Equal("+6", Speed(shows[2]));
-		Assert.Equal("60", GameRun.Screen(shows[3], "XpPointsCount"));
+		Assert.Equal("70", GameRun.Screen(shows[3], "XpPointsCount"));
 		Assert.Equal("+3", Speed(shows[3]));
 	}
 
@@ -117,18 +118,26 @@ public class ServicesTests
 		Assert.Equal("-5", GameRun.Screen(shows[3], "Status_StatePoints8"));
 	}
 
+	// J17: in Janetta after the tutorial the Pirate flag is bought and chosen in the flag window: the ship and its marker on
+	// the map hoist it, the ship sails under its faction, at sea too, and the sails stay.
 	[Fact]
-	public void AFactionFlagBoughtInThePortIsHoistedAndStaysWithTheSails()
+	public void AFactionFlagBoughtInThePortIsHoistedAndTheShipSailsUnderItsFaction()
 	{
-		string output = GameRun.Play(GameRun.NewDataDir(), "frames 10", "click TownDetector.Enter_TOWN", "click ConfigPanel.Call_Trum_Store_Storage",
+		QuestTests.Boot();
+		string[] shows = QuestTests.InPortAfterTheTutorial.Concat(new[] { "click ConfigPanel.Call_Trum_Store_Storage",
 			"click NEW_UI_aditional.onHoldPointUP 1", "click UI_Hold.SelectCategory 1", "click Hold_Item.SelectItem true", "click UI_Hold.SellOne",
 			"click ConfigPanel.Call_BACK", "click ConfigPanel.Call_BACK", "click ConfigPanel.CallFactionChange", "type CustomizeItemMobile.toggle true",
 			"click ConfigPanel.Call_BACK", "click ConfigPanel.CallFactionChange", "show", "click ConfigPanel.Call_BACK", "click ConfigPanel.CallEquipment",
-			"click EquipSlot_new.ClickME", "show");
-		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline);
-		Assert.Equal("1500", GameRun.Screen(shows[1], "PiastrOutput"));
-		Assert.Equal("Pirate flag", GameRun.Screen(shows[1], "factionTitleText"));
-		Assert.Equal("Linen sails", GameRun.Screen(shows[2], "DescName"));
+			"click EquipSlot_new.ClickME", "show" }).Select(Commands.Run).Where(shown => shown.Length > 0).ToArray();
+		Assert.Equal("500", GameRun.Screen(shows[^2], "PiastrOutput"));
+		Assert.Equal("Pirate flag", GameRun.Screen(shows[^2], "factionTitleText"));
+		Assert.Equal("Linen sails", GameRun.Screen(shows[^1], "DescName"));
+		Assert.Equal((0, 0), (ConfigPanel.FracIndex, T_Core.MyShip.FracIndex));
+		Assert.Equal((0, 0), (NewGlobalMap.singletone.ShipPoint.GetChild(0).GetChild(3).GetComponent<H_Flag>().FlagIndex, NewGlobalMap.singletone.ShipPoint.GetChild(0).GetChild(4).GetComponent<H_Flag>().FlagIndex));
+		foreach (string command in new[] { "click ConfigPanel.Call_BACK", "click ConfigPanel.Call_Exit", "frames 100", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" })
+			Commands.Run(command);
+		Assert.False(NewGlobalMap.MapShowed);
+		Assert.Equal(0, T_Core.MyShip.FracIndex);
 	}
 
 	[Fact]

@@ -14,6 +14,12 @@ public class TownTests
 		return Regex.Split(GameRun.Play(GameRun.NewDataDir(), InPort.Concat(commands).ToArray()), "^> show", RegexOptions.Multiline);
 	}
 
+	// the market's and the equipment's windows close while an enemy is near (the tutorial's pirate): these go after the tutorial
+	static string[] ShowsAfterTheTutorial(params string[] commands)
+	{
+		return Regex.Split(GameRun.Play(GameRun.NewDataDir(), QuestTests.InPortAfterTheTutorial.Concat(commands).ToArray()), "^> show", RegexOptions.Multiline).Skip(7).ToArray();
+	}
+
 	static string Line(string show, string pattern)
 	{
 		return Regex.Match(show, pattern).Groups[1].Value;
@@ -22,7 +28,7 @@ public class TownTests
 	[Fact]
 	public void TheMarketSellsAndBuysTheHoldSellsStoresAndThrowsAway()
 	{
-		string[] shows = Shows("click ConfigPanel.Call_Trum_Store_Storage", "click NEW_UI_aditional.onHoldPointUP 1",
+		string[] shows = ShowsAfterTheTutorial("click ConfigPanel.Call_Trum_Store_Storage", "click NEW_UI_aditional.onHoldPointUP 1",
 			"click UI_Hold.SelectCategory 6", "click Hold_Item.SelectItem true", "click UI_Hold.SelectAmount 1", "click UI_Hold.SellOne",
 			"click UI_Hold.SelectAmount 2", "click UI_Hold.SellOne", "click UI_Hold.SellOne", "show", "click H_Message.Act_Btn_1",
 			"click UI_Hold.SelectCategory 2", "click Hold_Item.SelectItem true", "click UI_Hold.SelectAmount 0", "click UI_Hold.SellOne", "show",
@@ -34,7 +40,7 @@ public class TownTests
 			"click ConfigPanel.Call_Exit", "frames 100", "click NEW_UI_aditional.onHoldPointUP 0", "click UI_Hold.SelectCategory 6",
 			"click Hold_Item.SelectItem true", "click UI_Hold.SelectAmount 0", "click UI_Hold.SellOne", "show");
 		Assert.Equal("800", GameRun.Screen(shows[1], "PiastrOutput"));
-		Assert.Equal("65", GameRun.Screen(shows[1], "ItemAmountParam"));
+		Assert.Equal("20", GameRun.Screen(shows[1], "ItemAmountParam"));
 		Assert.Equal("Not enough gold", GameRun.Screen(shows[1], "MessageText"));
 		Assert.Equal("12-pound cannons", GameRun.Screen(shows[2], "ItemName"));
 		Assert.Equal("Not enough materials", GameRun.Screen(shows[2], "MessageText"));
@@ -43,11 +49,11 @@ public class TownTests
 		Assert.Equal("2", GameRun.Screen(shows[3], "ItemAmountParam"));
 		Assert.Equal("400", GameRun.Screen(shows[3], "PiastrOutput"));
 		Assert.Equal("532", GameRun.Screen(shows[4], "PiastrOutput"));
-		Assert.Equal("53", GameRun.Screen(shows[4], "ItemAmountParam"));
+		Assert.Equal("8", GameRun.Screen(shows[4], "ItemAmountParam"));
 		Assert.Equal("1", GameRun.Screen(shows[5], "ItemAmountParam"));
 		Assert.Equal("TO SHIP 1", GameRun.Screen(shows[5], "SellTenTitle"));
 		Assert.Equal("THROW AWAY 1", GameRun.Screen(shows[6], "SellOneTitle"));
-		Assert.Equal("53", GameRun.Screen(shows[6], "ItemAmountParam"));
+		Assert.Equal("8", GameRun.Screen(shows[6], "ItemAmountParam"));
 		Assert.Equal("532", GameRun.Screen(shows[6], "PiastrOutput"));
 	}
 
@@ -55,7 +61,7 @@ public class TownTests
 	public void SailsUnequippedAndEquippedChangeTheShownSpeed()
 	{
 		string speed = @"titleText: Speed\r?\nvalueText: (\d+)\r?\n(?:deltaText: (\S+))?";
-		string[] shows = Shows("click ConfigPanel.CallEquipment", "click EquipSlot_new.ClickME", "show", "click ConfigPanel.Click_Unequip",
+		string[] shows = ShowsAfterTheTutorial("click ConfigPanel.CallEquipment", "click EquipSlot_new.ClickME", "show", "click ConfigPanel.Click_Unequip",
 			"click ConfigPanel.CallHeroXP", "show", "click ConfigPanel.CallEquipment", "click EquipSlot_new.ClickME", "click PredlogItem.ClickOnMe",
 			"click ConfigPanel.Click_Change_or_Equip", "click ConfigPanel.CallHeroXP", "show");
 		Assert.Equal("Linen sails", GameRun.Screen(shows[1], "DescName"));
