@@ -15,6 +15,9 @@ public class SeaTests
 	static readonly string[] ToSea = { "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" };
 	// half sails and the helm hard over: the ship circles, drifting east into the pirate's sight, and fires as it bears
 	static readonly string[] Circle = { "click NewControlling.SetParusSpeed 0.5", "click NewControlling.setLeft_touch true" };
+	// guns quiet, full sails and the helm over to the right until the bow points east, then let go: the ship sails straight at the
+	// ambush, the pirate appears 38 units ahead and closes, passing just north of the ship's course about 3400 frames later
+	static readonly string[] EastToThePirate = { "type Settings_mobile.Autoshoot false", "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 235", "click NewControlling.setRight_touch false" };
 
 	static string[] Play(params IEnumerable<string>[] parts) => parts.SelectMany(p => p).ToArray();
 	static IEnumerable<string> Repeat(int n, params string[] commands) => Enumerable.Repeat(commands, n).SelectMany(c => c);
@@ -45,9 +48,10 @@ public class SeaTests
 	public void J22_BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
 	{
 		string data = GameRun.NewDataDir();
-		// the guns held (no autoshoot) while the pirate closes and fires, then broadsides
-		string output = GameRun.Play(data, Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 8100" },
-			Repeat(800, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		// the guns held (no autoshoot) while the ship sails at the pirate; as it comes within 6 units the ship circles and fires its
+		// broadsides as they bear, and the pirate fires back
+		string output = GameRun.Play(data, Play(ToSea, EastToThePirate, new[] { "frames 3000" }, Circle,
+			Repeat(120, "click NewControlling.Manual_Shoot", "show", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		int[] damage = Regex.Matches(output, "^MyText: (\\d+)", RegexOptions.Multiline).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.NotEmpty(damage);
 		// a broadside's popup: its hits (3 guns at most) times a round shot's 10 hull damage less the pirate's hull defence (rolled at its spawn, 5 at most here)
@@ -61,8 +65,9 @@ public class SeaTests
 	public void J22_ThePirateLaysMinesAndOneStrikesTheCirclingShip()
 	{
 		string data = GameRun.NewDataDir();
-		// guns quiet: the pirate (its artefact a mine) lays a mine every ten seconds as it closes; its own guns aim at the sails
-		GameRun.Play(data, Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 8600", "click ConfigPanel.Call_Exit", "frames 100" }));
+		// the pirate (its artefact a mine) lays a mine every ten seconds as it closes, in the ship's way; the ship, passing the pirate,
+		// circles and strikes one, and the map opens before a second mine or the pirate's guns find it
+		GameRun.Play(data, Play(ToSea, EastToThePirate, new[] { "frames 3800" }, Circle, new[] { "frames 240", "click ConfigPanel.Call_Exit", "frames 100" }));
 		// the hull (1200) lost one mine's blow: 150 less its armour 5
 		Assert.Equal(1200 - (150 - 5), Saved(data, HullHP));
 	}
@@ -165,8 +170,9 @@ public class SeaTests
 	[Fact]
 	public void J25_TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoomAndWithoutItOnlyItsName()
 	{
-		// the starter spyglass sits in the ship's zoom slot; circling, the pirate comes to lie just right of ahead (north) when the zoom is taken
-		string[] zoom = Play(ToSea, Circle, new[] { "type Settings_mobile.Autoshoot false", "frames 5800", "click NewControlling.SetZoom true" }, Repeat(30, "frames 20", "show"));
+		// the starter spyglass sits in the ship's zoom slot; sailing at the pirate, the zoom is taken as it closes and it comes to lie
+		// just right of ahead (north) as it passes north of the ship's course
+		string[] zoom = Play(ToSea, EastToThePirate, new[] { "frames 3050", "click NewControlling.SetZoom true" }, Repeat(30, "frames 20", "show"));
 		string output = GameRun.Play(GameRun.NewDataDir(), zoom);
 		string info = output.Substring(output.LastIndexOf("InfoText: "));
 		Assert.StartsWith("InfoText: Pirate cutter", info);
