@@ -84,9 +84,9 @@ public class SeaTests
 	public void J22_J23_BeyondTheMapsEdgeTheLeviathanSinksTheShipWhichLosesAThirdOfItsPiastresAndPerishablesAndRespawnsAtTheLastPort()
 	{
 		string data = GameRun.NewDataDir();
-		// guns quiet, full sails turned north out past the map's edge (381), then the ship lies still for the leviathan
-		GameRun.Play(data, Play(ToSea, new[] { "type Settings_mobile.Autoshoot false", "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 83",
-			"click NewControlling.setRight_touch false", "frames 14000", "click NewControlling.SetParusSpeed 0", "frames 4000" }));
+		// guns quiet, full sails turned due north (the wind's angle keeps the way slow: about 340 units in 44500 frames) out past the map's edge (381), then the ship lies still for the leviathan
+		GameRun.Play(data, Play(ToSea, new[] { "type Settings_mobile.Autoshoot false", "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 106",
+			"click NewControlling.setRight_touch false", "frames 44500", "click NewControlling.SetParusSpeed 0", "frames 4000" }));
 		Assert.Equal(1, Saved(data, Lost));
 		Assert.Equal(1000 - 330, Saved(data, Piastr));
 		Assert.Equal(5 - 5 / 3, Hold(data, Rum));
@@ -109,15 +109,17 @@ public class SeaTests
 		Assert.True(Hold(data, Wounded) > 0, "the wounded are in the hold");
 	}
 
-	// J10: the pirate comes from the ship list with its micro-event location (ShipSpoun; J22 fights it) and goes when the
-	// map opens (the open world cleared, every ship but the player's and the towers removed). Back at sea the location
-	// loads anew, but the spawn answered its event: no pirate comes back, so no broadside finds a target.
+	// J10: the pirate comes from the ship list with its micro-event location (ShipSpoun; J22 fights it) as the ship, full sails
+	// turned east, comes within its reach (about 38.7 units) and goes when the map opens (the open world cleared, every ship
+	// but the player's and the towers removed). Back at sea the location loads anew, but the spawn answered its event: no
+	// pirate comes back, so no broadside finds a target as the ship sails on past its place (without the map, one fires there).
 	[Fact]
 	public void J10_TheAmbushPirateGoesWithItsLocationWhenTheMapOpensAndDoesNotComeBack()
 	{
 		string data = GameRun.NewDataDir();
-		GameRun.Play(data, Play(ToSea, Circle, new[] { "frames 2500", "click ConfigPanel.Call_Exit", "frames 100", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" },
-			Circle, Repeat(1100, "click NewControlling.Manual_Shoot", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 210", "click NewControlling.setRight_touch false", "frames 250",
+			"click ConfigPanel.Call_Exit", "frames 100", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10", "click NewControlling.SetParusSpeed 1" },
+			Repeat(400, "click NewControlling.Manual_Shoot", "frames 9"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(0, Saved(data, Canonballs));
 		Assert.Equal(200, Hold(data, RoundShot));
 	}
