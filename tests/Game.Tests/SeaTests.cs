@@ -88,10 +88,11 @@ public class SeaTests
 	[Fact]
 	public void J22_J23_BeyondTheMapsEdgeTheLeviathanSinksTheShipWhichLosesAThirdOfItsPiastresAndPerishablesAndRespawnsAtTheLastPort()
 	{
-		string data = GameRun.NewDataDir();
-		// guns quiet, full sails turned due north (the wind's angle keeps the way slow: about 340 units in 44500 frames) out past the map's edge (381), then the ship lies still for the leviathan
+		// a first start's save with the ship on the map near its north edge (it goes to sea at z 377.6): guns quiet, full sails
+		// turned due north out past the map's edge (381), then the ship lies still for the leviathan
+		string data = SavedOnTheMapAt("0.13", "1.18");
 		GameRun.Play(data, Play(ToSea, new[] { "type Settings_mobile.Autoshoot false", "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 106",
-			"click NewControlling.setRight_touch false", "frames 44500", "click NewControlling.SetParusSpeed 0", "frames 4000" }));
+			"click NewControlling.setRight_touch false", "frames 400", "click NewControlling.SetParusSpeed 0", "frames 4000" }));
 		Assert.Equal(1, Saved(data, Lost));
 		Assert.Equal(1000 - 330, Saved(data, Piastr));
 		Assert.Equal(5 - 5 / 3, Hold(data, Rum));
