@@ -71,9 +71,9 @@ public class SeaTests
 	public void J23_ThePirateBeatenDropsLootThatComesAboardAndGivesXpAndReputation()
 	{
 		string data = GameRun.NewDataDir();
-		// the pirate sinks north of the circle: the helm is let go as the bow turns toward its loot
-		GameRun.Play(data, Play(ToSea, Circle, Repeat(1415, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click NewControlling.setLeft_touch false" },
-			Repeat(585, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"), new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
+		// full sails, the helm over to starboard until the bow points east, toward the pirate; then the circle in its reach: the broadsides sink it beside the circle, whose loot comes aboard as it passes
+		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 228", "click NewControlling.setRight_touch false", "frames 2500" }, Circle, Repeat(560, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"),
+			new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(1, Saved(data, Kills));
 		Assert.Equal(10 + 15, Hold(data, Xp));
 		Assert.Equal(20 - 69, Saved(data, Pirates));
