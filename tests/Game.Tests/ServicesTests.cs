@@ -118,23 +118,32 @@ public class ServicesTests
 		Assert.Equal("-5", GameRun.Screen(shows[3], "Status_StatePoints8"));
 	}
 
-	// J17: in Janetta after the tutorial the Pirate flag is bought and chosen in the flag window: the ship and its marker on
-	// the map hoist it, the ship sails under its faction, at sea too, and the sails stay.
 	[Fact]
-	public void AFactionFlagBoughtInThePortIsHoistedAndTheShipSailsUnderItsFaction()
+	public void AFactionFlagBoughtInThePortIsHoistedAndStaysWithTheSails()
 	{
-		QuestTests.Boot();
-		string[] shows = QuestTests.InPortAfterTheTutorial.Concat(new[] { "click ConfigPanel.Call_Trum_Store_Storage",
+		string output = GameRun.Play(GameRun.NewDataDir(), QuestTests.InPortAfterTheTutorial.Concat(new[] { "click ConfigPanel.Call_Trum_Store_Storage",
 			"click NEW_UI_aditional.onHoldPointUP 1", "click UI_Hold.SelectCategory 1", "click Hold_Item.SelectItem true", "click UI_Hold.SellOne",
 			"click ConfigPanel.Call_BACK", "click ConfigPanel.Call_BACK", "click ConfigPanel.CallFactionChange", "type CustomizeItemMobile.toggle true",
 			"click ConfigPanel.Call_BACK", "click ConfigPanel.CallFactionChange", "show", "click ConfigPanel.Call_BACK", "click ConfigPanel.CallEquipment",
-			"click EquipSlot_new.ClickME", "show" }).Select(Commands.Run).Where(shown => shown.Length > 0).ToArray();
-		Assert.Equal("500", GameRun.Screen(shows[^2], "PiastrOutput"));
-		Assert.Equal("Pirate flag", GameRun.Screen(shows[^2], "factionTitleText"));
-		Assert.Equal("Linen sails", GameRun.Screen(shows[^1], "DescName"));
+			"click EquipSlot_new.ClickME", "show" }).ToArray());
+		string[] shows = Regex.Split(output, "^> show", RegexOptions.Multiline).Skip(7).ToArray();
+		Assert.Equal("500", GameRun.Screen(shows[1], "PiastrOutput"));
+		Assert.Equal("Pirate flag", GameRun.Screen(shows[1], "factionTitleText"));
+		Assert.Equal("Linen sails", GameRun.Screen(shows[2], "DescName"));
+	}
+
+	// J17: the flag chosen is the faction the ship sails under. The Pirate flag in the hold (as bought above) is chosen in the
+	// flag window: the ship and its marker on the map hoist it, and the ship sails under it at sea.
+	[Fact]
+	public void TheFlagChosenIsTheFactionTheShipAndItsMapMarkerSailUnder()
+	{
+		QuestTests.BootToTheMap();
+		ConfigPanel.AddTovarUNIVERSAL(TownTests.Item("Frac_Pirates")._SysIndex, 1, 0);
+		foreach (string command in new[] { "click ConfigPanel.CallFactionChange", "type CustomizeItemMobile.toggle true", "click ConfigPanel.Call_BACK" })
+			Commands.Run(command);
 		Assert.Equal((0, 0), (ConfigPanel.FracIndex, T_Core.MyShip.FracIndex));
 		Assert.Equal((0, 0), (NewGlobalMap.singletone.ShipPoint.GetChild(0).GetChild(3).GetComponent<H_Flag>().FlagIndex, NewGlobalMap.singletone.ShipPoint.GetChild(0).GetChild(4).GetComponent<H_Flag>().FlagIndex));
-		foreach (string command in new[] { "click ConfigPanel.Call_BACK", "click ConfigPanel.Call_Exit", "frames 100", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" })
+		foreach (string command in new[] { "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10" })
 			Commands.Run(command);
 		Assert.False(NewGlobalMap.MapShowed);
 		Assert.Equal(0, T_Core.MyShip.FracIndex);

@@ -105,7 +105,7 @@ public class TownTests
 		Assert.Null(GameRun.Screen(shows[2], "ItemName"));
 	}
 
-	static Tovar Item(string id)
+	internal static Tovar Item(string id)
 	{
 		Transform all = ConfigPanel.Singleton.TowarsList;
 		for (int i = 0; i < all.childCount; i++)
