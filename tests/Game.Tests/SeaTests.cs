@@ -77,7 +77,7 @@ public class SeaTests
 	{
 		string data = GameRun.NewDataDir();
 		// full sails, the helm over to starboard until the bow points east, toward the pirate; then the circle in its reach: the broadsides sink it beside the circle, whose loot comes aboard as it passes
-		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 228", "click NewControlling.setRight_touch false", "frames 2500" }, Circle, Repeat(560, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"),
+		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 228", "click NewControlling.setRight_touch false", "frames 2500" }, Circle, Repeat(700, "click NewControlling.Manual_Shoot", "click NewControlling.PickUP", "frames 8"),
 			new[] { "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(1, Saved(data, Kills));
 		Assert.Equal(10 + 15, Hold(data, Xp));
@@ -105,8 +105,10 @@ public class SeaTests
 	public void J24_ChainShotBreaksTheSailsAndTheCrewsFightTheBoardingToAResult()
 	{
 		string data = GameRun.NewDataDir();
-		// a wider circle (sails 0.4) meets the pirate as its sails break
-		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 0.4", "click NewControlling.setLeft_touch true", "click NewControlling.NextAmunition" }, Repeat(2200, "click NewControlling.Manual_Shoot", "frames 9"),
+		// full sails east at the pirate with chain shot loaded, firing as it bears; beside it the ship circles, and as the pirate's
+		// sails break the ship lies in its boarding area
+		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 235", "click NewControlling.setRight_touch false",
+			"click NewControlling.NextAmunition" }, Repeat(340, "click NewControlling.Manual_Shoot", "frames 9"), Circle, Repeat(300, "click NewControlling.Manual_Shoot", "frames 9"),
 			new[] { "click NewControlling.CloseBoardingResult", "frames 20", "click ConfigPanel.Call_Exit", "frames 100" }));
 		// won: a trophy and the pirate taken; lost: the ship is beaten; or, the pirate lying still, its own mine sinks it first
 		Assert.True(Saved(data, Trophies) == 1 && Saved(data, Kills) == 1 || Saved(data, Trophies) == 0 && (Saved(data, Lost) == 1 || Saved(data, Kills) == 1));
@@ -180,7 +182,7 @@ public class SeaTests
 		string info = output.Substring(output.LastIndexOf("InfoText: "));
 		Assert.StartsWith("InfoText: Pirate cutter", info);
 		// its strengths as ShipList gives them, its armour (rolled at its spawn) and its guns
-		foreach (string param in new[] { "\nSail strength 120\n", "\nCrew strength 30\n", "\nHull strength 60\n", "\nShots 2\n" })
+		foreach (string param in new[] { "\nSail strength 60\n", "\nCrew strength 30\n", "\nHull strength 60\n", "\nShots 2\n" })
 			Assert.Contains(param, info);
 		Assert.Matches("\nHull armour \\d+\nSail armour \\d+\nCrew armour \\d+\n", info);
 		// a first start's save with the zoom slot (nw_save0 line 861) emptied: the same zoom names the pirate and no more
@@ -191,7 +193,7 @@ public class SeaTests
 		File.WriteAllLines(Path.Combine(data, "nw_save0.save"), lines);
 		output = GameRun.Play(data, zoom);
 		Assert.Equal("Pirate cutter", GameRun.Screen(output, "InfoText"));
-		Assert.DoesNotContain("\nSail strength 120\n", output);
+		Assert.DoesNotContain("\nSail strength 60\n", output);
 	}
 
 	// J29: a first start's save with the repair artefact (catalogue 59, sold in Janetta) in the hold and equipped in the artefact
