@@ -50,7 +50,9 @@ public class OnlineTests
 		QuestTests.Boot();
 		foreach (string command in new[] { "click H_Menu.MM_PlayTutorial", "frames 20", "click H_Network.Toggle_AutoFind", "click H_Network.BTN_JoinRandomGme", "frames 10" })
 			Commands.Run(command);
+		for (int i = 0; i < 100 && !PhotonNetwork.inRoom; i++) Player.Frame(); // the random join fails and a room is made over the next frames
 		H_Network network = H_Network.singletone;
+		Assert.True(PhotonNetwork.inRoom, $"not in a room: {PhotonNetwork.connectionStateDetailed}, tutorial {TUT.TUT_enabled}, autofind {H_Network.MUL_AUTOFIND}, reconnect probes {H_Network.Reconnect_Probes}");
 		network.OnPhotonPlayerConnected(new PhotonPlayer());
 		int faction = T_Core.MyShip.FracIndex == 3 ? 4 : 3;
 		object[] state = { 0, 777, new Vector3(100, 0, 100), 90f, true, NewGlobalMap.CurrentMapNumber, 0f, false, 0f, false,
