@@ -82,7 +82,8 @@ public class QuestTests
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
-		PhotonNetwork.Disconnect(); // what another in-process run left: a room joined, another player's ship on the map, a tutorial's step, texts localized, a black screen half shown
+		PhotonNetwork.Disconnect(); // what another in-process run left: a room joined, its reconnect probes spent, another player's ship on the map, a tutorial's step, texts localized, a black screen half shown
+		H_Network.Reconnect_Probes = 3;
 		Ship.MapShipsArray = new GameObject[0];
 		TUT.step = 0f;
 		H_Localization.FirstInit = true;
