@@ -47,8 +47,8 @@ public class OnlineTests
 	[Fact]
 	public void AnotherPlayersShipStateReachesTheHandlerAsAnEnemyOrUnderTheAlliedToggleAnAlly()
 	{
-		QuestTests.Boot();
-		foreach (string command in new[] { "click H_Menu.MM_PlayTutorial", "frames 20", "click H_Network.Toggle_AutoFind", "click H_Network.BTN_JoinRandomGme", "frames 10" })
+		QuestTests.BootToTheMap();
+		foreach (string command in new[] { "click H_Network.Toggle_AutoFind", "click H_Network.BTN_JoinRandomGme", "frames 10" })
 			Commands.Run(command);
 		for (int i = 0; i < 100 && !PhotonNetwork.inRoom; i++) Player.Frame(); // the random join fails and a room is made over the next frames
 		H_Network network = H_Network.singletone;
