@@ -206,8 +206,6 @@ public static class SceneSetup
 		for (int i = 0; i < 6; i++) Object("ShootPoint" + i, ship.GetComponent<Ship>().MyShootPoints.gameObject).transform.localPosition = new Vector3(i < 3 ? 0.15f : -0.15f, 0.1f, (i % 3 - 1) * 0.25f);
 		ship.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", ship).transform;
 		for (int i = 0; i < 3; i++) Object("ShootTarget" + i, ship.GetComponent<Ship>().MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f, (i - 1) * 0.25f);
-		GameObject armed = tcore.Pref_Ranks[1] = (GameObject)UnityEngine.Object.Instantiate(ship); armed.transform.SetParent(prefabs.transform, false); armed.name = "ShipArmed";
-		armed.GetComponent<Ship>().ArtefactsLimit = 1; Elements(armed.GetComponent<Ship>(), "ArtefactGO", 1);
 		Elements(tcore, "Ship_Cases_Mtrl", 8);
 		tcore.AllSnarTypeList = new[] { Prefab("CanonBall", typeof(CanonBall)) };
 		tcore.MinePrefab = Prefab("Mine", typeof(MineOnWaves)); Elements(tcore, "Pref_Artefacts", 16);
