@@ -112,6 +112,16 @@ public static class SceneSetup
 		return go;
 	}
 
+	// A Ship prefab's own telegraphs and boarding (a copy of the ship's): Ship.DesroyObj destroys them with the ship, so no
+	// other object's may stand in for them (the unwritten scene's would be T_Core._Telegraph and the ship prefab's boarding).
+	static void OwnParts(Ship owner, Boarding boarding)
+	{
+		owner.Telegraph_LEFT = Object("Telegraph_LEFT", owner.gameObject).AddComponent<Telegraph>();
+		owner.Telegraph_RIGHT = Object("Telegraph_RIGHT", owner.gameObject).AddComponent<Telegraph>();
+		(owner.BoardingMAIN = UnityEngine.Object.Instantiate(boarding)).transform.SetParent(owner.transform, false);
+		owner.BoardingMAIN.name = "Boarding";
+	}
+
 	// The ship's equipment slots (ConfigPanel.AllSlots_New): groups of a main slot and its two perk slots.
 	static readonly AWE_global.SlotType[] SlotGroups = {
 		AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Parus, AWE_global.SlotType.Zoom,
@@ -241,13 +251,13 @@ public static class SceneSetup
 		location.Prefabs[100].AddComponent<ShipSpoun>();
 		Ship tower = (location.Prefabs[58] = Prefab("Tower", typeof(Ship))).GetComponent<Ship>(); tower.IsTower = tower.is_AI = true; tower.tag = "Ship"; Object("Model", tower.gameObject);
 		Elements(tower, "ArtefactOnBoard", 4); Elements(tower, "ArtefactTovar", 4);
-		tower.Telegraph_LEFT = Object("Telegraph_LEFT", tower.gameObject).AddComponent<Telegraph>(); tower.Telegraph_RIGHT = Object("Telegraph_RIGHT", tower.gameObject).AddComponent<Telegraph>();
+		OwnParts(tower, ship.GetComponent<Ship>().BoardingMAIN);
 		(tower.BoardingArea1 = Object("BoardingArea1", tower.gameObject)).SetActive(false); (tower.BoardingArea2 = Object("BoardingArea2", tower.gameObject)).SetActive(false);
-		(tower.BoardingMAIN = UnityEngine.Object.Instantiate(ship.GetComponent<Ship>().BoardingMAIN)).transform.SetParent(tower.transform, false); tower.BoardingMAIN.name = "Boarding";
 		tower.MyShootPoints = Object("ShootPoints", tower.gameObject).transform; tower.MyShootTargets = Object("ShootTargets", tower.gameObject).transform;
 		for (int i = 0; i < 4; i++) { Object("ShootPoint" + i, tower.MyShootPoints.gameObject).transform.localPosition = new Vector3(i % 2 * 0.4f - 0.2f, 0.3f, i / 2 * 0.4f - 0.2f); Object("ShootTarget" + i, tower.MyShootTargets.gameObject).transform.localPosition = new Vector3(0f, 0.1f * i, 0f); }
 		Ship guard = (location.Prefabs[59] = (GameObject)UnityEngine.Object.Instantiate(tower.gameObject)).GetComponent<Ship>(); guard.transform.SetParent(prefabs.transform, false); guard.name = "PirateGuard"; guard.Sys_config = "Пират_1"; Elements(guard, "ArtefactOnBoard", 4);
 		Crab_AI crab = (location.Prefabs[88] = Prefab("Crab", typeof(Ship), typeof(Animation), typeof(Crab_AI))).GetComponent<Crab_AI>(); crab.GetComponent<Ship>().IsTower = true; crab.tag = "Ship"; Object("Model", crab.gameObject); Elements(crab.GetComponent<Ship>(), "ArtefactOnBoard", 4);
+		OwnParts(crab.GetComponent<Ship>(), ship.GetComponent<Ship>().BoardingMAIN);
 		Object("ShootTarget", (crab.GetComponent<Ship>().MyShootTargets = Object("ShootTargets", crab.gameObject).transform).gameObject).transform.localPosition = new Vector3(0f, 0.2f, 0f);
 		(crab.GetComponent<Ship>().BoardingArea1 = Object("BoardingArea1", crab.gameObject)).SetActive(false); (crab.GetComponent<Ship>().BoardingArea2 = Object("BoardingArea2", crab.gameObject)).SetActive(false);
 		(crab.Attack = Object("Attack", crab.gameObject).AddComponent<Telegraph>()).WithDamage = true; crab.SplashHit = crab.Attack.transform; crab.SplashHit.localPosition = new Vector3(1.2f, 0f, 0f); crab.Attack.DmgCase = 15; crab.Attack.Radius = 1.1f; crab.Attack.DmgStartAfterSec = 0.8f; crab.Attack.DmgFrecSec = 1f; crab.Attack.DmgEndAfterSec = 1f; crab.Attack.DmdDestroyAfter = false;
@@ -430,6 +440,7 @@ public static class SceneSetup
 		tut.Location_tutor4 = kraken.gameObject;
 		kraken.Me = kraken.GetComponent<Ship>();
 		kraken.Me.IsTower = true;
+		OwnParts(kraken.Me, ship.GetComponent<Ship>().BoardingMAIN);
 		kraken.gameObject.tag = "Ship";
 		kraken.Me.Sys_config = "SYS_kraken";
 		Elements(kraken, "Laps", 12);

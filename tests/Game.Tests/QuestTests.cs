@@ -148,6 +148,22 @@ public class QuestTests
 		Assert.Equal(0, GameRun.SavedInt(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "nw_save2.save", 248)); // the wreck's ENABLE, saved
 	}
 
+	// Issue 29: the tutorial played to its end in this start destroys its kraken (TUT.cs:461) with the kraken's telegraphs and
+	// boarding; the wreck's guard met after it still gets its own, sinks and its reward is offered
+	[Fact]
+	public void AfterTheTutorialsKrakenTheWrecksGuardHoldsItsTelegraphsSinksAndItsRewardIsOffered()
+	{
+		Boot();
+		foreach (string command in InPortAfterTheTutorial) Commands.Run(command);
+		Commands.Run("click ConfigPanel.Call_Exit");
+		for (int i = 0; i < 300 && !NewGlobalMap.MapShowed; i++) Player.Frame();
+		Ship guard = ToTheWreck();
+		Assert.True(guard.Telegraph_LEFT != null && guard.BoardingMAIN != null);
+		guard.DamageShip(1000, 0, 0, 0, true, true);
+		Commands.Run("frames 100");
+		Assert.True(Event("Q_Wreck") == Events.ShowText_Event && M_Event_ResultWin.RequireChoose);
+	}
+
 	[Fact]
 	public void TheTutorialRunsByItselfThroughItsStepsToTheSaveAndTheReloadIntoTheRealGame()
 	{
