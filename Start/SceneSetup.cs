@@ -436,6 +436,9 @@ public static class SceneSetup
 		foreach (int flag in new[] { 3, 4 }) otherShipFlags.GetChild(flag).gameObject.AddComponent<H_Flag>();
 		TUT tut = Object("TUT", canvas).AddComponent<TUT>();
 		Elements(tut, "TutorImages", 15);
+		GameObject tutorButton = Object("Tutor_btn", (GameObject)Get(settingsMobile, "windowBody")); // the menu's tutorial button and its titles
+		tut.MenuTutorBtnTitle = Object("MenuTutorBtnTitle", tutorButton).AddComponent<Text>();
+		tut.MenuTutorBtnTitleShadow = Object("MenuTutorBtnTitleShadow", tutorButton).AddComponent<Text>();
 		Octopus_kraken kraken = Prefab("Location_tutor4", typeof(Ship), typeof(Octopus_kraken)).GetComponent<Octopus_kraken>();
 		tut.Location_tutor4 = kraken.gameObject;
 		kraken.Me = kraken.GetComponent<Ship>();

@@ -28,7 +28,9 @@ public class StartMenuTests
 	[Fact]
 	public void J2_PlayStartsTheTutorialFirstThenTheGamePausesWithASaveAndQuits()
 	{
-		Assert.Equal("Leave tutorial", GameRun.Screen(GameRun.Play(GameRun.NewDataDir(), "show"), "MenuTutorBtnTitle"));
+		string[] first = GameRun.Play(GameRun.NewDataDir(), "show", "click H_Menu.MM_PlayTutorial", "frames 20", "click H_Menu.MM_CallMenu", "show").Split("> show");
+		Assert.Equal("Leave tutorial", GameRun.Screen(first[1], "MenuTutorBtnTitle"));
+		Assert.Equal("Tutorial", GameRun.Screen(first[2], "MenuTutorBtnTitle")); // the tutorial left, the menu's button offers it again
 
 		string data = LaterStart();
 		string output = GameRun.Play(data, "frames 50", "show", "click H_Menu.MM_CallMenu", "frames 1000",
@@ -85,9 +87,10 @@ public class StartMenuTests
 	public void J5_SetLangTranslatesTheScreenAndIsKeptForTheNextStart()
 	{
 		string data = GameRun.NewDataDir();
-		string output = GameRun.Play(data, "click Settings_mobile.SetLanguage", "click H_Localization.SetLang 1", "show", "click H_Settings.ResetSaves", "show",
+		string output = GameRun.Play(data, "click Settings_mobile.SetLanguage", "click H_Localization.SetLang 1", "click Settings_mobile.SetLanguage", "show", "click H_Settings.ResetSaves", "show",
 			"click H_Message.Act_Btn_2", "click H_Settings.CloseSettings");
 		Assert.Equal("Выйти из обучения", GameRun.Screen(output, "MenuTutorBtnTitle"));
+		Assert.Matches("Label: Русский\\s+Label: Средний\\s+Label: Средний\\s", output); // the water quality and difficulty options named by their keys
 		Assert.Equal("Стереть весь прогресс?", GameRun.Screen(output, "MessageText"));
 		Assert.DoesNotMatch("(?m)^! ", output);
 		Assert.Equal("1", Setting(data, LangLine));
