@@ -69,8 +69,12 @@ public static class Commands
 	{
 		int dot = target.LastIndexOf('.');
 		member = target.Substring(dot + 1);
-		Type type = typeof(H_Core).Assembly.GetType(target.Substring(0, dot)) ?? throw new ArgumentException("no component " + target);
+		string[] name = target.Substring(0, dot).Split('#'); // Component#N: the N-th active instance, in the order the game made them
+		Type type = typeof(H_Core).Assembly.GetType(name[0]) ?? throw new ArgumentException("no component " + target);
 		UnityEngine.Object[] all = Resources.FindObjectsOfTypeAll(type);
+		if (name.Length > 1)
+			return all.Cast<Component>().Where(x => x.gameObject.activeInHierarchy).ElementAtOrDefault(int.TryParse(name[1], out int n) ? n - 1 : -1)
+				?? throw new ArgumentException("no active " + name[0] + " #" + name[1] + " in the scene");
 		Component active = all.Cast<Component>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
 		return active ?? all.Cast<Component>().FirstOrDefault() ?? throw new ArgumentException("no " + target + " in the scene");
 	}
