@@ -198,21 +198,24 @@ public class SeaTests
 
 	// J29: after the tutorial, in Janetta's market, the artefacts tab lists the catalogue's artefacts; the second, the repair
 	// (catalogue 59), bought goes into the ship's empty artefact slot (line 991), and the faction office's service fills its energy
-	// (line 99) to 50. At sea its button casts it once (again while it cools down does nothing): the energy cost spent, the
-	// cooldown shown (the hull, whole after the tutorial, has nothing to repair); the map opened a second after the save at sea
-	// entry saves again.
+	// (line 99) to 50. The next start, its hull at 600 as a battle left it, at sea the button casts it once (again while it cools
+	// down does nothing): the energy cost spent, the cooldown shown, and the hull repaired while it works.
 	[Fact]
 	public void J29_TheArtefactButtonCastsTheEquippedRepairSpendingItsEnergyAndStartingItsCooldown()
 	{
 		string data = GameRun.NewDataDir();
-		string output = GameRun.Play(data, Play(QuestTests.InPortAfterTheTutorial, new[] { "click ConfigPanel.Call_Trum_Store_Storage", "click NEW_UI_aditional.onHoldPointUP 1",
+		GameRun.Play(data, Play(QuestTests.InPortAfterTheTutorial, new[] { "click ConfigPanel.Call_Trum_Store_Storage", "click NEW_UI_aditional.onHoldPointUP 1",
 			"click UI_Hold.SelectCategory 4", "click Hold_Item#2.SelectItem true", "click UI_Hold.SelectAmount 0", "click UI_Hold.SellOne", "click ConfigPanel.Call_BACK",
-			"click QWEST_window.CallWindow", "click QWEST_window.CALL_SPEC 2", "click QWEST_window.CallWindow", "click ConfigPanel.Call_Exit", "frames 100",
-			"click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10", "click NewControlling.UseArtefact 0", "click NewControlling.UseArtefact 0", "show",
-			"frames 50", "click ConfigPanel.Call_Exit", "frames 100" }));
+			"click QWEST_window.CallWindow", "click QWEST_window.CALL_SPEC 2", "click QWEST_window.CallWindow", "click ConfigPanel.Call_Exit", "frames 100" }));
 		Assert.Equal(59, Saved(data, Items + 24 * Saved(data, 991) + 8));
+		string[] lines = File.ReadAllLines(Path.Combine(data, "nw_save0.save"));
+		new int_z(600).Zerg.Select(z => z.ToString()).ToArray().CopyTo(lines, HullHP);
+		File.WriteAllLines(Path.Combine(data, "nw_save0.save"), lines);
+		string output = GameRun.Play(data, "frames 50", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat", "frames 10", "click NewControlling.UseArtefact 0", "click NewControlling.UseArtefact 0", "show",
+			"frames 200", "click ConfigPanel.Call_Exit", "frames 100");
 		Assert.Equal("10", GameRun.Screen(output, "Artefact_reload_culldown0"));
 		Assert.Equal("30", File.ReadAllLines(Path.Combine(data, "nw_save0.save"))[99]);
+		Assert.InRange(Saved(data, HullHP), 700, 1200);
 	}
 
 	[Fact]
