@@ -268,7 +268,7 @@ public static class SceneSetup
 		Object("WeatherController", managers).AddComponent<WeatherController>();
 		ColossusAttack leviathan = Object("ColossusAttack", managers).AddComponent<ColossusAttack>(); leviathan.Collosus_Seconds_min = 3f; leviathan.Collosus_Seconds_max = 6f;
 		(leviathan.MyTelegraph = Object("Telegraph", leviathan.gameObject).AddComponent<Telegraph>()).Radius = 2.5f;
-		for (int i = 1; i < 8; i++) { ParticleSystem splash = Object("Splash" + i, leviathan.gameObject).AddComponent<ParticleSystem>(); splash.loop = false; splash.duration = 1f; }
+		for (int i = 1; i < 8; i++) { ParticleSystem splash = Object("Splash" + i, leviathan.gameObject).AddComponent<ParticleSystem>(); ParticleSystem.MainModule splashMain = splash.main; splashMain.loop = false; splashMain.duration = 1f; }
 		Object("H_Achieves", managers).AddComponent<H_Achieves>();
 		Object("H_Sound_Music", managers).AddComponent<H_Sound_Music>();
 		New_Event_Loader eventLoader = Object("New_Event_Loader", managers).AddComponent<New_Event_Loader>();

@@ -13,6 +13,14 @@ namespace UnityEngine
 			public float lifetime { get; set; }
 		}
 
+		public struct MainModule
+		{
+			readonly ParticleSystem system;
+			internal MainModule(ParticleSystem system) { this.system = system; }
+			public bool loop { get => system.loop; set => system.loop = value; }
+			public float duration { get => system.duration; set => system.duration = value; }
+		}
+
 		readonly List<(Particle p, float dies)> alive = new List<(Particle, float)>();
 		bool playing = true;
 		float startedAt;
@@ -20,8 +28,9 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 		public float emissionRate { get; set; } = 10f;
 		public float startLifetime { get; set; } = 5f;
-		public bool loop { get; set; } = true;
-		public float duration { get; set; } = 5f;
+		public bool loop { get; internal set; } = true;
+		public float duration { get; internal set; } = 5f;
+		public MainModule main => new MainModule(this);
 		public bool isPlaying => playing && (loop || Time.time - startedAt < duration);
 
 		public int particleCount { get { alive.RemoveAll(a => a.dies <= Time.time); return alive.Count; } }
