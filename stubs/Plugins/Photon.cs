@@ -6,7 +6,7 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 public enum ConnectionState { Disconnected, Connected }
-public enum ClientState { PeerCreated, JoinedLobby, Joined, Disconnected }
+public enum ClientState { PeerCreated, ConnectedToMaster, JoinedLobby, Joined, Disconnected }
 public enum CloudRegionCode { eu, us, asia, jp, au }
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
 

@@ -9,6 +9,7 @@ public class H_Network : MonoBehaviour {
     public static bool MUL_OPEN_GAME;
     public static bool MUL_AUTOFIND = false;
     static bool LastJoinToRandom = false;
+    bool JoinRandomAfterLeave = false;
     public static bool MUL_ALL_ALLAY = false;
 
     public Text StatusText;
@@ -223,7 +224,7 @@ public class H_Network : MonoBehaviour {
     {
         MAIN_List.SetActive(true);
 
-        if (PhotonNetwork.inRoom) { LeaveRoom(); }
+        if (PhotonNetwork.inRoom) { LeaveRoom(); JoinRandomAfterLeave = true; return; }
 
         if (PhotonNetwork.connectionState == ConnectionState.Connected)
         {
@@ -385,6 +386,12 @@ public class H_Network : MonoBehaviour {
                 }
             }
 
+        }
+
+        if (JoinRandomAfterLeave && (PhotonNetwork.connectionStateDetailed == ClientState.ConnectedToMaster || PhotonNetwork.connectionStateDetailed == ClientState.JoinedLobby))
+        {
+            JoinRandomAfterLeave = false;
+            BTN_JoinRandomGme();
         }
 
         timer += Time.fixedDeltaTime;
