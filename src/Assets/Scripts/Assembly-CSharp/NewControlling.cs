@@ -131,7 +131,10 @@ public class NewControlling : MonoBehaviour
 			{
 				ship.UnderAbordage = enemy;
 				enemy.UnderAbordage = ship;
-				enemy.BoardingArea1.SetActive(false);
+				if (enemy.BoardingArea1 != null)
+				{
+					enemy.BoardingArea1.SetActive(false);
+				}
 				enemy.BoardingArea2.SetActive(false);
 				ship.SetShipView(2);
 				enemy.SetShipView(2);
