@@ -40,14 +40,14 @@ public class Auto_camera : MonoBehaviour
 		if (Rakurs)
 		{
 			RakursTime -= Time.unscaledDeltaTime;
-			if (RakursTarget != null)
+			if (RakursTarget != null && RakursCamera != null)
 			{
 				RakursCamera.transform.LookAt(RakursTarget);
 			}
 			if (RakursTime <= 0f || RakursCamera == null || !RakursCamera.enabled)
 			{
 				Rakurs = false;
-				if (RakursCamera != null && RakursCamera.enabled)
+				if (RakursCamera == null || RakursCamera.enabled)
 				{
 					H_camera.ChangeCamera(MainCamera.name);
 				}
