@@ -151,7 +151,8 @@ public class OfficersWindowMobile : SingletonMonoBehaviour<OfficersWindowMobile>
         foreach (var slot in officerSlots)
             slot.Toggle.isOn = false;
 
-        activeSlot.Toggle.isOn = true;
+        if (activeSlot != null)
+            activeSlot.Toggle.isOn = true;
 
         gameObject.SetActive(true);
     }
