@@ -60,8 +60,9 @@ public class H_Message : BaseWindow
         Close();
         if (_callback != null)
         {
-            _callback(0);
+            System.Action<int> callback = _callback;
             _callback = null;
+            callback(0);
         }
         else if (_BtnFunc1 != null)
             _BtnFunc1();
@@ -71,8 +72,9 @@ public class H_Message : BaseWindow
         Close();
         if (_callback != null)
         {
-            _callback(1);
+            System.Action<int> callback = _callback;
             _callback = null;
+            callback(1);
         }
         else if (_BtnFunc2 != null)
             _BtnFunc2();
@@ -82,8 +84,9 @@ public class H_Message : BaseWindow
         Close();
         if (_callback != null)
         {
-            _callback(2);
+            System.Action<int> callback = _callback;
             _callback = null;
+            callback(2);
         }
         else if (_BtnFunc3 != null)
             _BtnFunc3();
@@ -235,8 +238,9 @@ public class H_Message : BaseWindow
 		if (_callback != null)
         {
             Close();
-            _callback(-1);
+            System.Action<int> callback = _callback;
             _callback = null;
+            callback(-1);
         }
         else
             Btns[0].onClick.Invoke();
