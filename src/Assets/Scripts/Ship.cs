@@ -709,7 +709,7 @@ public partial class Ship : MonoBehaviour
 						else
 						{
 							Telegraph_LEFT.SetVisible(true);
-							Telegraph_LEFT.SetParams_Cone(((float)ParamsLink.Amunition_case._distance + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width);
+							Telegraph_LEFT.SetParams_Cone(((float)(ParamsLink.Amunition_case != null ? ParamsLink.Amunition_case._distance : 0) + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width);
 						}
 						if (NearestEnemyShip != null)
 						{
@@ -720,7 +720,7 @@ public partial class Ship : MonoBehaviour
 							}
 							if (Telegraph_LEFT != null && !Telegraph_LEFT.Circle)
 							{
-								Telegraph_LEFT.SetParams_Cone(((float)ParamsLink.Amunition_case._distance + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width - PrecissionTime_LEFT * ParamsLink.Base_Width * 0.4f);
+								Telegraph_LEFT.SetParams_Cone(((float)(ParamsLink.Amunition_case != null ? ParamsLink.Amunition_case._distance : 0) + ParamsLink.Base_Range) * AdvCnfg.DistanceEtalon, ParamsLink.Base_Width - PrecissionTime_LEFT * ParamsLink.Base_Width * 0.4f);
 							}
 							if (PrecissionTime_LEFT >= 2f)
 							{
@@ -1030,17 +1030,17 @@ public partial class Ship : MonoBehaviour
 									}
 									AI_AmunitionDst = 0;
 									AI_AmunitionDmg = null;
-									if (AI_Amunition == 0)
+									if (AI_Amunition == 0 && ParamsLink.Amunition_case != null)
 									{
 										AI_AmunitionDmg = ParamsLink.Amunition_case;
 										AI_AmunitionDst = ParamsLink.Amunition_case._distance;
 									}
-									else if (AI_Amunition == 1)
+									else if (AI_Amunition == 1 && ParamsLink.Amunition_paru != null)
 									{
 										AI_AmunitionDmg = ParamsLink.Amunition_paru;
 										AI_AmunitionDst = ParamsLink.Amunition_paru._distance;
 									}
-									else
+									else if (AI_Amunition == 2 && ParamsLink.Amunition_team != null)
 									{
 										AI_AmunitionDmg = ParamsLink.Amunition_team;
 										AI_AmunitionDst = ParamsLink.Amunition_team._distance;
