@@ -316,6 +316,17 @@ public class UI_Equip : MonoBehaviour
         }
     }
 
+    private void OnEquipSlotClick()
+    {
+        ConfigPanel.Singleton.Click_Unequip();
+        SlotList.SetActive(false);
+        ConfigPanel.Singleton.HideEquipmentDialog();
+        ConfigPanel.Singleton.RefreshAllSlotsIcons();
+        ConfigPanel.Singleton.RefreshArtefSlotsIcons();
+        singletne.DestroyItems();
+        singletne.CheckItems();
+    }
+
     private void Start()
     {
         singletne = this;
@@ -344,15 +355,8 @@ public class UI_Equip : MonoBehaviour
                     {
                         Slots[i].GetComponent<EquipSlot_new>().Equiped = true;
                     }
-                    Slots[i].GetComponent<Button>().onClick.AddListener(delegate {
-                        ConfigPanel.Singleton.Click_Unequip();
-                        SlotList.SetActive(false);
-                        ConfigPanel.Singleton.HideEquipmentDialog();
-                        ConfigPanel.Singleton.RefreshAllSlotsIcons();
-                        ConfigPanel.Singleton.RefreshArtefSlotsIcons();
-                        singletne.DestroyItems();
-                        singletne.CheckItems();
-                    });
+                    Slots[i].GetComponent<Button>().onClick.RemoveListener(OnEquipSlotClick);
+                    Slots[i].GetComponent<Button>().onClick.AddListener(OnEquipSlotClick);
                 }
                 for (int i = 0; i < SlotsExtentions.Length; i++)
                 {
@@ -360,15 +364,8 @@ public class UI_Equip : MonoBehaviour
                     {
                         SlotsExtentions[i].GetComponent<EquipSlot_new>().Equiped = true;
                     }
-                    SlotsExtentions[i].GetComponent<Button>().onClick.AddListener(delegate {
-                        ConfigPanel.Singleton.Click_Unequip();
-                        SlotList.SetActive(false);
-                        ConfigPanel.Singleton.HideEquipmentDialog();
-                        ConfigPanel.Singleton.RefreshAllSlotsIcons();
-                        ConfigPanel.Singleton.RefreshArtefSlotsIcons();
-                        singletne.DestroyItems();
-                        singletne.CheckItems();
-                    });
+                    SlotsExtentions[i].GetComponent<Button>().onClick.RemoveListener(OnEquipSlotClick);
+                    SlotsExtentions[i].GetComponent<Button>().onClick.AddListener(OnEquipSlotClick);
                 }
             }
             else
