@@ -15,7 +15,7 @@ public class H_LoadText_CSV : MonoBehaviour
 		string[] allparam = null;
 		asset = null;
 		alltext = null;
-		string[] separator =  new string[] { "\n", "\n\r", "\r", "\r\n" };			
+		string[] separator =  new string[] { "\r\n", "\n\r", "\n", "\r" };			
 		
 		if(H_Core.DEV_MODE)
 		{
