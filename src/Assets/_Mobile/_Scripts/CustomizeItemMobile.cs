@@ -44,6 +44,7 @@ public class CustomizeItemMobile : RectTransformMonoBehaviour, IPointerDownHandl
     private int startSiblingIndex;
     private CustomizeItemMobile copyOnDrag;
     private float maxYToDrag;
+    private Coroutine pointerDownCoroutine;
 
     public enum States
     {
@@ -124,7 +125,10 @@ public class CustomizeItemMobile : RectTransformMonoBehaviour, IPointerDownHandl
             return;
 
         isPointerHold = true;
-        StartCoroutine(OnPointerDownCoroutine(eventData));
+        if (pointerDownCoroutine != null)
+            StopCoroutine(pointerDownCoroutine);
+        if (!isDragging)
+            pointerDownCoroutine = StartCoroutine(OnPointerDownCoroutine(eventData));
     }
 
     private IEnumerator OnPointerDownCoroutine(PointerEventData eventData)
