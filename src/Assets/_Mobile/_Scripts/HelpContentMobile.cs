@@ -20,7 +20,7 @@ public class HelpContentMobile : RectTransformMonoBehaviour
                 AddSeparator();
             var newPanel = Instantiate(helpPanelPrefab);
             newPanel.gameObject.SetActive(true);
-            newPanel.transform.SetParent(verticalPanel.transform);
+            newPanel.transform.SetParent(verticalPanel.transform, false);
             if (dataRow.ImageSprite)
             {
                 newPanel.Image.sprite = dataRow.ImageSprite;
