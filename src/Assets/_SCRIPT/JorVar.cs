@@ -382,7 +382,7 @@ static public Journal singletone;
          Idx=-1;
         }
         if (Idx >= 0) {
-         FullListTownList[Idx] = H_Localization.GetTextLang("YouCanBuyHere") + "\n\n"; FullListTownList[Idx] += H_Localization.GetTextLang(EVS.NAME) + "\n";
+         if (string.IsNullOrEmpty(FullListTownList[Idx])) { FullListTownList[Idx] = H_Localization.GetTextLang("YouCanBuyHere") + "\n\n"; } FullListTownList[Idx] += H_Localization.GetTextLang(EVS.NAME) + "\n";
         } else {
          int Local = FullList.Length; System.Array.Resize<Tovar>(ref FullList, Local+1); System.Array.Resize<string>(ref FullListTownList, Local + 1);
          FullList[Local] = EVS.SCR[0].param_tovar[ik];
