@@ -303,7 +303,7 @@ public partial class Ship : MonoBehaviour
 				if(!Auto_camera.singletone.MainCamera.enabled)
 					H_camera.ChangeCamera("H_Camera_Main");
 				
-				H_camera.CurCamera.Pan_As_Align_To_Object = BoardingMAIN.CameraCentrate;
+				if(BoardingMAIN != null) H_camera.CurCamera.Pan_As_Align_To_Object = BoardingMAIN.CameraCentrate;
 
 				H_camera.CurCamera.Zoom_min = 	0.27f;
 				H_camera.CurCamera.Zoom       = 0.37f;
