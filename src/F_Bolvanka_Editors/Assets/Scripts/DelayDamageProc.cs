@@ -18,12 +18,12 @@ public class DelayDamageProc : MonoBehaviour
 		Timer = Timer-Time.deltaTime;
 		if(Timer <= 0f)
 		{
-			if(MiddleHit)
+			if(MiddleHit && TargetShip != null)
 			{
 				TargetShip.DamageShip(DAMAGE_case, DAMAGE_parus, DAMAGE_team, 0, true, OwnerShip.is_Me);
 				TargetShip.lastHitedBy = OwnerShip;
 			}
-			else
+			else if(TargetShip != null)
 			{
 				TargetShip.DamageShip(DAMAGE_case, DAMAGE_parus, DAMAGE_team, 0, true, OwnerShip.is_Me);
 				TargetShip.lastHitedBy = OwnerShip;
