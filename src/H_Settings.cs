@@ -323,20 +323,20 @@ public class H_Settings : MonoBehaviour
 		}
 		Resol[8].gameObject.SetActive(false);
 
-    Resolution_List_W[0] = Screen.width;
-    Resolution_List_H[0] = Screen.height;
+    Resolution_List_W[0] = Display.main.systemWidth;
+    Resolution_List_H[0] = Display.main.systemHeight;
     Resol[0].gameObject.SetActive(true);
 
-		Resolution_List_W[1] = Mathf.RoundToInt(Screen.width * 0.8f);
-		Resolution_List_H[1] = Mathf.RoundToInt(Screen.height * 0.8f);
+		Resolution_List_W[1] = Mathf.RoundToInt(Display.main.systemWidth * 0.8f);
+		Resolution_List_H[1] = Mathf.RoundToInt(Display.main.systemHeight * 0.8f);
     Resol[1].gameObject.SetActive(true);
 
-		Resolution_List_W[2] = Mathf.RoundToInt(Screen.width * 0.65f);
-		Resolution_List_H[2] = Mathf.RoundToInt(Screen.height * 0.65f);
+		Resolution_List_W[2] = Mathf.RoundToInt(Display.main.systemWidth * 0.65f);
+		Resolution_List_H[2] = Mathf.RoundToInt(Display.main.systemHeight * 0.65f);
     Resol[2].gameObject.SetActive(true);
 
-		Resolution_List_W[3] = Mathf.RoundToInt(Screen.width * 0.5f);
-		Resolution_List_H[3] = Mathf.RoundToInt(Screen.height * 0.5f);
+		Resolution_List_W[3] = Mathf.RoundToInt(Display.main.systemWidth * 0.5f);
+		Resolution_List_H[3] = Mathf.RoundToInt(Display.main.systemHeight * 0.5f);
     Resol[3].gameObject.SetActive(true);
     Resolution_Count = 4;
 		

@@ -88,6 +88,14 @@ namespace UnityEngine
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
 	}
 
+	// the one monitor: its own size, which Screen.SetResolution leaves as it is
+	public class Display
+	{
+		public static Display main { get; } = new Display();
+		public int systemWidth => 1280;
+		public int systemHeight => 720;
+	}
+
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
 	public static class Cursor { public static CursorLockMode lockState { get; set; } }
