@@ -38,6 +38,7 @@ public class Location_Load : MonoBehaviour
             else
             {
                 H_Message.ShowMessage("No Location file with name: " + filename + ".txt", "ok");
+                LocationGameobject = (GameObject)Instantiate(Loca_Holder, Vector3.zero, H_math.ZeroAngle);
             }
         }
         else
