@@ -541,9 +541,11 @@ public class UI_Hold : MonoBehaviour
         }
 
         //Удаление хлама
-        for (int t = 1; t < ItemList.transform.childCount; t++)
+        while (ItemList.transform.childCount > 1)
         {
-            Destroy(ItemList.transform.GetChild(t).gameObject);
+            GameObject junkItem = ItemList.transform.GetChild(1).gameObject;
+            junkItem.transform.SetParent(null);
+            Destroy(junkItem);
         }
 
 
