@@ -365,7 +365,7 @@ public partial class Ship : MonoBehaviour {
 				}
 			}
 			float needMid = (bounce [1].x + bounce [2].x + bounce [3].x + bounce [4].x + bounce [5].x + bounce [6].x + bounce [7].x + bounce [8].x) * 0.125f;
-			if (NEW_UI_aditional.singletne.UI_conf_skill.activeSelf
+			if ((NEW_UI_aditional.singletne != null && NEW_UI_aditional.singletne.UI_conf_skill.activeSelf)
 					|| 	(Auto_camera.FirstPerson 
 							|| UnderAbordage != null && !NewControlling.singletone.BoardingResult.activeSelf
 					)
@@ -401,7 +401,7 @@ public partial class Ship : MonoBehaviour {
 				float AlphaA = bounce [6].x * 0.6f;
 				float AlphaC = bounce [5].x * 0.6f;
 				float angleB = H_math.GetAngle2D (B, AlphaA, 0, AlphaC) * Mathf.Rad2Deg;
-				if ((is_Me == true && (NEW_UI_aditional.singletne.UI_conf_skill.activeSelf || (UnderAbordage != null && !NewControlling.singletone.BoardingResult.activeSelf))) || (UnderAbordage != null && UnderAbordage.is_Me && !NewControlling.singletone.BoardingResult.activeSelf)) {
+				if ((is_Me == true && ((NEW_UI_aditional.singletne != null && NEW_UI_aditional.singletne.UI_conf_skill.activeSelf) || (UnderAbordage != null && !NewControlling.singletone.BoardingResult.activeSelf))) || (UnderAbordage != null && UnderAbordage.is_Me && !NewControlling.singletone.BoardingResult.activeSelf)) {
 					WavesRotationX = (angleA+angleB+180)*0.25f;
 				} else {
 					WavesRotationX = (angleA+angleB)*0.5f;
@@ -415,7 +415,7 @@ public partial class Ship : MonoBehaviour {
 					float b2 = 0.22f;
 					float c2 = bounce [7].x*0.3f;
 					float angle2 = (H_math.GetAngle2D(a2,b2,c2,0) * Mathf.Rad2Deg);
-				if ((is_Me == true && (NEW_UI_aditional.singletne.UI_conf_skill.activeSelf || (UnderAbordage != null && !NewControlling.singletone.BoardingResult.activeSelf))) || (UnderAbordage != null && UnderAbordage.is_Me && !NewControlling.singletone.BoardingResult.activeSelf)) {
+				if ((is_Me == true && ((NEW_UI_aditional.singletne != null && NEW_UI_aditional.singletne.UI_conf_skill.activeSelf) || (UnderAbordage != null && !NewControlling.singletone.BoardingResult.activeSelf))) || (UnderAbordage != null && UnderAbordage.is_Me && !NewControlling.singletone.BoardingResult.activeSelf)) {
 					H_math.Flow (ref WavesRotationY, (angle+angle2)*0.5f, 1, 2, false);
 				} else {
 					H_math.Flow (ref WavesRotationY, (angle+angle2)*0.1f, 1, 2, false);
@@ -430,7 +430,7 @@ public partial class Ship : MonoBehaviour {
 			float SPEED = Ship_CurrentSpeed;
 
 			if (is_Me) {
-				if (ConfigPanel.GRUZOPODJOMmul == 0 && NEW_UI_aditional.singletne.UI_fight.activeSelf) {
+				if (ConfigPanel.GRUZOPODJOMmul == 0 && NEW_UI_aditional.singletne != null && NEW_UI_aditional.singletne.UI_fight.activeSelf) {
 					if (Journal.rabbit > 100) {
 						SPEED *= (ConfigPanel.__Speed+3)*(0.7f + ConfigPanel.Efective_Parus*0.3f)*0.07f*0.2f;
 					} else {
