@@ -167,6 +167,19 @@ public class Events : MonoBehaviour
 			H_math.FadeTF(ref FightBAR_appearCURR[i], FightBAR_appearTARG[i], 600f);
 			H_math.FadeTF(ref FightBAR_slide_CURR[i], FightBAR_slide_TARG[i], 600f);
 			FightBAR_rect[i].anchoredPosition = new Vector2(FightBAR_slide_CURR[i], FightBAR_appearCURR[i]);
+			if (FightBAR_Delegate[i] != null)
+			{
+				FightBAR_skipValue[i] -= FightBAR_skipSpeed[i] * Time.deltaTime;
+				if (FightBAR_skipValue[i] <= 0f)
+				{
+					FightBAR_skipValue[i] = 0f;
+					FightBAR_Delegate[i] = null;
+					FightBAR_DelegateAuto[i] = null;
+					FightBAR_icon[i].GetComponent<Button>().interactable = false;
+					FightBAR_auto[i].SetActive(false);
+					FightBAR_appearTARG[i] = -145f;
+				}
+			}
 			FightBAR_skip1[i].fillAmount = Mathf.Clamp01(FightBAR_skipValue[i] * 3f);
 			FightBAR_skip2[i].fillAmount = Mathf.Clamp01(FightBAR_skipValue[i] * 3f - 1f);
 			FightBAR_skip3[i].fillAmount = Mathf.Clamp01(FightBAR_skipValue[i] * 3f - 2f);
