@@ -276,8 +276,8 @@ public class Monetiz : MonoBehaviour {
 	public Text ActionText_Shadow;
 	
 	static float CheckInternetConnection = 0;
-	static bool alldone = false;
-	static bool WEB_alldone = false;
+	bool alldone = false;
+	bool WEB_alldone = false;
 	
 	//containers for using Sprites
 	//0..4
@@ -337,7 +337,7 @@ public class Monetiz : MonoBehaviour {
 		if (PhotonNetwork.connectionState == ConnectionState.Connected && !WEB_alldone && !OutputOnce) {
 			bool nestedAlldone = true;
 			for (int i = 0; i < 10; i++) {
-				if (ImageFilename[i + 5].Length > 0) {
+				if (!string.IsNullOrEmpty(ImageFilename[i + 5])) {
 					if (!WEB_SpriteSetuped[i]) {
 						nestedAlldone = false;
 					}
