@@ -218,8 +218,8 @@ public partial class Ship : MonoBehaviour {
 				if(T_Core.MyShip.team_HP.Get()>T_Core.MyShip.Max_HP_team.Get())
 					T_Core.MyShip.team_HP.Set(T_Core.MyShip.Max_HP_team.Get());
 				
-				H_Core.ARR_case_HP [CaseIndex].Set(case_HP.Get ());
-				H_Core.ARR_parus_HP [CaseIndex].Set(parus_HP.Get ());
+				H_Core.ARR_case_HP [T_Core.MyShip.CaseIndex].Set(T_Core.MyShip.case_HP.Get ());
+				H_Core.ARR_parus_HP [T_Core.MyShip.CaseIndex].Set(T_Core.MyShip.parus_HP.Get ());
 				T_Core.MyShip.debuf_C_reload = T_Core.MyShip.case_HP.Get () < T_Core.MyShip.Max_HP_case.Get () * 0.5f;
 				T_Core.MyShip.debuf_P_slow = T_Core.MyShip.parus_HP.Get () < T_Core.MyShip.Max_HP_parus.Get () * 0.6f;
 				T_Core.MyShip.debuf_P_freez = T_Core.MyShip.parus_HP.Get () < T_Core.MyShip.Max_HP_parus.Get () * 0.15f;
