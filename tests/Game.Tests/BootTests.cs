@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// J1 boot and J6's first run: the logos, the permission remembered, the saves created from the starter saves.
+// Boot and the first run: the logos, the permission remembered, the saves created from the starter saves.
 public class BootTests
 {
 	[Fact]

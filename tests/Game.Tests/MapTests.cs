@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-// J8 world map, J9 calendar, J10 open world, J11 port. The start sets no pointer position: the map's click (key Mouse0)
+// The world map, the calendar, the open world, the port. The start sets no pointer position: the map's click (key Mouse0)
 // lands where the pointer rests, which the scene's map camera leaves at the map's centre, marking the town Louisa beside it.
 public class MapTests : IClassFixture<MapTests.Voyage>
 {
@@ -52,7 +52,7 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J8_TheMapOpensACourseIsSailedToTheMarkedTownAndTheMapClosesAndOpensWithASave()
+	public void TheMapOpensACourseIsSailedToTheMarkedTownAndTheMapClosesAndOpensWithASave()
 	{
 		string[] s = voyage.Screens;
 		Assert.Equal("1 January 1700", GameRun.Screen(s[1], "DateOutput"));
@@ -65,7 +65,7 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J8_TheCourseGoesAroundLandAndAWaterCellWalledInByLandHasNone()
+	public void TheCourseGoesAroundLandAndAWaterCellWalledInByLandHasNone()
 	{
 		int[,] was = (int[,])NewGlobalMap.grid.Clone();
 		try
@@ -82,7 +82,7 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J9_HoursAndADayPassWhileTheShipSailsTheMapAndTheCrewEarnsItsWage()
+	public void HoursAndADayPassWhileTheShipSailsTheMapAndTheCrewEarnsItsWage()
 	{
 		string[] s = voyage.Screens;
 		Assert.Equal("8:00", GameRun.Screen(s[1], "Timer"));
@@ -93,7 +93,7 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J9_TheDepositEarnsInterestOnTheEighthAndTheHullIsMendedHourByHour()
+	public void TheDepositEarnsInterestOnTheEighthAndTheHullIsMendedHourByHour()
 	{
 		string data = ToLouisaWith((Day, 7), (Deposit, 1000), (HullHP, 100)).data;
 		Assert.Equal(8, GameRun.SavedInt(data, "nw_save0.save", Day));
@@ -102,14 +102,14 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J10_TheHarbourLoadsAroundTheShipWithItsLootAndLoadsAnewAfterTheShipLeft()
+	public void TheHarbourLoadsAroundTheShipWithItsLootAndLoadsAnewAfterTheShipLeft()
 	{
 		Assert.Contains("SPOUN_WORK", voyage.Screens[3]);
 		Assert.Equal(1000 + 120 + 120, GameRun.SavedInt(voyage.Data, "nw_save0.save", Piastres));
 	}
 
 	[Fact]
-	public void J11_ThePortLetsTheShipInSetsTheRespawnPointAndRemembersTheVisitAfterLeaving()
+	public void ThePortLetsTheShipInSetsTheRespawnPointAndRemembersTheVisitAfterLeaving()
 	{
 		Assert.Contains("Enter town WoRK\nWasHereCount=0\nADDED VISIT TOWN!", voyage.Screens[1]);
 		Assert.Contains("Enter town WoRK\nWasHereCount=1", voyage.Screens[3]);
@@ -118,7 +118,7 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J11_AHostilePortAsksItsFeeAndRefusesTheShipWithoutThePiastres()
+	public void AHostilePortAsksItsFeeAndRefusesTheShipWithoutThePiastres()
 	{
 		string[] poor = ToLouisaWith((Faction0, -600), (Piastres, 50)).screens;
 		Assert.Equal("This port is closed to you", GameRun.Screen(poor[2], "MessageText"));
@@ -129,7 +129,7 @@ public class MapTests : IClassFixture<MapTests.Voyage>
 	}
 
 	[Fact]
-	public void J11_ThePortAsksTheCrewsWagesAndTheCrewDesertsWhenThePiastresDoNotCoverThem()
+	public void ThePortAsksTheCrewsWagesAndTheCrewDesertsWhenThePiastresDoNotCoverThem()
 	{
 		string[] paid = ToLouisaWith((Wages, 200), (Piastres, 1000)).screens;
 		Assert.Equal("The crew wants 208 piastres in wages.", GameRun.Screen(paid[2], "MessageText"));

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J27 multiplayer (H_Network on the Photon stand-in) and J28 Google Play sign-in and achievements.
+// Multiplayer (H_Network on the Photon stand-in) and Google Play sign-in and achievements.
 public class OnlineTests
 {
 	static string[] Screens(string output) => output.Split("> show");

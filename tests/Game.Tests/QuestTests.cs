@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J19 events and quests, J20 the journal, J21 the tutorial.
+// Events and quests, the journal, the tutorial.
 public class QuestTests
 {
 	static string[] Screens(string output) => output.Split("> show");
@@ -148,7 +148,7 @@ public class QuestTests
 		Assert.Equal(0, GameRun.SavedInt(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "nw_save2.save", 248)); // the wreck's ENABLE, saved
 	}
 
-	// Issue 29: the tutorial played to its end in this start destroys its kraken (TUT.cs:461) with the kraken's telegraphs and
+	// The tutorial played to its end in this start destroys its kraken (TUT.cs:461) with the kraken's telegraphs and
 	// boarding; the wreck's guard met after it still gets its own, sinks and its reward is offered
 	[Fact]
 	public void AfterTheTutorialsKrakenTheWrecksGuardHoldsItsTelegraphsSinksAndItsRewardIsOffered()

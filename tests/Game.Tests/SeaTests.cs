@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J22-J26 at sea: after the tutorial is left, a pirate lies in ambush 40 units east of the first sea entry (event Ev_Ambush).
+// At sea: after the tutorial is left, a pirate lies in ambush 40 units east of the first sea entry (event Ev_Ambush).
 public class SeaTests
 {
 	// nw_save0 lines (H_Core.GLOBAL_SAVE): int_z values are 8 lines each
@@ -45,7 +45,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J22_BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
+	public void BroadsidesHitThePirateAfterItsDefenceAndItFiresBack()
 	{
 		string data = GameRun.NewDataDir();
 		// the guns held (no autoshoot) while the ship sails at the pirate; as it comes within 6 units the ship circles and fires its
@@ -62,7 +62,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J22_ThePirateLaysMinesAndOneStrikesTheCirclingShip()
+	public void ThePirateLaysMinesAndOneStrikesTheCirclingShip()
 	{
 		string data = GameRun.NewDataDir();
 		// the pirate (its artefact a mine) lays a mine every ten seconds as it closes, in the ship's way; the ship, passing the pirate,
@@ -73,7 +73,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J23_ThePirateBeatenDropsLootThatComesAboardAndGivesXpAndReputation()
+	public void ThePirateBeatenDropsLootThatComesAboardAndGivesXpAndReputation()
 	{
 		string data = GameRun.NewDataDir();
 		// full sails, the helm over to starboard until the bow points east, toward the pirate; then the circle in its reach: the broadsides sink it beside the circle, whose loot comes aboard as it passes
@@ -86,7 +86,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J22_J23_BeyondTheMapsEdgeTheLeviathanSinksTheShipWhichLosesAThirdOfItsPiastresAndPerishablesAndRespawnsAtTheLastPort()
+	public void BeyondTheMapsEdgeTheLeviathanSinksTheShipWhichLosesAThirdOfItsPiastresAndPerishablesAndRespawnsAtTheLastPort()
 	{
 		// a first start's save with the ship on the map near its north edge (it goes to sea at z 377.6): guns quiet, full sails
 		// turned due north out past the map's edge (381), then the ship lies still for the leviathan
@@ -102,7 +102,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J24_ChainShotBreaksTheSailsAndTheCrewsFightTheBoardingToAResult()
+	public void ChainShotBreaksTheSailsAndTheCrewsFightTheBoardingToAResult()
 	{
 		string data = GameRun.NewDataDir();
 		// full sails east at the pirate with chain shot loaded, firing as it bears; beside it the ship circles, and as the pirate's
@@ -117,12 +117,12 @@ public class SeaTests
 		Assert.True(Hold(data, Wounded) > 0, "the wounded are in the hold");
 	}
 
-	// J10: the pirate comes from the ship list with its micro-event location (ShipSpoun; J22 fights it) as the ship, full sails
+	// The pirate comes from the ship list with its micro-event location (ShipSpoun; the broadsides test fights it) as the ship, full sails
 	// turned east, comes within its reach (about 38.7 units) and goes when the map opens (the open world cleared, every ship
 	// but the player's and the towers removed). Back at sea the location loads anew, but the spawn answered its event: no
 	// pirate comes back, so no broadside finds a target as the ship sails on past its place (without the map, one fires there).
 	[Fact]
-	public void J10_TheAmbushPirateGoesWithItsLocationWhenTheMapOpensAndDoesNotComeBack()
+	public void TheAmbushPirateGoesWithItsLocationWhenTheMapOpensAndDoesNotComeBack()
 	{
 		string data = GameRun.NewDataDir();
 		GameRun.Play(data, Play(ToSea, new[] { "click NewControlling.SetParusSpeed 1", "click NewControlling.setRight_touch true", "frames 210", "click NewControlling.setRight_touch false", "frames 250",
@@ -136,7 +136,7 @@ public class SeaTests
 	// sails down: the fort's tower loads with the location and fires; the ship drifts by the tower, which is never boarded. The map opening clears the open world: a run that
 	// keeps the map open 1000 frames longer, the ship lying in the tower's reach, saves the same hull and sails.
 	[Fact]
-	public void J10_AFortsTowerLoadsWithItsLocationHitsTheShipThroughItsArmourAndGoesWhenTheMapOpens()
+	public void AFortsTowerLoadsWithItsLocationHitsTheShipThroughItsArmourAndGoesWhenTheMapOpens()
 	{
 		(int hull, int sail) AtTheFort(int mapFrames)
 		{
@@ -155,12 +155,12 @@ public class SeaTests
 		Assert.Equal((hull, sail), AtTheFort(1100));
 	}
 
-	// J22 monsters: a ship saved beside the crab's lair (event Ev_Crab at map -0.4, 0.2; far from the other jobs' waters) goes
+	// Monsters: a ship saved beside the crab's lair (event Ev_Crab at map -0.4, 0.2; far from the other jobs' waters) goes
 	// to sea with its guns quiet and its sails down: the crab (Crab_AI, SYS_crab) walks up and its claws strike the hull (15
 	// less the armour 5 a blow). Then the helm goes over, the broadsides sweep around and fire as they bear: the crab sinks
 	// and gives its experience.
 	[Fact]
-	public void J22_TheCrabWalksUpToTheShipStrikesItsHullAndIsSunk()
+	public void TheCrabWalksUpToTheShipStrikesItsHullAndIsSunk()
 	{
 		string data = SavedOnTheMapAt("-0.379", "0.1875");
 		GameRun.Play(data, Play(new[] { "type Settings_mobile.Autoshoot false", "click H_Menu.MM_PlayTutorial", "frames 150", "click NEW_UI_aditional.Ship_Map_TimeGoStop_nodelegat",
@@ -173,7 +173,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J25_TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoomAndWithoutItOnlyItsName()
+	public void TheSpyglassHeldRevealsThePiratesParametersWhileItLiesAheadOfTheZoomAndWithoutItOnlyItsName()
 	{
 		// the starter spyglass sits in the ship's zoom slot; sailing at the pirate, the zoom is taken as it closes and it comes to lie
 		// just right of ahead (north) as it passes north of the ship's course
@@ -196,12 +196,12 @@ public class SeaTests
 		Assert.DoesNotContain("\nSail strength 60\n", output);
 	}
 
-	// J29: after the tutorial, in Janetta's market, the artefacts tab lists the catalogue's artefacts; the second, the repair
+	// After the tutorial, in Janetta's market, the artefacts tab lists the catalogue's artefacts; the second, the repair
 	// (catalogue 59), bought goes into the ship's empty artefact slot (line 991), and the faction office's service fills its energy
 	// (line 99) to 50. The next start, its hull at 600 as a battle left it, at sea the button casts it once (again while it cools
 	// down does nothing): the energy cost spent, the cooldown shown, and the hull repaired while it works.
 	[Fact]
-	public void J29_TheArtefactButtonCastsTheEquippedRepairSpendingItsEnergyAndStartingItsCooldown()
+	public void TheArtefactButtonCastsTheEquippedRepairSpendingItsEnergyAndStartingItsCooldown()
 	{
 		string data = GameRun.NewDataDir();
 		GameRun.Play(data, Play(QuestTests.InPortAfterTheTutorial, new[] { "click ConfigPanel.Call_Trum_Store_Storage", "click NEW_UI_aditional.onHoldPointUP 1",
@@ -219,7 +219,7 @@ public class SeaTests
 	}
 
 	[Fact]
-	public void J26_WeatherSeaSeagullsLighthouseAndFlagsRunThousandsOfFramesWithoutFault()
+	public void WeatherSeaSeagullsLighthouseAndFlagsRunThousandsOfFramesWithoutFault()
 	{
 		string output = GameRun.Play(GameRun.NewDataDir(), Play(ToSea, new[] { "frames 4000" }));
 		foreach (string effect in new[] { "WeatherController", "SeaWaterAnim", "H_Seagulls", "LightHouse", "H_Flag", "WindPalms", "lampada", "LightOnlyNight", "FoamAligning", "SkyBoxAlign", "Sea_reflector", "ColossusAttack" })

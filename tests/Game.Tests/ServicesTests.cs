@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J14 officers, J15 skills, J16 repair, J17 faction office, J18 shop: run from the start as a player clicks them (the first start is the tutorial).
+// Officers, skills, repair, faction office, shop: run from the start as a player clicks them (the first start is the tutorial).
 public class ServicesTests
 {
 	static string Speed(string output)
@@ -132,7 +132,7 @@ public class ServicesTests
 		Assert.Equal("Linen sails", GameRun.Screen(shows[2], "DescName"));
 	}
 
-	// J17: the flag chosen is the faction the ship sails under. The Pirate flag in the hold (as bought above) is chosen in the
+	// The flag chosen is the faction the ship sails under. The Pirate flag in the hold (as bought above) is chosen in the
 	// flag window: the ship and its marker on the map hoist it, and the ship sails under it at sea.
 	[Fact]
 	public void TheFlagChosenIsTheFactionTheShipAndItsMapMarkerSailUnder()

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J2-J7: the menu, the profile, the settings, the language, save and load, messages - run from the start.
+// The menu, the profile, the settings, the language, save and load, messages - run from the start.
 public class StartMenuTests
 {
 	// Lines of nw_settings.save (H_Core.GLOBAL_SAVE) and nw_save0.save (int_z values) the tests read.
@@ -26,7 +26,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J2_PlayStartsTheTutorialFirstThenTheGamePausesWithASaveAndQuits()
+	public void PlayStartsTheTutorialFirstThenTheGamePausesWithASaveAndQuits()
 	{
 		string[] first = GameRun.Play(GameRun.NewDataDir(), "show", "click H_Menu.MM_PlayTutorial", "frames 20", "click H_Menu.MM_CallMenu", "show").Split("> show");
 		Assert.Equal("Leave tutorial", GameRun.Screen(first[1], "MenuTutorBtnTitle"));
@@ -46,7 +46,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J3_TheProfileNameIsSavedWithTheSettings()
+	public void TheProfileNameIsSavedWithTheSettings()
 	{
 		string data = GameRun.NewDataDir();
 		GameRun.Play(data, "type H_profile.PlayName Jack", "click H_profile.CheckCanClose", "click H_Settings.CloseSettings");
@@ -54,7 +54,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J3_ANameUnderThreeLettersCannotCloseTheProfile()
+	public void ANameUnderThreeLettersCannotCloseTheProfile()
 	{
 		H_profile profile = new GameObject("Profile").AddComponent<H_profile>();
 		foreach ((string name, bool canClose) in new[] { ("", false), ("Jo", false), ("Jack", true) })
@@ -66,7 +66,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J4_SettingsAreSavedAndReadBackOnTheNextStartAndResetSavesWipesProgress()
+	public void SettingsAreSavedAndReadBackOnTheNextStartAndResetSavesWipesProgress()
 	{
 		string data = LaterStart();
 		GameRun.Play(data, "click H_Settings.SetDifficulty 1.4", "click H_Settings.SetWaterQ 0",
@@ -84,7 +84,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J5_SetLangTranslatesTheScreenAndIsKeptForTheNextStart()
+	public void SetLangTranslatesTheScreenAndIsKeptForTheNextStart()
 	{
 		string data = GameRun.NewDataDir();
 		string output = GameRun.Play(data, "click Settings_mobile.SetLanguage", "click H_Localization.SetLang 1", "click Settings_mobile.SetLanguage", "show", "click H_Settings.ResetSaves", "show",
@@ -102,13 +102,13 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J5_TheWordFilterCleansOnlyTextWithBadWords()
+	public void TheWordFilterCleansOnlyTextWithBadWords()
 	{
 		Assert.Equal(("flowerraiser", "Jack Sparrow"), (H_Localization.AntiBlackword("Hellraiser"), H_Localization.AntiBlackword("Jack Sparrow")));
 	}
 
 	[Fact]
-	public void J6_ASecondStartContinuesWhereTheFirstStopped()
+	public void ASecondStartContinuesWhereTheFirstStopped()
 	{
 		string data = LaterStart();
 		GameRun.Play(data, "click QWEST_window.CALL_SPEC 5", "click H_Menu.MM_CallMenu");
@@ -120,7 +120,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J6_TheOldSaveFilesAreCopiedToTheNewNames()
+	public void TheOldSaveFilesAreCopiedToTheNewNames()
 	{
 		string old = GameRun.NewDataDir(), data = GameRun.NewDataDir();
 		GameRun.Play(old, "frames 1");
@@ -131,7 +131,7 @@ public class StartMenuTests
 	}
 
 	[Fact]
-	public void J7_MessageBoxesAreShownAndAnsweredAndToastsShown()
+	public void MessageBoxesAreShownAndAnsweredAndToastsShown()
 	{
 		string output = GameRun.Play(GameRun.NewDataDir(), "click H_Settings.SetResolution 1", "show", "click H_Message.Act_Btn_2", "show",
 			"click QWEST_window.CALL_SPEC 1", "show", "click H_Message.LockerMobileOnClick", "show",

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J12 market and hold, J13 equipment, J14 crew: from the start, in the port the tutorial lies off (Janetta).
+// Market and hold, equipment, crew: from the start, in the port the tutorial lies off (Janetta).
 public class TownTests
 {
 	static readonly string[] InPort = { "frames 10", "click TownDetector.Enter_TOWN" };
