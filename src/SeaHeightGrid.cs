@@ -114,18 +114,18 @@ public class SeaHeightGrid : MonoBehaviour
             {
                 for (int j = 0; j < 80; j++)
                 {
-                    GameObject gameObject = Object.Instantiate(boxpref, base.transform.position + new Vector3((float)(i - 40) * 0.125f + 0.0625f, 0f, (float)(j - 40) * 0.125f + 0.0625f), H_math.ZeroAngle);
+                    GameObject box = Object.Instantiate(boxpref, transform.position + new Vector3((float)(i - 40) * 0.125f + 0.0625f, 0f, (float)(j - 40) * 0.125f + 0.0625f), H_math.ZeroAngle);
                     RaycastHit hitInfo;
-                    if (Physics.Raycast(gameObject.transform.position + Vector3.up * 10f, Vector3.down * 20f, out hitInfo))
+                    if (Physics.Raycast(box.transform.position + Vector3.up * 10f, Vector3.down * 20f, out hitInfo))
                     {
-                        gameObject.transform.position = hitInfo.point;
-                        HEIGHT_NEW[num] = hitInfo.point.y - base.transform.position.y;
+                        box.transform.position = hitInfo.point;
+                        HEIGHT_NEW[num] = hitInfo.point.y - transform.position.y;
                         num++;
                     }
                 }
             }
         }
         singletone = this;
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

@@ -44,25 +44,25 @@ public class SeaWaterAnim : MonoBehaviour
             case 2:
                 Reflector.SetActive(true);
                 GetComponent<Renderer>().material = WaterM_RQ;
-                for (int j = 0; j < base.transform.childCount; j++)
+                for (int j = 0; j < transform.childCount; j++)
                 {
-                    base.transform.GetChild(j).GetComponent<Renderer>().material = WaterM_RQ;
+                    transform.GetChild(j).GetComponent<Renderer>().material = WaterM_RQ;
                 }
                 break;
             case 1:
                 Reflector.SetActive(false);
                 GetComponent<Renderer>().material = WaterM_HQ;
-                for (int k = 0; k < base.transform.childCount; k++)
+                for (int k = 0; k < transform.childCount; k++)
                 {
-                    base.transform.GetChild(k).GetComponent<Renderer>().material = WaterM_HQ;
+                    transform.GetChild(k).GetComponent<Renderer>().material = WaterM_HQ;
                 }
                 break;
             default:
                 Reflector.SetActive(false);
                 GetComponent<Renderer>().material = WaterM_LQ;
-                for (int i = 0; i < base.transform.childCount; i++)
+                for (int i = 0; i < transform.childCount; i++)
                 {
-                    base.transform.GetChild(i).GetComponent<Renderer>().material = WaterM_LQ;
+                    transform.GetChild(i).GetComponent<Renderer>().material = WaterM_LQ;
                 }
                 break;
         }
@@ -84,15 +84,15 @@ public class SeaWaterAnim : MonoBehaviour
         {
             GetComponent<MeshFilter>().mesh = Hight_Water_huge;
         }
-        for (int i = 0; i < base.transform.childCount - 1; i++)
+        for (int i = 0; i < transform.childCount - 1; i++)
         {
             if (!val)
             {
-                base.transform.GetChild(i).GetComponent<MeshFilter>().mesh = Def_water;
+                transform.GetChild(i).GetComponent<MeshFilter>().mesh = Def_water;
             }
             else
             {
-                base.transform.GetChild(i).GetComponent<MeshFilter>().mesh = Hight_Water;
+                transform.GetChild(i).GetComponent<MeshFilter>().mesh = Hight_Water;
             }
         }
     }
@@ -142,36 +142,36 @@ public class SeaWaterAnim : MonoBehaviour
                 WaterM_LQ.SetTexture(0, waterAnim[frameWater]);
             }
         }
-        base.transform.Translate(0f, 0f, Time.deltaTime * 0.33f * waterSpeed);
+        transform.Translate(0f, 0f, Time.deltaTime * 0.33f * waterSpeed);
         for (int i = 0; i < 20; i++)
         {
             bool flag = false;
-            if (base.transform.position.z < H_camera.CurCamera.transform.position.z - 5f)
+            if (transform.position.z < H_camera.CurCamera.transform.position.z - 5f)
             {
-                Vector3 position = base.transform.position;
+                Vector3 position = transform.position;
                 position.z += 10f;
-                base.transform.position = position;
+                transform.position = position;
                 flag = true;
             }
-            else if (base.transform.position.z > H_camera.CurCamera.transform.position.z + 5f)
+            else if (transform.position.z > H_camera.CurCamera.transform.position.z + 5f)
             {
-                Vector3 position2 = base.transform.position;
+                Vector3 position2 = transform.position;
                 position2.z -= 10f;
-                base.transform.position = position2;
+                transform.position = position2;
                 flag = true;
             }
-            if (base.transform.position.x < H_camera.CurCamera.transform.position.x - 5f)
+            if (transform.position.x < H_camera.CurCamera.transform.position.x - 5f)
             {
-                Vector3 position3 = base.transform.position;
+                Vector3 position3 = transform.position;
                 position3.x += 10f;
-                base.transform.position = position3;
+                transform.position = position3;
                 flag = true;
             }
-            else if (base.transform.position.x > H_camera.CurCamera.transform.position.x + 5f)
+            else if (transform.position.x > H_camera.CurCamera.transform.position.x + 5f)
             {
-                Vector3 position4 = base.transform.position;
+                Vector3 position4 = transform.position;
                 position4.x -= 10f;
-                base.transform.position = position4;
+                transform.position = position4;
                 flag = true;
             }
             if (!flag)

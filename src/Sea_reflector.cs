@@ -12,6 +12,6 @@ public class Sea_reflector : MonoBehaviour
     {
         Vector3 position = H_camera.CurCamera.transform.position;
         position.y = 0f - position.y;
-        base.transform.position = position;
+        transform.position = position;
     }
 }

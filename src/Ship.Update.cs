@@ -573,7 +573,7 @@ public partial class Ship : MonoBehaviour
 						AutoScanTimer -= 1.5f;
 						int plusHits = 0;
 						int minusHits = 0;
-						Vector3 origin = base.transform.position;
+						Vector3 origin = transform.position;
 						Vector3 rayPlus1 = new Vector3(0f - H_math.RADsin(Ship_RotationCurr + 0.07f), 0f, 0f - H_math.RADcos(Ship_RotationCurr + 0.07f));
 						Vector3 rayMinus1 = new Vector3(0f - H_math.RADsin(Ship_RotationCurr - 0.07f), 0f, 0f - H_math.RADcos(Ship_RotationCurr - 0.07f));
 						Vector3 rayPlus2 = new Vector3(0f - H_math.RADsin(Ship_RotationCurr + 0.27f), 0f, 0f - H_math.RADcos(Ship_RotationCurr + 0.27f));
@@ -689,7 +689,7 @@ public partial class Ship : MonoBehaviour
 					if (NearestEnemyShip != null)
 					{
 						float telegraphAngle = Telegraph_LEFT.transform.rotation.eulerAngles.y / 180f * H_math.PI;
-						float enemyAngle = H_math.GetAngle2D(base.transform.position.x, base.transform.position.z, NearestEnemyShip.transform.position.x, NearestEnemyShip.transform.position.z) + H_math.PI;
+						float enemyAngle = H_math.GetAngle2D(transform.position.x, transform.position.z, NearestEnemyShip.transform.position.x, NearestEnemyShip.transform.position.z) + H_math.PI;
 						H_math.AngularInterpol_RAD(ref telegraphAngle, enemyAngle, 0.4f);
 						Telegraph_LEFT.transform.rotation = Quaternion.Euler(0f, telegraphAngle / H_math.PI * 180f, 0f);
 					}
@@ -810,10 +810,10 @@ public partial class Ship : MonoBehaviour
 		}
 		if (UnderAbordage != null && !H_Core.Pause)
 		{
-			Vector3 pullDirection = UnderAbordage.transform.position - base.transform.position;
-			if (base.gameObject.GetComponent<Rigidbody>() != null)
+			Vector3 pullDirection = UnderAbordage.transform.position - transform.position;
+			if (gameObject.GetComponent<Rigidbody>() != null)
 			{
-				base.gameObject.GetComponent<Rigidbody>().AddForce(pullDirection * 0.3f, ForceMode.Force);
+				gameObject.GetComponent<Rigidbody>().AddForce(pullDirection * 0.3f, ForceMode.Force);
 			}
 			Ship_TargetSpeed = 0f;
 		}
@@ -1485,8 +1485,8 @@ public partial class Ship : MonoBehaviour
 		}
 		if (SyncTime == 0.5f && !NewGlobalMap.MapShowed)
 		{
-			PrevMustBeHere = base.transform.position;
-			PrevMustBeRotation = base.transform.rotation.eulerAngles.y;
+			PrevMustBeHere = transform.position;
+			PrevMustBeRotation = transform.rotation.eulerAngles.y;
 		}
 		H_math.Fade(ref SyncTime, -10f, 0.5f);
 		if (SyncTime >= 0f && !NewGlobalMap.MapShowed)
@@ -1517,7 +1517,7 @@ public partial class Ship : MonoBehaviour
 				if (PrevMustBeRotation != MustBeRotation)
 				{
 					float y = Mathf.LerpAngle(PrevMustBeRotation, MustBeRotation, 1f - SyncTime * 2f);
-					base.transform.rotation = Quaternion.Euler(0f, y, 0f);
+					transform.rotation = Quaternion.Euler(0f, y, 0f);
 				}
 				if (!DEFEATED && telegrCulldownR <= 0f)
 				{
@@ -1536,7 +1536,7 @@ public partial class Ship : MonoBehaviour
 				}
 				if (MustBeHere != PrevMustBeHere)
 				{
-					Rigidbody body = base.gameObject.GetComponent<Rigidbody>();
+					Rigidbody body = gameObject.GetComponent<Rigidbody>();
 					if (body != null)
 					{
 						Vector3 bodyPosition = body.position;

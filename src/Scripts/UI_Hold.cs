@@ -527,16 +527,16 @@ public class UI_Hold : MonoBehaviour
 
         ItemsWindowScroll.value = 1;
         SellWindow.SetActive(false);
-        ((Component)All.transform.GetChild(0)).GetComponent<Text>().color = colorCategotyText;
-        ((Component)Cannons.transform.GetChild(0)).GetComponent<Text>().color = colorCategotyText;
-        ((Component)Rigging.transform.GetChild(0)).GetComponent<Text>().color = colorCategotyText;
-        ((Component)Artefacts.transform.GetChild(0)).GetComponent<Text>().color = colorCategotyText;
-        ((Component)Equipment.transform.GetChild(0)).GetComponent<Text>().color = colorCategotyText;
-        ((Component)Goods.transform.GetChild(0)).GetComponent<Text>().color = colorCategotyText;
+        All.transform.GetChild(0).GetComponent<Text>().color = colorCategotyText;
+        Cannons.transform.GetChild(0).GetComponent<Text>().color = colorCategotyText;
+        Rigging.transform.GetChild(0).GetComponent<Text>().color = colorCategotyText;
+        Artefacts.transform.GetChild(0).GetComponent<Text>().color = colorCategotyText;
+        Equipment.transform.GetChild(0).GetComponent<Text>().color = colorCategotyText;
+        Goods.transform.GetChild(0).GetComponent<Text>().color = colorCategotyText;
 
         for (int t = 0; t < ItemList.transform.childCount; t++)
         {
-            ((Component)ItemList.transform.GetChild(t)).transform.GetChild(0).gameObject.SetActive(false);
+            ItemList.transform.GetChild(t).transform.GetChild(0).gameObject.SetActive(false);
 
         }
 
@@ -549,8 +549,8 @@ public class UI_Hold : MonoBehaviour
         }
 
 
-        itemXPos = ((Component)ItemList.transform.GetChild(0)).GetComponent<RectTransform>().anchoredPosition.x;
-        itemYPos = ((Component)ItemList.transform.GetChild(0)).GetComponent<RectTransform>().anchoredPosition.y;
+        itemXPos = ItemList.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.x;
+        itemYPos = ItemList.transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition.y;
         itemInline = 1;
     }
 
@@ -558,7 +558,7 @@ public class UI_Hold : MonoBehaviour
     {
         for (int t = 0; t < ItemList.transform.childCount; t++)
         {
-            ((Component)ItemList.transform.GetChild(t)).transform.GetChild(0).gameObject.SetActive(false);
+            ItemList.transform.GetChild(t).transform.GetChild(0).gameObject.SetActive(false);
         }
     }
 
@@ -568,7 +568,7 @@ public class UI_Hold : MonoBehaviour
         switch (category)
         {
             case 1: //Все вещи   
-                ((Component)All.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
+                All.transform.GetChild(0).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
                     ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.ALL);
@@ -583,7 +583,7 @@ public class UI_Hold : MonoBehaviour
                 }
                 break;
             case 2: //Пушки
-                ((Component)Cannons.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
+                Cannons.transform.GetChild(0).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
                     ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Cannon);
@@ -599,7 +599,7 @@ public class UI_Hold : MonoBehaviour
                 uniteCategorys = true;
                 break;
             case 3:  //Такелаж
-                ((Component)Rigging.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
+                Rigging.transform.GetChild(0).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
                     ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Rigging);
@@ -615,7 +615,7 @@ public class UI_Hold : MonoBehaviour
                 uniteCategorys = true;
                 break;
             case 4: //Артефакты
-                ((Component)Artefacts.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
+                Artefacts.transform.GetChild(0).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
                     ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Artefact);
@@ -630,7 +630,7 @@ public class UI_Hold : MonoBehaviour
                 }
                 break;
             case 5: //Снаряжение              
-                ((Component)Equipment.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
+                Equipment.transform.GetChild(0).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
                     ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Equipment);
@@ -646,7 +646,7 @@ public class UI_Hold : MonoBehaviour
                 uniteCategorys = true;
                 break;
             case 6: //Товары
-                ((Component)Goods.transform.GetChild(0)).GetComponent<Text>().color = Color.white;
+                Goods.transform.GetChild(0).GetComponent<Text>().color = Color.white;
                 if (WindowType == 0)
                 {
                     ConfigPanel.Singleton.Show_TRUMED_TOWAR((int)AWE_global.SlotType.Base);
@@ -806,18 +806,18 @@ public class UI_Hold : MonoBehaviour
 
     public void DisableCategory(int category)
     {
-        ((Component)Trum_Categories[category].GetComponent<Image>()).GetComponent<Image>().raycastTarget = false;
-        ((Component)Trum_Categories[category].GetComponent<Image>()).GetComponent<Image>().color = colorCategotyDisable;
-        ((Component)Trum_Categories[category].transform.GetChild(0)).gameObject.SetActive(false);
+        Trum_Categories[category].GetComponent<Image>().raycastTarget = false;
+        Trum_Categories[category].GetComponent<Image>().color = colorCategotyDisable;
+        Trum_Categories[category].transform.GetChild(0).gameObject.SetActive(false);
     }
 
     public void EnableCategorys()
     {
         for (int t = 0; t < 6; t++)
         {
-            ((Component)Trum_Categories[t].GetComponent<Image>()).GetComponent<Image>().raycastTarget = true;
-            ((Component)Trum_Categories[t].GetComponent<Image>()).GetComponent<Image>().color = colorCategotyEnable;
-            ((Component)Trum_Categories[t].transform.GetChild(0)).gameObject.SetActive(true);
+            Trum_Categories[t].GetComponent<Image>().raycastTarget = true;
+            Trum_Categories[t].GetComponent<Image>().color = colorCategotyEnable;
+            Trum_Categories[t].transform.GetChild(0).gameObject.SetActive(true);
         }
     }
 

@@ -680,7 +680,7 @@ public class H_Core : MonoBehaviour
 
 			if (H_Core.Main_Gameplay) {
 				ConfigPanel.Singleton.AvailableQwestsCounter.gameObject.SetActive(false);
-				ConfigPanel.Singleton.OffersOutput.transform.parent.gameObject.SetActive(value: false);
+				ConfigPanel.Singleton.OffersOutput.transform.parent.gameObject.SetActive(false);
 
 				Events.Singletone.NEW_DisablingEnablingEventsPoint(null, false, false);
 

@@ -297,8 +297,8 @@ public class TUT : MonoBehaviour
         Events.Singletone.FightBAR_f1[0].sprite = NewGlobalMap.singletone.FractionFlags[num];
         Events.Singletone.FightBAR_skipValue[0] = 1f;
         Events.Singletone.FightBAR_skipSpeed[0] = skiptime;
-        Events.Singletone.FightBAR_auto[0].SetActive(value: false);
-        Events.Singletone.FightBAR_f2[0].gameObject.SetActive(value: false);
+        Events.Singletone.FightBAR_auto[0].SetActive(false);
+        Events.Singletone.FightBAR_f2[0].gameObject.SetActive(false);
         Events.Singletone.FightBAR_title[0].text = H_Localization.GetTextLang(title, title);
         Events.Singletone.FightBAR_icon[0].sprite = Events.Singletone.EventsIcons[4];
         Events.FightBAR_cnt = 1;
@@ -307,7 +307,7 @@ public class TUT : MonoBehaviour
         Events.Singletone.FightBAR_slide_CURR[0] = 0f;
         Events.Singletone.FightBAR_slide_TARG[0] = 0f;
         Events.Singletone.FightBAR_rect[0].anchoredPosition = new Vector2(Events.Singletone.FightBAR_slide_CURR[0], Events.Singletone.FightBAR_appearCURR[0]);
-        Events.Singletone.FightBAR[0].SetActive(value: true);
+        Events.Singletone.FightBAR[0].SetActive(true);
         Events.Singletone.FightBAR_icon[0].GetComponent<Button>().interactable = true;
     }
 
@@ -334,7 +334,7 @@ public class TUT : MonoBehaviour
         text = text.Replace("}", "</color>");
         text = text.Replace("Alpha", string.Empty);
         TaskText.text = text;
-        TaskWindow.SetActive(value: true);
+        TaskWindow.SetActive(true);
     }
 
     public void SetExplanation(string task, bool Upped = false)
@@ -343,7 +343,7 @@ public class TUT : MonoBehaviour
         text = text.Replace("{", "<color=#B21200FF>");
         text = text.Replace("}", "</color>");
         ExplText.text = text;
-        ExplWindow.SetActive(value: true);
+        ExplWindow.SetActive(true);
         if (!Upped)
         {
             ExplWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(16.00002f, 40.5f);
@@ -355,12 +355,12 @@ public class TUT : MonoBehaviour
 
     public void SetNoExplanation()
     {
-        ExplWindow.SetActive(value: false);
+        ExplWindow.SetActive(false);
     }
 
     public void SetNoCurrentTask()
     {
-        TaskWindow.SetActive(value: false);
+        TaskWindow.SetActive(false);
     }
 
     private void Awake()
@@ -394,11 +394,11 @@ public class TUT : MonoBehaviour
 
     private void OnDisable()
     {
-        ButtonHighlight.SetActive(value: false);
-        Location_tutor_Janetta.SetActive(value: false);
-        Location_tutor_Amelia.SetActive(value: false);
-        TUT_hand_position.gameObject.SetActive(value: false);
-        TUT_hand_CameraMove.gameObject.SetActive(value: false);
+        ButtonHighlight.SetActive(false);
+        Location_tutor_Janetta.SetActive(false);
+        Location_tutor_Amelia.SetActive(false);
+        TUT_hand_position.gameObject.SetActive(false);
+        TUT_hand_CameraMove.gameObject.SetActive(false);
         for (int i = 0; i < ConfigPanel.Singleton.buttonsCONFIG.Length; i++)
         {
             if (ConfigPanel.Singleton.buttonsCONFIG[i].GetComponent<Button>() != null)
@@ -408,7 +408,7 @@ public class TUT : MonoBehaviour
         }
         if (TempObject != null)
         {
-            singletone.TutorImportant.SetActive(value: false);
+            singletone.TutorImportant.SetActive(false);
             UnityEngine.Object.Destroy(TempObject);
             TempObject = null;
         }
@@ -416,25 +416,25 @@ public class TUT : MonoBehaviour
 
     public void ExitTutorial()
     {
-        MapAddon1.SetActive(value: false);
-        MapAddon2.SetActive(value: false);
-        MapAddon3.SetActive(value: false);
+        MapAddon1.SetActive(false);
+        MapAddon2.SetActive(false);
+        MapAddon3.SetActive(false);
         Vector3 position = TaskWindow.transform.position;
         if (position.x < 0f)
         {
             position.x = 0f - position.x;
         }
         TaskWindow.transform.position = position;
-        ShrapnelAddon.SetActive(value: false);
-        TeamAddon.SetActive(value: false);
+        ShrapnelAddon.SetActive(false);
+        TeamAddon.SetActive(false);
         ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
         TUT_enabled = false;
-        H_Network.singletone.MAIN_button.SetActive(value: true);
-        H_Network.singletone.MAIN_button_region.SetActive(value: true);
+        H_Network.singletone.MAIN_button.SetActive(true);
+        H_Network.singletone.MAIN_button_region.SetActive(true);
         Lock_MapMovement = false;
         Lock_JournalCall = false;
-        Lock_FracFlagSelect2.SetActive(value: true);
-        ButtonHighlight.SetActive(value: false);
+        Lock_FracFlagSelect2.SetActive(true);
+        ButtonHighlight.SetActive(false);
         Lock_Journ.GetComponent<Button>().interactable = true;
         Lock_zoom = false;
         Lock_firstPerson = false;
@@ -472,22 +472,22 @@ public class TUT : MonoBehaviour
         Allow_PointSwim = false;
         Lock_shoot = false;
         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
+        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
         Lock_canonRot = false;
-        NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(value: true);
+        NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(true);
         Lock_MapExit = false;
         NEW_UI_aditional.singletne.UI_SwitchToMap.transform.GetChild(0).GetComponent<Button>().interactable = true;
         Lock_SpeedUp = false;
         Lock_Back = false;
-        Lock_ShipConfig.SetActive(value: true);
+        Lock_ShipConfig.SetActive(true);
         for (int i = 0; i < Lock_ShipConfig.transform.childCount; i++)
         {
-            Lock_ShipConfig.transform.GetChild(i).gameObject.SetActive(value: true);
+            Lock_ShipConfig.transform.GetChild(i).gameObject.SetActive(true);
         }
-        Coord_SwitchMap.gameObject.SetActive(value: true);
-        TeamSlide.SetActive(value: false);
-        TrumSlide.SetActive(value: false);
+        Coord_SwitchMap.gameObject.SetActive(true);
+        TeamSlide.SetActive(false);
+        TrumSlide.SetActive(false);
         Lock_hireSalag = false;
         Team_managment_new.singletone.team_hire[0].transform.GetChild(0).GetComponent<Button>().interactable = true;
         for (int j = 0; j < Team_managment_new.singletone.team_abor.Length; j++)
@@ -538,7 +538,7 @@ public class TUT : MonoBehaviour
         }
         if ((bool)ButtonHighlight2)
         {
-            ButtonHighlight2.SetActive(value: false);
+            ButtonHighlight2.SetActive(false);
         }
         TutPause = false;
         Lock_enemy_shoot = false;
@@ -564,18 +564,18 @@ public class TUT : MonoBehaviour
             }
             if (Lock_hireSalag)
             {
-                Team_managment_new.singletone.hire_salag.SetActive(value: false);
+                Team_managment_new.singletone.hire_salag.SetActive(false);
             }
             if (Lock_SpeedUp)
             {
-                NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(value: false);
+                NEW_UI_aditional.singletne.UI_fight_victory_speedUP.SetActive(false);
             }
             NEW_UI_aditional.singletne.UI_SwitchToMap.transform.GetChild(0).GetComponent<Button>().interactable = !Lock_MapExit;
             if (Lock_shoot)
             {
                 NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = false;
-                NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: false);
-                NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: false);
+                NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(false);
+                NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(false);
             }
             bool flag = false;
             if (proc == 0)
@@ -583,9 +583,9 @@ public class TUT : MonoBehaviour
                 Auto_camera.singletone.MainCamera.Exit_firstPerson();
                 Auto_camera.singletone.MainCamera.Zoom = 3f;
                 Auto_camera.singletone.MainCamera.Zoom_targ = 3f;
-                MapAddon1.SetActive(value: false);
-                MapAddon2.SetActive(value: false);
-                MapAddon3.SetActive(value: false);
+                MapAddon1.SetActive(false);
+                MapAddon2.SetActive(false);
+                MapAddon3.SetActive(false);
                 Text menuTutorBtnTitleShadow = MenuTutorBtnTitleShadow;
                 string textLang = H_Localization.GetTextLang("Tutorial_exit", string.Empty);
                 MenuTutorBtnTitle.text = textLang;
@@ -598,12 +598,12 @@ public class TUT : MonoBehaviour
                 proc++;
                 SetNoCurrentTask();
                 SetNoExplanation();
-                ShrapnelAddon.SetActive(value: false);
-                TeamAddon.SetActive(value: false);
+                ShrapnelAddon.SetActive(false);
+                TeamAddon.SetActive(false);
                 Lock_MapMovement = true;
-                H_Network.singletone.MAIN_button.SetActive(value: false);
-                H_Network.singletone.MAIN_button_region.SetActive(value: false);
-                Lock_FracFlagSelect2.SetActive(value: false);
+                H_Network.singletone.MAIN_button.SetActive(false);
+                H_Network.singletone.MAIN_button_region.SetActive(false);
+                Lock_FracFlagSelect2.SetActive(false);
                 Lock_JournalCall = true;
                 Lock_Journ.GetComponent<Button>().interactable = false;
                 Lock_zoom = true;
@@ -622,7 +622,7 @@ public class TUT : MonoBehaviour
                 Lock_StorageBtn = false;
                 Lock_Artefacts = true;
                 Lock_AmunitionChange = true;
-                NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(value: false);
+                NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(false);
                 Trum_managment_new.singletone.Storage_Categories[8].GetComponent<Button>().interactable = false;
                 Trum_managment_new.singletone.Trum_Categories[8].GetComponent<Button>().interactable = false;
                 Trum_managment_new.singletone.Market_Categories[9].GetComponent<Button>().interactable = false;
@@ -632,9 +632,9 @@ public class TUT : MonoBehaviour
                 NewControlling.singletone.TrackHlight.enableEmission = false;
                 NewControlling.singletone.TrackHlight.Clear();
                 NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = false;
-                Lock_FracFlagSelect2.SetActive(value: false);
-                Lock_ShipConfig.SetActive(value: false);
-                Coord_SwitchMap.gameObject.SetActive(value: true);
+                Lock_FracFlagSelect2.SetActive(false);
+                Lock_ShipConfig.SetActive(false);
+                Coord_SwitchMap.gameObject.SetActive(true);
                 M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t0", 0, null, null, string.Empty);
             }
             else if (proc == 2)
@@ -648,7 +648,7 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task1_mob");
                 T_Core.MyShip.Ship_CurrentSpeed = (T_Core.MyShip.Ship_TargetSpeed = 0f);
                 ButtonHighlightFallow = Coord_SwitchMap;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
             }
             else if (proc == 5)
             {
@@ -656,7 +656,7 @@ public class TUT : MonoBehaviour
                 {
                     proc++;
                     T_Core.MyShip.Ship_CurrentSpeed = (T_Core.MyShip.Ship_TargetSpeed = 0f);
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     Location_tutor1_inited = UnityEngine.Object.Instantiate(Location_tutor1);
                     Location_tutor1_inited.transform.position -= NewGlobalMap.OFFSET;
                     SetNoCurrentTask();
@@ -753,7 +753,7 @@ public class TUT : MonoBehaviour
                     timerANY = 0f;
                     Lock_Podzorka_zoom = false;
                     NewControlling.singletone.BTTN_ZOOM.GetComponent<Button>().interactable = true;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.BTTN_ZOOM.transform;
                 }
             }
@@ -761,7 +761,7 @@ public class TUT : MonoBehaviour
             {
                 if (flag || NewControlling.zoom)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetExplanation("explain1");
                     proc++;
                 }
@@ -770,11 +770,11 @@ public class TUT : MonoBehaviour
             {
                 if (NewControlling.zoom)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 else
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                 }
                 bool flag2 = true;
                 for (int i = 0; i < Ship.ShipsArray.Length; i++)
@@ -787,7 +787,7 @@ public class TUT : MonoBehaviour
                 }
                 if (flag || flag2)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                     SetCurrentTask("task6_mob");
                     SetNoExplanation();
@@ -851,10 +851,10 @@ public class TUT : MonoBehaviour
                 {
                     Lock_shoot = false;
                     NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
+                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
                     SetCurrentTask("task9_mob");
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform;
                     SetExplanation("explain2");
                     proc++;
@@ -873,7 +873,7 @@ public class TUT : MonoBehaviour
                 }
                 if (flag || flag3)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     Lock_firstPerson = false;
                     SetNoExplanation();
                     SetCurrentTask("task10_mob");
@@ -889,8 +889,8 @@ public class TUT : MonoBehaviour
                     SetCurrentTask("task11_mob");
                     SetExplanation("explain3", Upped: true);
                     Lock_canonRot = false;
-                    NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(value: true);
-                    ButtonHighlight.SetActive(value: true);
+                    NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.CanonRotation_text.transform;
                 }
             }
@@ -909,7 +909,7 @@ public class TUT : MonoBehaviour
                 {
                     SetNoCurrentTask();
                     SetNoExplanation();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                 }
             }
@@ -927,7 +927,7 @@ public class TUT : MonoBehaviour
                 Lock_zoom = false;
                 Allow_PointSwim = true;
                 NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = true;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = NewControlling.singletone.SpeedToggle_Icon.transform;
                 proc++;
             }
@@ -940,7 +940,7 @@ public class TUT : MonoBehaviour
                     proc++;
                     SetNoCurrentTask();
                     SetNoExplanation();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     NewControlling.singletone.SetParusSpeed(0f);
                     Lock_ControllParus = true;
                     NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = false;
@@ -966,27 +966,27 @@ public class TUT : MonoBehaviour
             else if (proc == 33)
             {
                 SetCurrentTask("task13");
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Lock_FracChange_WRLD.transform;
                 proc++;
-                Lock_FracFlagSelect2.SetActive(value: true);
+                Lock_FracFlagSelect2.SetActive(true);
             }
             else if (proc == 34)
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.gameObject.activeInHierarchy)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 else
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                 }
                 if (T_Core.MyShip.FracIndex == 0 && !ConfigPanel.Singleton.ItemsPredlog_LIST.gameObject.activeInHierarchy)
                 {
                     proc++;
                     SetNoCurrentTask();
-                    Lock_FracFlagSelect2.SetActive(value: false);
-                    ButtonHighlight.SetActive(value: false);
+                    Lock_FracFlagSelect2.SetActive(false);
+                    ButtonHighlight.SetActive(false);
                 }
             }
             else if (proc == 35)
@@ -998,8 +998,8 @@ public class TUT : MonoBehaviour
             {
                 SetCurrentTask("task14_mob");
                 ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: false);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(false);
                 Lock_MapExit = false;
                 proc++;
             }
@@ -1012,23 +1012,23 @@ public class TUT : MonoBehaviour
                         UnityEngine.Object.Destroy(Location_tutor1_inited);
                     }
                     proc++;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
             }
             else if (proc == 39)
             {
                 SetCurrentTask("task15");
                 SetExplanation("explain5");
-                MapAddon1.SetActive(value: true);
-                MapAddon3.SetActive(value: true);
+                MapAddon1.SetActive(true);
+                MapAddon3.SetActive(true);
                 Lock_MapMovement = false;
-                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 proc++;
             }
             else if (proc == 40)
             {
-                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 float sqrMagnitude = (NewGlobalMap.singletone.MySelection.transform.position - LouisaIsland.SCR[0].visualComponent.transform.position).sqrMagnitude;
                 if (!NewGlobalMap.DraggingFlag)
@@ -1047,7 +1047,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 41)
             {
-                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 float sqrMagnitude2 = (NewGlobalMap.singletone.MySelection.transform.position - LouisaIsland.SCR[0].visualComponent.transform.position).sqrMagnitude;
                 if (!NewGlobalMap.DraggingFlag && sqrMagnitude2 > 0.006f)
@@ -1064,7 +1064,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 42)
             {
-                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 float sqrMagnitude3 = (NewGlobalMap.singletone.MySelection.transform.position - LouisaIsland.SCR[0].visualComponent.transform.position).sqrMagnitude;
                 if (!NewGlobalMap.DraggingFlag && sqrMagnitude3 > 0.006f)
@@ -1074,7 +1074,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 43)
             {
-                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 LouisaIsland.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 float sqrMagnitude4 = (NewGlobalMap.singletone.MySelection.transform.position - LouisaIsland.SCR[0].visualComponent.transform.position).sqrMagnitude;
                 if (!NewGlobalMap.DraggingFlag && sqrMagnitude4 > 0.007f)
@@ -1083,8 +1083,8 @@ public class TUT : MonoBehaviour
                 }
                 if (LouisaIsland.SCR[0].visualComponent.transform.GetChild(7).gameObject.activeSelf)
                 {
-                    MapAddon1.SetActive(value: false);
-                    MapAddon3.SetActive(value: false);
+                    MapAddon1.SetActive(false);
+                    MapAddon3.SetActive(false);
                     NewGlobalMap.ClearMapTrack();
                     Lock_MapMovement = true;
                     proc++;
@@ -1094,8 +1094,8 @@ public class TUT : MonoBehaviour
             {
                 SetCurrentTask("task16_mob");
                 ButtonHighlightFallow = Coord_SwitchMap;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(true);
                 proc++;
             }
             else if (proc == 45)
@@ -1103,7 +1103,7 @@ public class TUT : MonoBehaviour
                 if (!NewGlobalMap.MapShowed)
                 {
                     proc++;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     Lock_MapExit = true;
                     Allow_PointSwim = false;
                     Lock_ControllParus = true;
@@ -1117,14 +1117,14 @@ public class TUT : MonoBehaviour
             {
                 SetCurrentTask("task17");
                 SetNoExplanation();
-                Lock_ShipConfig.SetActive(value: true);
+                Lock_ShipConfig.SetActive(true);
                 for (int l = 0; l < Lock_ShipConfig.transform.childCount; l++)
                 {
-                    Lock_ShipConfig.transform.GetChild(l).gameObject.SetActive(value: false);
+                    Lock_ShipConfig.transform.GetChild(l).gameObject.SetActive(false);
                 }
-                Coord_FracBtn.gameObject.SetActive(value: true);
+                Coord_FracBtn.gameObject.SetActive(true);
                 ButtonHighlightFallow = Coord_FracBtn;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 proc++;
             }
             else if (proc == 48)
@@ -1141,7 +1141,7 @@ public class TUT : MonoBehaviour
                     SetCurrentTask("task18");
                     SetExplanation("explain6");
                     ButtonHighlightFallow = QWEST_window.singletone.Fraction_spec_button[0].transform;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     SetNoExplanation();
                     proc = 480;
                 }
@@ -1161,14 +1161,14 @@ public class TUT : MonoBehaviour
                 {
                     for (int m = 0; m < Lock_ShipConfig.transform.childCount; m++)
                     {
-                        Lock_ShipConfig.transform.GetChild(m).gameObject.SetActive(value: false);
+                        Lock_ShipConfig.transform.GetChild(m).gameObject.SetActive(false);
                     }
                     Lock_Back = false;
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.Call_BACK();
                     SetNoCurrentTask();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     timerANY = 0f;
                     proc++;
                 }
@@ -1188,12 +1188,12 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task19");
                 SetNoExplanation();
                 ButtonHighlightFallow = Coord_TeamBtn;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 for (int n = 0; n < Lock_ShipConfig.transform.childCount; n++)
                 {
-                    Lock_ShipConfig.transform.GetChild(n).gameObject.SetActive(value: false);
+                    Lock_ShipConfig.transform.GetChild(n).gameObject.SetActive(false);
                 }
-                Coord_TeamBtn.gameObject.SetActive(value: true);
+                Coord_TeamBtn.gameObject.SetActive(true);
                 proc++;
             }
             else if (proc == 53)
@@ -1208,9 +1208,9 @@ public class TUT : MonoBehaviour
                     }
                     for (int num2 = 0; num2 < Team_managment_new.singletone.MoveBtns.Length; num2++)
                     {
-                        Team_managment_new.singletone.MoveBtns[num2].SetActive(value: false);
+                        Team_managment_new.singletone.MoveBtns[num2].SetActive(false);
                     }
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Team_managment_new.singletone.HealButton.transform;
                     SetCurrentTask("task20");
                     SetNoExplanation();
@@ -1223,12 +1223,12 @@ public class TUT : MonoBehaviour
             {
                 for (int num3 = 0; num3 < Team_managment_new.singletone.MoveBtns.Length; num3++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num3].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num3].SetActive(false);
                 }
                 int towarCountUNIVERSAL = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_Wund1._Price_TOW[0]._SysIndex);
                 if (towarCountUNIVERSAL == 54)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetNoCurrentTask();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t9", 0, null, null, string.Empty);
                     proc++;
@@ -1244,13 +1244,13 @@ public class TUT : MonoBehaviour
             {
                 for (int num4 = 0; num4 < Team_managment_new.singletone.MoveBtns.Length; num4++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num4].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num4].SetActive(false);
                 }
                 SetCurrentTask("task21");
                 Team_managment_new.singletone.team_hire[0].transform.GetChild(0).GetComponent<Button>().interactable = true;
                 ButtonHighlightFallow = Team_managment_new.singletone.team_hire[0].transform.GetChild(0).transform;
                 ButtonHighlight.SetActive(Team_managment_new.OffsetX < 20f);
-                TeamSlide.SetActive(value: true);
+                TeamSlide.SetActive(true);
                 proc++;
             }
             else if (proc == 59)
@@ -1258,16 +1258,16 @@ public class TUT : MonoBehaviour
                 ButtonHighlight.SetActive(Team_managment_new.OffsetX < 20f);
                 for (int num5 = 0; num5 < Team_managment_new.singletone.MoveBtns.Length; num5++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num5].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num5].SetActive(false);
                 }
                 if (ConfigPanel.Piastr.Get() == wasPiastres - TowarListLoad.TEAM_rank_A2._Price.Get() * 3)
                 {
                     Team_managment_new.singletone.team_hire[0].transform.GetChild(0).GetComponent<Button>().interactable = false;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetNoCurrentTask();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t11", 0, null, null, string.Empty);
                     proc++;
-                    TeamSlide.SetActive(value: false);
+                    TeamSlide.SetActive(false);
                 }
             }
             else if (proc == 61)
@@ -1275,51 +1275,51 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task22");
                 Lock_hireSalag = false;
                 ButtonHighlightFallow = Team_managment_new.singletone.hire_salag.transform;
-                ButtonHighlight.SetActive(value: true);
-                Team_managment_new.singletone.hire_salag.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
+                Team_managment_new.singletone.hire_salag.SetActive(true);
                 proc++;
             }
             else if (proc == 62)
             {
                 for (int num6 = 0; num6 < Team_managment_new.singletone.MoveBtns.Length; num6++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num6].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num6].SetActive(false);
                 }
-                Team_managment_new.singletone.GradeButtons[0].SetActive(value: false);
+                Team_managment_new.singletone.GradeButtons[0].SetActive(false);
                 if (Team_managment_new.cnt_summ == 30)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t12", 0, null, null, string.Empty);
                     proc++;
                 }
             }
             else if (proc == 64)
             {
-                Team_managment_new.singletone.GradeButtons[0].SetActive(value: true);
+                Team_managment_new.singletone.GradeButtons[0].SetActive(true);
                 SetCurrentTask("task23");
                 wasPiastres = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex);
                 proc++;
                 ButtonHighlightFallow = Team_managment_new.singletone.GradeButtons[0].transform;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
             }
             else if (proc == 65)
             {
                 for (int num7 = 0; num7 < Team_managment_new.singletone.MoveBtns.Length; num7++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num7].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num7].SetActive(false);
                 }
                 if (wasPiastres - 3 == ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex))
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                     SetNoCurrentTask();
                     Lock_Back = false;
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.Call_BACK();
                     for (int num8 = 0; num8 < Lock_ShipConfig.transform.childCount; num8++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num8).gameObject.SetActive(value: false);
+                        Lock_ShipConfig.transform.GetChild(num8).gameObject.SetActive(false);
                     }
                     timerANY = 0f;
                 }
@@ -1328,7 +1328,7 @@ public class TUT : MonoBehaviour
             {
                 for (int num9 = 0; num9 < Team_managment_new.singletone.MoveBtns.Length; num9++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num9].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num9].SetActive(false);
                 }
                 timerANY += Time.deltaTime;
                 if (timerANY > 0.1f)
@@ -1336,7 +1336,7 @@ public class TUT : MonoBehaviour
                     proc++;
                     Lock_Back = false;
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.Call_BACK();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t13", 0, null, null, string.Empty);
                 }
@@ -1346,8 +1346,8 @@ public class TUT : MonoBehaviour
                 ConfigPanel.Singleton.Call_BACK();
                 SetCurrentTask("task14_mob");
                 ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: false);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(false);
                 for (int num10 = 0; num10 < Team_managment_new.singletone.team_abor.Length; num10++)
                 {
                     Team_managment_new.singletone.team_abor[num10].raycastTarget = true;
@@ -1359,20 +1359,20 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 69)
             {
-                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 if (NewGlobalMap.MapShowed)
                 {
                     proc++;
                     Lock_MapMovement = false;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetNoCurrentTask();
                     timerANY = 0f;
                 }
             }
             else if (proc == 70)
             {
-                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 timerANY += Time.deltaTime;
                 if (timerANY > 0.5f)
@@ -1383,21 +1383,21 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 71)
             {
-                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 float sqrMagnitude5 = (NewGlobalMap.singletone.ShipPoint.transform.position - QuietHarbour.SCR[0].visualComponent.transform.position).sqrMagnitude;
                 if (sqrMagnitude5 < 0.067f)
                 {
                     SetExplanation("explain7");
                     SetCurrentTask("task25");
-                    MapAddon2.SetActive(value: true);
+                    MapAddon2.SetActive(true);
                     proc++;
                     NewGlobalMap.ClearMapTrack();
                 }
             }
             else if (proc == 72)
             {
-                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(value: true);
+                QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).gameObject.SetActive(true);
                 QuietHarbour.SCR[0].visualComponent.transform.GetChild(4).GetComponent<SpriteRenderer>().enabled = true;
                 float sqrMagnitude6 = (NewGlobalMap.singletone.MySelection.transform.position - QuietHarbour.SCR[0].visualComponent.transform.position).sqrMagnitude;
                 if (!NewGlobalMap.DraggingFlag && sqrMagnitude6 > 0.007f)
@@ -1408,11 +1408,11 @@ public class TUT : MonoBehaviour
                 {
                     SetCurrentTask("task16_mob");
                     NewGlobalMap.ClearMapTrack();
-                    MapAddon2.SetActive(value: false);
+                    MapAddon2.SetActive(false);
                     Lock_MapMovement = true;
                     ButtonHighlightFallow = Coord_SwitchMap;
-                    ButtonHighlight.SetActive(value: true);
-                    Coord_SwitchMap.gameObject.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
+                    Coord_SwitchMap.gameObject.SetActive(true);
                     proc++;
                 }
             }
@@ -1422,7 +1422,7 @@ public class TUT : MonoBehaviour
                 {
                     SetNoExplanation();
                     SetNoCurrentTask();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     Lock_MapExit = true;
                     Allow_PointSwim = false;
                     Lock_ControllParus = true;
@@ -1433,13 +1433,13 @@ public class TUT : MonoBehaviour
             else if (proc == 75)
             {
                 SetCurrentTask("task25a");
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Coord_StoreBtn;
                 for (int num11 = 0; num11 < Lock_ShipConfig.transform.childCount; num11++)
                 {
-                    Lock_ShipConfig.transform.GetChild(num11).gameObject.SetActive(value: false);
+                    Lock_ShipConfig.transform.GetChild(num11).gameObject.SetActive(false);
                 }
-                Coord_StoreBtn.gameObject.SetActive(value: true);
+                Coord_StoreBtn.gameObject.SetActive(true);
                 proc++;
             }
             else if (proc == 76)
@@ -1448,7 +1448,7 @@ public class TUT : MonoBehaviour
                 {
                     Lock_Back = true;
                     SetCurrentTask("task26");
-                    TrumSlide.SetActive(value: true);
+                    TrumSlide.SetActive(true);
                     for (int num12 = 0; num12 < Trum_managment_new.singletone.Storage_Categories.Length; num12++)
                     {
                         Trum_managment_new.singletone.Storage_Categories[num12].GetComponent<Image>().raycastTarget = false;
@@ -1464,7 +1464,7 @@ public class TUT : MonoBehaviour
                     Trum_managment_new.singletone.Storage_Categories[0].GetComponent<Image>().raycastTarget = true;
                     Lock_MoveAllLeft.GetComponent<Image>().raycastTarget = false;
                     Lock_MoveAllRight.GetComponent<Image>().raycastTarget = false;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Trum_managment_new.singletone.Storage_Categories[0].transform;
                     proc++;
                 }
@@ -1475,8 +1475,8 @@ public class TUT : MonoBehaviour
                 {
                     wasPiastres = ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.NONE);
                     SetCurrentTask("task27");
-                    TrumSlide.SetActive(value: false);
-                    ButtonHighlight.SetActive(value: false);
+                    TrumSlide.SetActive(false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                 }
             }
@@ -1485,11 +1485,11 @@ public class TUT : MonoBehaviour
                 if (ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.NONE) > wasPiastres)
                 {
                     SetCurrentTask("task28");
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_MoveAll;
-                    NEW_UI_aditional.singletne.UI_slot_details.SetActive(value: false);
-                    NEW_UI_aditional.singletne.UI_slot_details_BG.SetActive(value: false);
-                    NEW_UI_aditional.singletne.FF_BuyPremium.transform.parent.gameObject.SetActive(value: false);
+                    NEW_UI_aditional.singletne.UI_slot_details.SetActive(false);
+                    NEW_UI_aditional.singletne.UI_slot_details_BG.SetActive(false);
+                    NEW_UI_aditional.singletne.FF_BuyPremium.transform.parent.gameObject.SetActive(false);
                     Lock_MoveAllRight.GetComponent<Image>().raycastTarget = true;
                     proc++;
                 }
@@ -1500,7 +1500,7 @@ public class TUT : MonoBehaviour
                 if (ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.NONE, QuietHarbour.SaveIndex) == 0 && ConfigPanel.GetTowarCountTypeUNIVERSAL(AWE_global.SlotType.Artefact, QuietHarbour.SaveIndex) == 0)
                 {
                     SetNoCurrentTask();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t15", 0, null, null, string.Empty);
                     proc++;
                 }
@@ -1508,20 +1508,20 @@ public class TUT : MonoBehaviour
             else if (proc == 81)
             {
                 SetCurrentTask("task29");
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Trum_managment_new.singletone.Trum_Categories[0].transform;
                 Lock_SellBtn = false;
                 Lock_StorageBtn = true;
                 Lock_MoveAllRight.GetComponent<Image>().raycastTarget = false;
                 Trum_managment_new.singletone.Trum_Categories[0].GetComponent<Image>().raycastTarget = true;
-                ConfigPanel.Singleton.ItemsPredlog_LIST.transform.parent.parent.gameObject.SetActive(value: false);
+                ConfigPanel.Singleton.ItemsPredlog_LIST.transform.parent.parent.gameObject.SetActive(false);
                 proc = 801;
             }
             else if (proc == 801)
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.transform.parent.parent.gameObject.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = ConfigPanel.Singleton.___info_Tov_Gruzopod.transform;
                     proc = 82;
                 }
@@ -1533,12 +1533,12 @@ public class TUT : MonoBehaviour
                 {
                     Lock_Back = false;
                     SetNoCurrentTask();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.Call_BACK();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t16", 0, null, null, string.Empty);
-                    Coord_StoreBtn.gameObject.SetActive(value: false);
+                    Coord_StoreBtn.gameObject.SetActive(false);
                     ConfigPanel.Singleton.HideEquipmentDialog();
                     proc++;
                 }
@@ -1546,13 +1546,13 @@ public class TUT : MonoBehaviour
             else if (proc == 84)
             {
                 Lock_Back = false;
-                ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                ConfigPanel.Singleton.BackBtn.SetActive(true);
                 ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                 ConfigPanel.Singleton.Call_BACK();
                 SetCurrentTask("task14_mob");
                 ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(true);
                 Lock_MapExit = false;
                 NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(-0.23f, 0f, 0.54f));
                 proc = 804;
@@ -1564,7 +1564,7 @@ public class TUT : MonoBehaviour
                     NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(-0.23f, 0f, 0.54f));
                     SetNoCurrentTask();
                     Lock_MapMovement = true;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     timerANY = 0f;
                     proc = 85;
                 }
@@ -1582,8 +1582,8 @@ public class TUT : MonoBehaviour
             {
                 SetCurrentTask("task1_mob");
                 ButtonHighlightFallow = Coord_SwitchMap;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(true);
                 Lock_MapExit = true;
                 proc++;
             }
@@ -1592,7 +1592,7 @@ public class TUT : MonoBehaviour
                 if (!NewGlobalMap.MapShowed)
                 {
                     proc++;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetCurrentTask("task31");
                     SetExplanation("explain8");
                     Lock_ControllParus = false;
@@ -1619,13 +1619,13 @@ public class TUT : MonoBehaviour
                     Allow_PointSwim = false;
                     SetCurrentTask("task32");
                     SetNoExplanation();
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_StoreBtn;
                     for (int num15 = 0; num15 < Lock_ShipConfig.transform.childCount; num15++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num15).gameObject.SetActive(value: false);
+                        Lock_ShipConfig.transform.GetChild(num15).gameObject.SetActive(false);
                     }
-                    Coord_StoreBtn.gameObject.SetActive(value: true);
+                    Coord_StoreBtn.gameObject.SetActive(true);
                     Lock_Back = true;
                     Lock_SellBtn = false;
                     Lock_StorageBtn = true;
@@ -1648,7 +1648,7 @@ public class TUT : MonoBehaviour
             {
                 if (Trum_managment_new.singletone.Trum_Categories[0].activeInHierarchy)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Trum_managment_new.singletone.Trum_Categories[0].transform;
                     proc++;
                 }
@@ -1657,7 +1657,7 @@ public class TUT : MonoBehaviour
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.transform.parent.parent.gameObject.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                 }
             }
@@ -1677,7 +1677,7 @@ public class TUT : MonoBehaviour
                 Trum_managment_new.singletone.Trum_Categories[0].GetComponent<Image>().raycastTarget = false;
                 Trum_managment_new.singletone.Market_Categories[6].GetComponent<Image>().raycastTarget = true;
                 ConfigPanel.Singleton.HideEquipmentDialog();
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Trum_managment_new.singletone.Market_Categories[6].transform;
                 proc = 904;
             }
@@ -1685,7 +1685,7 @@ public class TUT : MonoBehaviour
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.gameObject.activeInHierarchy)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     wasPiastres = ConfigPanel.GetTowarCountUNIVERSAL(18, 0);
                     proc = 95;
                 }
@@ -1717,17 +1717,17 @@ public class TUT : MonoBehaviour
                     SetCurrentTask("task34a");
                     timerANY = 0f;
                     Lock_Back = false;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     ConfigPanel.Singleton.Call_BACK();
-                    Lock_ShipConfig.SetActive(value: true);
+                    Lock_ShipConfig.SetActive(true);
                     for (int num19 = 0; num19 < Lock_ShipConfig.transform.childCount; num19++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num19).gameObject.SetActive(value: false);
+                        Lock_ShipConfig.transform.GetChild(num19).gameObject.SetActive(false);
                     }
                     ConfigPanel.Singleton.HideEquipmentDialog();
-                    Coord_Equipment.gameObject.SetActive(value: true);
-                    ButtonHighlight.SetActive(value: true);
+                    Coord_Equipment.gameObject.SetActive(true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_Equipment;
                 }
             }
@@ -1745,7 +1745,7 @@ public class TUT : MonoBehaviour
                         ConfigPanel.Singleton.AllSlots_New[num20].GetComponent<Image>().raycastTarget = false;
                     }
                     ConfigPanel.Singleton.AllSlots_New[60].GetComponent<Image>().raycastTarget = true;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = ConfigPanel.Singleton.AllSlots_New[60].transform;
                     proc++;
                 }
@@ -1754,11 +1754,11 @@ public class TUT : MonoBehaviour
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.gameObject.activeInHierarchy)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 else
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                 }
                 if (ConfigPanel.Singleton.AllSlots_eqindx[60].Get() != -1)
                 {
@@ -1766,7 +1766,7 @@ public class TUT : MonoBehaviour
                     SetCurrentTask("task35");
                     ConfigPanel.Singleton.AllSlots_New[60].GetComponent<Image>().raycastTarget = false;
                     ConfigPanel.Singleton.AllSlots_New[61].GetComponent<Image>().raycastTarget = true;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = ConfigPanel.Singleton.AllSlots_New[61].transform;
                     proc++;
                 }
@@ -1796,13 +1796,13 @@ public class TUT : MonoBehaviour
                 if (ConfigPanel.Singleton.AllSlots_eqindx[61].Get() != -1)
                 {
                     Lock_Back = false;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     ConfigPanel.Singleton.Call_BACK();
                     SetNoCurrentTask();
                     ConfigPanel.Singleton.HideEquipmentDialog();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t19", 0, null, null, string.Empty);
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                 }
             }
@@ -1811,15 +1811,15 @@ public class TUT : MonoBehaviour
                 ConfigPanel.Singleton.Call_BACK();
                 for (int num21 = 0; num21 < Lock_ShipConfig.transform.childCount; num21++)
                 {
-                    Lock_ShipConfig.transform.GetChild(num21).gameObject.SetActive(value: false);
+                    Lock_ShipConfig.transform.GetChild(num21).gameObject.SetActive(false);
                 }
-                Coord_Artef.gameObject.SetActive(value: true);
+                Coord_Artef.gameObject.SetActive(true);
                 for (int num22 = 0; num22 < Coord_ArtefFX.Length; num22++)
                 {
-                    Coord_ArtefFX[num22].SetActive(value: true);
+                    Coord_ArtefFX[num22].SetActive(true);
                 }
                 SetCurrentTask("task37");
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Coord_Artef;
                 proc++;
                 Lock_Back = true;
@@ -1829,7 +1829,7 @@ public class TUT : MonoBehaviour
                 if (NEW_UI_aditional.singletne.UI_conf_artef.activeSelf)
                 {
                     SetCurrentTask("task38");
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = ConfigPanel.Singleton.AllSlots_New[24].gameObject.transform;
                     ConfigPanel.Singleton.AllSlots_New[24].GetComponent<Image>().raycastTarget = true;
                     proc++;
@@ -1839,11 +1839,11 @@ public class TUT : MonoBehaviour
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.gameObject.activeInHierarchy)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 else
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                 }
                 if (ConfigPanel.Singleton.AllSlots_eqindx[24].Get() != -1)
                 {
@@ -1858,23 +1858,23 @@ public class TUT : MonoBehaviour
             {
                 if (ConfigPanel.Singleton.ItemsPredlog_LIST.gameObject.activeInHierarchy)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 else
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                 }
                 if (ConfigPanel.Singleton.AllSlots_eqindx[27].Get() != -1)
                 {
                     ConfigPanel.Singleton.HideEquipmentDialog();
                     ConfigPanel.Singleton.AllSlots_New[27].GetComponent<Image>().raycastTarget = false;
                     Lock_Back = false;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     ConfigPanel.Singleton.Call_BACK();
                     SetNoCurrentTask();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t20", 0, null, null, string.Empty);
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                 }
             }
@@ -1883,8 +1883,8 @@ public class TUT : MonoBehaviour
                 ConfigPanel.Singleton.Call_BACK();
                 SetCurrentTask("task14_mob");
                 ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: false);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(false);
                 Lock_MapExit = false;
                 proc++;
             }
@@ -1895,9 +1895,9 @@ public class TUT : MonoBehaviour
                     SetCurrentTask("task39");
                     Location_tutor3_inited = UnityEngine.Object.Instantiate(Location_tutor3);
                     proc++;
-                    Coord_SwitchMap.gameObject.SetActive(value: false);
+                    Coord_SwitchMap.gameObject.SetActive(false);
                     Lock_MapMovement = false;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
             }
             else if (proc == 111)
@@ -1914,7 +1914,7 @@ public class TUT : MonoBehaviour
                     MenuTutorBtnTitle.transform.localScale = localScale;
                     MenuTutorBtnTitleShadow.transform.localScale = localScale;
                     TaskWindow.transform.GetChild(0).GetComponent<Text>().fontSize = 32;
-                    TaskWindow.transform.GetChild(1).gameObject.SetActive(value: false);
+                    TaskWindow.transform.GetChild(1).gameObject.SetActive(false);
                 }
                 float num23 = 0f;
                 if (!newTUT)
@@ -1956,7 +1956,7 @@ public class TUT : MonoBehaviour
                 {
                     if (newTUT)
                     {
-                        TaskWindow.SetActive(value: false);
+                        TaskWindow.SetActive(false);
                     }
                     else
                     {
@@ -2003,9 +2003,9 @@ public class TUT : MonoBehaviour
                         EnemyTrain.Ship_CurrentSpeed = 0f;
                         EnemyTrain.Ship_TargetSpeed = 0f;
                         Lock_MapMovement = true;
-                        H_Network.singletone.MAIN_button.SetActive(value: false);
-                        H_Network.singletone.MAIN_button_region.SetActive(value: false);
-                        Lock_FracFlagSelect2.SetActive(value: false);
+                        H_Network.singletone.MAIN_button.SetActive(false);
+                        H_Network.singletone.MAIN_button_region.SetActive(false);
+                        Lock_FracFlagSelect2.SetActive(false);
                         Lock_JournalCall = true;
                         Lock_Journ.GetComponent<Button>().interactable = false;
                         Lock_zoom = true;
@@ -2025,7 +2025,7 @@ public class TUT : MonoBehaviour
                         Lock_StorageBtn = false;
                         Lock_Artefacts = true;
                         Lock_AmunitionChange = true;
-                        NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(value: false);
+                        NewControlling.singletone.CanonRotation_text.transform.parent.gameObject.SetActive(false);
                         Trum_managment_new.singletone.Storage_Categories[8].GetComponent<Button>().interactable = false;
                         Trum_managment_new.singletone.Trum_Categories[8].GetComponent<Button>().interactable = false;
                         Trum_managment_new.singletone.Market_Categories[9].GetComponent<Button>().interactable = false;
@@ -2045,9 +2045,9 @@ public class TUT : MonoBehaviour
                         NewControlling.singletone.TrackHlight.enableEmission = false;
                         NewControlling.singletone.TrackHlight.Clear();
                         NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = false;
-                        Lock_FracFlagSelect2.SetActive(value: false);
-                        Lock_ShipConfig.SetActive(value: false);
-                        Coord_SwitchMap.gameObject.SetActive(value: true);
+                        Lock_FracFlagSelect2.SetActive(false);
+                        Lock_ShipConfig.SetActive(false);
+                        Coord_SwitchMap.gameObject.SetActive(true);
                         ButtonHighlight.transform.position = CamAlignBtn.transform.position;
                         ButtonHighlightFallow = ButtonHighlight.transform;
                         if (!newTUT_visual2)
@@ -2055,10 +2055,10 @@ public class TUT : MonoBehaviour
                             CamAlignBtn.GetComponent<Button>().interactable = false;
                         }
                         TutText = UnityEngine.Object.Instantiate(TaskWindow);
-                        TutText.transform.parent = base.gameObject.transform;
+                        TutText.transform.parent = gameObject.transform;
                         TutText.GetComponent<RectTransform>().sizeDelta = new Vector2(TutText.GetComponent<RectTransform>().sizeDelta.x * 1.3f, TutText.GetComponent<RectTransform>().sizeDelta.y * 1.2f);
                         TutText.transform.GetChild(0).GetComponent<Text>().fontSize = 32;
-                        TutText.transform.GetChild(1).gameObject.SetActive(value: false);
+                        TutText.transform.GetChild(1).gameObject.SetActive(false);
                     }
                 }
             }
@@ -2102,9 +2102,9 @@ public class TUT : MonoBehaviour
                         H_camera.CurCamera.Rot_By_LMB_or_Finger = true;
                         H_camera.CurCamera.Rot_By_RMB_or_TwoFingers = true;
                         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
-                        ButtonHighlight.SetActive(value: true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
+                        ButtonHighlight.SetActive(true);
                         ButtonHighlightFallow = NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform;
                         if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
                         {
@@ -2160,10 +2160,10 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 4f && EnemyTrain.MyMarker.transform.GetChild(4).GetComponent<Image>().fillAmount > 0f)
                     {
-                        ButtonHighlight.SetActive(value: false);
+                        ButtonHighlight.SetActive(false);
                         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = false;
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: false);
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: false);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(false);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(false);
                         EnemyTrain.MyMarker.transform.GetChild(9).GetComponent<RectTransform>().sizeDelta = new Vector2(750f, 750f);
                         step = 41f;
                         Sprite[] icons3 = new Sprite[2] { TutorImages[2], TutorImages[3] };
@@ -2176,7 +2176,7 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 41f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                     {
-                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(value: true);
+                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(true);
                         if (EnemyTrain.MyMarker.transform.GetChild(9).GetComponent<RectTransform>().sizeDelta.x > 300f)
                         {
                             Highlight_Size(2, (int)ButtonHighlight2.GetComponent<RectTransform>().sizeDelta.x - 25, (int)ButtonHighlight2.GetComponent<RectTransform>().sizeDelta.y - 25);
@@ -2190,13 +2190,13 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 6f)
                     {
-                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(value: false);
+                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(false);
                         EnemyTrain.case_HP -= EnemyTrain.case_HP;
                         Lock_RotationShip = false;
                         Lock_shoot = false;
                         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
                         timerANY = 3f;
                         Highlight_Size(1, 0, 0);
                         step++;
@@ -2218,9 +2218,9 @@ public class TUT : MonoBehaviour
                         timerANY -= Time.deltaTime;
                         if (TutText != null)
                         {
-                            TutText.SetActive(value: false);
-                            ButtonHighlight.SetActive(value: false);
-                            ButtonHighlight2.SetActive(value: false);
+                            TutText.SetActive(false);
+                            ButtonHighlight.SetActive(false);
+                            ButtonHighlight2.SetActive(false);
                             nextStep = true;
                         }
                     }
@@ -2234,13 +2234,13 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 0f && (bool)CamAlignBtn && timerANY <= 0f && nextStep)
                     {
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         CamAlignBtn.GetComponent<Button>().interactable = true;
                         if (TutText != null)
                         {
                             TutText.transform.position = new Vector3(ButtonHighlight.transform.position.x + 150f, ButtonHighlight.transform.position.y + 150f, TaskWindow.transform.position.z);
                             TutText.transform.GetChild(0).GetComponent<Text>().text = newtexts[(int)step];
-                            TutText.SetActive(value: true);
+                            TutText.SetActive(true);
                         }
                         if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
                         {
@@ -2255,14 +2255,14 @@ public class TUT : MonoBehaviour
                     if (step == 1f && timerANY <= 0f && nextStep)
                     {
                         ButtonHighlight.transform.position = NewControlling.singletone.LeftBg.transform.position;
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         ButtonHighlight2.transform.position = NewControlling.singletone.RightBg.transform.position;
                         TutText.transform.position = new Vector3(ButtonHighlight.transform.position.x + 300f, ButtonHighlight.transform.position.y + 150f, TaskWindow.transform.position.z);
                         Lock_RotationShip = false;
                         if (TutText != null)
                         {
                             TutText.transform.GetChild(0).GetComponent<Text>().text = newtexts[(int)step];
-                            TutText.SetActive(value: true);
+                            TutText.SetActive(true);
                         }
                         if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 250f)
                         {
@@ -2277,21 +2277,21 @@ public class TUT : MonoBehaviour
                     }
                     if (EnemyTrain.MyMarker.transform.GetChild(4).gameObject.activeSelf && step == 1f)
                     {
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         ButtonHighlightFallow = NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform;
                         TutText.transform.position = new Vector3(NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.position.x + 150f, NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.position.y + 150f, TaskWindow.transform.position.z);
-                        ButtonHighlight2.SetActive(value: false);
+                        ButtonHighlight2.SetActive(false);
                         step = 2f;
                         Lock_shoot = false;
                         Lock_RotationShip = true;
                         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
                         Highlight_Size(1, 750, 750);
                         if (TutText != null)
                         {
                             TutText.transform.GetChild(0).GetComponent<Text>().text = newtexts[(int)step];
-                            TutText.SetActive(value: true);
+                            TutText.SetActive(true);
                         }
                     }
                     if (EnemyTrain.MyMarker.transform.GetChild(4).gameObject.activeSelf && step == 2f && !nextStep)
@@ -2308,11 +2308,11 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 3f && nextStep)
                     {
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         if (TutText != null)
                         {
                             TutText.transform.GetChild(0).GetComponent<Text>().text = newtexts[(int)step];
-                            TutText.SetActive(value: true);
+                            TutText.SetActive(true);
                         }
                         if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
                         {
@@ -2328,19 +2328,19 @@ public class TUT : MonoBehaviour
                     {
                         step = 4f;
                         Lock_shoot = true;
-                        ButtonHighlight.SetActive(value: false);
-                        ButtonHighlight2.SetActive(value: false);
+                        ButtonHighlight.SetActive(false);
+                        ButtonHighlight2.SetActive(false);
                         EnemyTrain.MyMarker.transform.GetChild(9).GetComponent<RectTransform>().sizeDelta = new Vector2(750f, 750f);
                         Highlight_Size(1, 750, 750);
                         if (TutText != null)
                         {
                             TutText.transform.GetChild(0).GetComponent<Text>().text = newtexts[(int)step];
-                            TutText.SetActive(value: true);
+                            TutText.SetActive(true);
                         }
                     }
                     if (EnemyTrain.MyMarker.transform.GetChild(4).gameObject.activeSelf && step == 4f)
                     {
-                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(value: true);
+                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(true);
                         if (EnemyTrain.MyMarker.transform.GetChild(9).GetComponent<RectTransform>().sizeDelta.x > 300f)
                         {
                             Highlight_Size(2, (int)ButtonHighlight2.GetComponent<RectTransform>().sizeDelta.x - 25, (int)ButtonHighlight2.GetComponent<RectTransform>().sizeDelta.y - 25);
@@ -2349,11 +2349,11 @@ public class TUT : MonoBehaviour
                     }
                     if (EnemyTrain.MyMarker.transform.GetChild(4).gameObject.activeSelf && step == 4f && EnemyTrain.MyMarker.transform.GetChild(4).GetComponent<Image>().fillAmount == 1f && !nextStep)
                     {
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         Lock_shoot = false;
                         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
                         if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
                         {
                             Highlight_Size(1, (int)ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x - 25, (int)ButtonHighlight.GetComponent<RectTransform>().sizeDelta.y - 25);
@@ -2368,14 +2368,14 @@ public class TUT : MonoBehaviour
                     {
                         EnemyTrain.case_HP -= EnemyTrain.case_HP;
                         NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = false;
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: false);
-                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: false);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(false);
+                        NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(false);
                         Lock_shoot = true;
                         timerANY = 1f;
                         SetNoCurrentTask();
                         Highlight_Size(1, 0, 0);
                         Highlight_Size(2, 0, 0);
-                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(value: false);
+                        EnemyTrain.MyMarker.transform.GetChild(9).gameObject.SetActive(false);
                         UnityEngine.Object.Destroy(TutText);
                         step++;
                     }
@@ -2401,8 +2401,8 @@ public class TUT : MonoBehaviour
                 if (timerANY < 0.8f && EnemyTrain.case_HP.Get() < EnemyTrain.Max_HP_case.Get() - 100)
                 {
                     NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = false;
-                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: false);
-                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: false);
+                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(false);
+                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(false);
                     Lock_shoot = true;
                     timerANY = 1f;
                     SetNoCurrentTask();
@@ -2425,14 +2425,14 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task42_mob");
                 ButtonHighlightFallow = null;
                 ButtonHighlight.transform.position = (NewControlling.singletone.Artefact_ICON[0].transform.position + NewControlling.singletone.Artefact_ICON[1].transform.position) * 0.5f;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 proc++;
             }
             else if (proc == 116)
             {
                 if (EnemyTrain.case_HP.Get() <= 0)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t22", 0, null, null, string.Empty);
                     SetNoCurrentTask();
                     NewControlling.singletone.SetParusSpeed(0f);
@@ -2442,7 +2442,7 @@ public class TUT : MonoBehaviour
             else if (proc == 118)
             {
                 SetCurrentTask("task42a");
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Coord_LootBtn;
                 proc++;
             }
@@ -2452,8 +2452,8 @@ public class TUT : MonoBehaviour
                 {
                     SetCurrentTask("task14_mob");
                     ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                    ButtonHighlight.SetActive(value: true);
-                    Coord_SwitchMap.gameObject.SetActive(value: false);
+                    ButtonHighlight.SetActive(true);
+                    Coord_SwitchMap.gameObject.SetActive(false);
                     Lock_MapExit = false;
                     proc++;
                 }
@@ -2464,7 +2464,7 @@ public class TUT : MonoBehaviour
                 {
                     proc++;
                     Allow_PointSwim = false;
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetNoCurrentTask();
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t23", 0, null, null, string.Empty);
                 }
@@ -2474,8 +2474,8 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task1_mob");
                 NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(0.03f, 0f, -0.04f));
                 ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                ButtonHighlight.SetActive(value: true);
-                Coord_SwitchMap.gameObject.SetActive(value: false);
+                ButtonHighlight.SetActive(true);
+                Coord_SwitchMap.gameObject.SetActive(false);
                 Lock_MapExit = false;
                 proc++;
             }
@@ -2483,12 +2483,12 @@ public class TUT : MonoBehaviour
             {
                 if (NewGlobalMap.MapShowed)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(0.03f, 0f, -0.04f));
-                    Coord_SwitchMap.gameObject.SetActive(value: false);
+                    Coord_SwitchMap.gameObject.SetActive(false);
                     for (int num25 = 0; num25 < Lock_ShipConfig.transform.childCount; num25++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num25).gameObject.SetActive(value: false);
+                        Lock_ShipConfig.transform.GetChild(num25).gameObject.SetActive(false);
                     }
                     SetCurrentTask("task44");
                     proc = 1230;
@@ -2547,9 +2547,9 @@ public class TUT : MonoBehaviour
                 {
                     proc++;
                     SetCurrentTask("task46");
-                    Coord_TeamBtn.gameObject.SetActive(value: true);
+                    Coord_TeamBtn.gameObject.SetActive(true);
                     ButtonHighlightFallow = Coord_TeamBtn;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     Lock_RotationShip = false;
                     ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_P2._SysIndex));
                     ConfigPanel.DecTowarUNIVERSAL(TowarListLoad.TEAM_rank_P3._SysIndex, ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_P3._SysIndex));
@@ -2575,9 +2575,9 @@ public class TUT : MonoBehaviour
                 T_Core.MyShip.Ship_CurrentSpeed = 0f;
                 if (Team_managment_new.singletone.gameObject.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetCurrentTask("task47");
-                    TeamAddon.SetActive(value: true);
+                    TeamAddon.SetActive(true);
                     Vector3 position4 = TaskWindow.transform.position;
                     if (position4.x > 0f)
                     {
@@ -2587,11 +2587,11 @@ public class TUT : MonoBehaviour
                     Lock_Back = true;
                     for (int num27 = 0; num27 < Team_managment_new.singletone.MoveBtns.Length; num27++)
                     {
-                        Team_managment_new.singletone.MoveBtns[num27].SetActive(value: false);
+                        Team_managment_new.singletone.MoveBtns[num27].SetActive(false);
                     }
-                    Team_managment_new.singletone.MoveBtns[7].SetActive(value: true);
+                    Team_managment_new.singletone.MoveBtns[7].SetActive(true);
                     ButtonHighlightFallow = Team_managment_new.singletone.MoveBtns[7].transform;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     proc = 1260;
                 }
             }
@@ -2601,14 +2601,14 @@ public class TUT : MonoBehaviour
                 EnemyOldGuy.Ship_CurrentSpeed = 0f;
                 for (int num28 = 0; num28 < Team_managment_new.singletone.MoveBtns.Length; num28++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num28].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num28].SetActive(false);
                 }
-                Team_managment_new.singletone.MoveBtns[7].SetActive(value: true);
+                Team_managment_new.singletone.MoveBtns[7].SetActive(true);
                 if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex) == 2)
                 {
-                    Team_managment_new.singletone.MoveBtns[7].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[7].SetActive(false);
                     ButtonHighlightFallow = Team_managment_new.singletone.MoveBtns[14].transform;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     proc = 1261;
                 }
             }
@@ -2618,14 +2618,14 @@ public class TUT : MonoBehaviour
                 EnemyOldGuy.Ship_CurrentSpeed = 0f;
                 for (int num29 = 0; num29 < Team_managment_new.singletone.MoveBtns.Length; num29++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num29].SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[num29].SetActive(false);
                 }
-                Team_managment_new.singletone.MoveBtns[14].SetActive(value: true);
+                Team_managment_new.singletone.MoveBtns[14].SetActive(true);
                 if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex) == 5)
                 {
-                    Team_managment_new.singletone.MoveBtns[14].SetActive(value: false);
-                    ButtonHighlight.SetActive(value: false);
-                    TeamAddon.SetActive(value: false);
+                    Team_managment_new.singletone.MoveBtns[14].SetActive(false);
+                    ButtonHighlight.SetActive(false);
+                    TeamAddon.SetActive(false);
                     Vector3 position5 = TaskWindow.transform.position;
                     if (position5.x < 0f)
                     {
@@ -2633,23 +2633,23 @@ public class TUT : MonoBehaviour
                     }
                     TaskWindow.transform.position = position5;
                     Lock_Back = false;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     ConfigPanel.Singleton.Call_BACK();
                     EnemyOldGuy.Ship_TargetSpeed = 1f;
                     EnemyOldGuy.NearestEnemyShip = T_Core.MyShip;
-                    Coord_TeamBtn.gameObject.SetActive(value: false);
+                    Coord_TeamBtn.gameObject.SetActive(false);
                     Lock_ControllParus = false;
                     NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = true;
                     Lock_shoot = false;
                     NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
-                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(value: true);
-                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(value: true);
+                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(true);
+                    NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(true);
                     Lock_AmunitionChange = false;
                     Coord_AmunChange.GetComponent<Button>().interactable = true;
                     SetNoCurrentTask();
                     SetNoExplanation();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc = 128;
                 }
             }
@@ -2658,17 +2658,17 @@ public class TUT : MonoBehaviour
                 if (NEW_UI_aditional.singletne.UI_fight.activeSelf && !ButtonHighlight.activeSelf)
                 {
                     Allow_PointSwim = true;
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_AmunChange;
                     SetCurrentTask("task48_mob");
                     SetExplanation("explain10");
-                    ShrapnelAddon.SetActive(value: true);
+                    ShrapnelAddon.SetActive(true);
                 }
                 if (EnemyOldGuy.BoardingArea1.activeSelf || EnemyOldGuy.BoardingArea2.activeSelf)
                 {
                     SetNoCurrentTask();
                     SetNoExplanation();
-                    ShrapnelAddon.SetActive(value: false);
+                    ShrapnelAddon.SetActive(false);
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t25", 0, null, null, string.Empty);
                     proc++;
                 }
@@ -2699,7 +2699,7 @@ public class TUT : MonoBehaviour
             {
                 if (T_Core.MyShip.BoardingMAIN.CanPoisTeamPart.Get() > 0)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.Abordage_PoisBtn.transform;
                     SetCurrentTask("task53");
                     proc++;
@@ -2721,14 +2721,14 @@ public class TUT : MonoBehaviour
                 }
                 if (T_Core.MyShip.BoardingMAIN.CanPoisTeamPart.Get() == 0 && T_Core.MyShip.BoardingMAIN.CanFlyTeamPart.Get() > 0)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.Abordage_FlyBtn.transform;
                     SetCurrentTask("task54");
                     proc++;
                 }
                 if (T_Core.MyShip.BoardingMAIN.CanPoisTeamPart.Get() == 0 && T_Core.MyShip.BoardingMAIN.CanFlyTeamPart.Get() == 0)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetNoCurrentTask();
                     proc++;
                 }
@@ -2737,7 +2737,7 @@ public class TUT : MonoBehaviour
             {
                 if (T_Core.MyShip.BoardingMAIN.CanFlyTeamPart.Get() == 0)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 if (T_Core.MyShip.BoardingMAIN.CanSetTarget && T_Core.MyShip.BoardingMAIN.CanFlyTeamPart.Get() == 0)
                 {
@@ -2757,7 +2757,7 @@ public class TUT : MonoBehaviour
             {
                 if (!T_Core.MyShip.BoardingMAIN.CanSetTarget)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetNoCurrentTask();
                 }
                 if (NewControlling.singletone.BoardingResult.activeSelf)
@@ -2768,7 +2768,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 1350)
             {
-                ButtonHighlight.SetActive(value: false);
+                ButtonHighlight.SetActive(false);
                 SetNoCurrentTask();
                 if (!NewControlling.singletone.BoardingResult.activeSelf)
                 {
@@ -2787,12 +2787,12 @@ public class TUT : MonoBehaviour
             {
                 SetCurrentTask("task58");
                 ButtonHighlightFallow = Coord_TeamBtn;
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 for (int num30 = 0; num30 < Lock_ShipConfig.transform.childCount; num30++)
                 {
-                    Lock_ShipConfig.transform.GetChild(num30).gameObject.SetActive(value: false);
+                    Lock_ShipConfig.transform.GetChild(num30).gameObject.SetActive(false);
                 }
-                Coord_TeamBtn.gameObject.SetActive(value: true);
+                Coord_TeamBtn.gameObject.SetActive(true);
                 proc++;
             }
             else if (proc == 139)
@@ -2800,7 +2800,7 @@ public class TUT : MonoBehaviour
                 if (Team_managment_new.singletone.gameObject.activeSelf)
                 {
                     SetNoCurrentTask();
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t27", 0, null, null, string.Empty);
                     proc++;
                 }
@@ -2808,9 +2808,9 @@ public class TUT : MonoBehaviour
             else if (proc == 141)
             {
                 SetCurrentTask("task59");
-                ButtonHighlight.SetActive(value: true);
+                ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Coord_skillWrite;
-                ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                ConfigPanel.Singleton.BackBtn.SetActive(true);
                 ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = false;
                 proc++;
             }
@@ -2819,12 +2819,12 @@ public class TUT : MonoBehaviour
                 if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.Skill_pointTowar._SysIndex) > 0)
                 {
                     Lock_Back = true;
-                    ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                    ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     SetNoCurrentTask();
-                    NEW_UI_aditional.singletne.UI_conf_team.SetActive(value: false);
+                    NEW_UI_aditional.singletne.UI_conf_team.SetActive(false);
                     SetExplanation("task60");
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     proc++;
                 }
             }
@@ -2839,7 +2839,7 @@ public class TUT : MonoBehaviour
             {
                 SetNoCurrentTask();
                 Lock_Back = false;
-                ConfigPanel.Singleton.BackBtn.SetActive(value: true);
+                ConfigPanel.Singleton.BackBtn.SetActive(true);
                 ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                 ConfigPanel.Singleton.Call_BACK();
                 SetNoCurrentTask();
@@ -2858,15 +2858,15 @@ public class TUT : MonoBehaviour
             {
                 if (NewGlobalMap.MapShowed)
                 {
-                    Coord_SwitchMap.gameObject.SetActive(value: true);
+                    Coord_SwitchMap.gameObject.SetActive(true);
                     Lock_MapExit = true;
                     Lock_MapMovement = true;
                     Allow_PointSwim = false;
                     NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(0.41146f, 0f, -0.42f));
                     SetCurrentTask("task1_mob");
                     ButtonHighlightFallow = Coord_SwitchMap;
-                    ButtonHighlight.SetActive(value: true);
-                    Coord_SwitchMap.gameObject.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
+                    Coord_SwitchMap.gameObject.SetActive(true);
                     Lock_MapMovement = true;
                     proc++;
                 }
@@ -2875,7 +2875,7 @@ public class TUT : MonoBehaviour
             {
                 if (!NewGlobalMap.MapShowed)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     SetCurrentTask("task61");
                     Lock_ControllParus = true;
                     NewControlling.PointTarget = false;
@@ -2930,7 +2930,7 @@ public class TUT : MonoBehaviour
             {
                 T_Core.MyShip.Telegraph_LEFT.GetComponent<Renderer>().enabled = false;
                 T_Core.MyShip.Telegraph_RIGHT.GetComponent<Renderer>().enabled = false;
-                Location_tutor4_inited.GetComponent<Ship>().MyMarker.transform.GetChild(4).gameObject.SetActive(value: false);
+                Location_tutor4_inited.GetComponent<Ship>().MyMarker.transform.GetChild(4).gameObject.SetActive(false);
                 if (T_Core.MyShip.DEFEATED)
                 {
                     SetNoCurrentTask();
@@ -2976,7 +2976,7 @@ public class TUT : MonoBehaviour
                 }
                 if (!TUT_mail)
                 {
-                    TutorImportant.SetActive(value: true);
+                    TutorImportant.SetActive(true);
                     if (TempObject == null)
                     {
                         TempObject = UnityEngine.Object.Instantiate(Coord_Mail.gameObject, Coord_Mail.position, Coord_Mail.rotation, TutorImportant.transform);
@@ -2986,7 +2986,7 @@ public class TUT : MonoBehaviour
                         TUT_mail = true;
                         if (TempObject != null)
                         {
-                            TutorImportant.SetActive(value: false);
+                            TutorImportant.SetActive(false);
                             UnityEngine.Object.Destroy(TempObject);
                             TempObject = null;
                         }
@@ -3004,9 +3004,9 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 1f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                     {
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         ButtonHighlightFallow = Coord_TeamBtn;
-                        TutorImportant.SetActive(value: true);
+                        TutorImportant.SetActive(true);
                         ButtonHighlight.transform.parent = TutorImportant.transform;
                         if (TempObject == null)
                         {
@@ -3028,21 +3028,21 @@ public class TUT : MonoBehaviour
                     {
                         if (TempObject != null)
                         {
-                            TutorImportant.SetActive(value: false);
-                            ButtonHighlight.transform.parent = base.gameObject.transform;
+                            TutorImportant.SetActive(false);
+                            ButtonHighlight.transform.parent = gameObject.transform;
                             UnityEngine.Object.Destroy(TempObject);
                             TempObject = null;
                         }
                         BackBTN.GetComponent<Button>().interactable = false;
                         Coord_TavernaBtn.GetComponent<Button>().interactable = false;
-                        ButtonHighlight.SetActive(value: false);
-                        TUT_hand_position.gameObject.SetActive(value: true);
+                        ButtonHighlight.SetActive(false);
+                        TUT_hand_position.gameObject.SetActive(true);
                         step = 4f;
                         timerANY = 0.5f;
                     }
                     if (step == 5f)
                     {
-                        TUT_hand_position.gameObject.SetActive(value: false);
+                        TUT_hand_position.gameObject.SetActive(false);
                         step = 6f;
                         timerANY = 0.5f;
                     }
@@ -3070,7 +3070,7 @@ public class TUT : MonoBehaviour
                         BackBTN.GetComponent<Button>().interactable = true;
                         TUT_team_main = true;
                         TUT_enabled = false;
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         ButtonHighlightFallow = BackBTN.transform;
                         Highlight_Size(1, (int)(BackBTN.GetComponent<RectTransform>().sizeDelta.x + 10f), (int)(BackBTN.GetComponent<RectTransform>().sizeDelta.y + 10f));
                         H_Core.GLOBAL_SAVE(true, false, false, false);
@@ -3118,7 +3118,7 @@ public class TUT : MonoBehaviour
                         }
                         if (Coord_Crewman_Upgrade != null)
                         {
-                            TutorImportant.SetActive(value: true);
+                            TutorImportant.SetActive(true);
                             ButtonHighlight.transform.parent = TutorImportant.transform;
                             if (TempObject == null)
                             {
@@ -3134,7 +3134,7 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 2f)
                     {
-                        ButtonHighlight.SetActive(value: true);
+                        ButtonHighlight.SetActive(true);
                         ButtonHighlightFallow = Coord_Crewman_Upgrade;
                         if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
                         {
@@ -3149,19 +3149,19 @@ public class TUT : MonoBehaviour
                     {
                         if (TempObject != null)
                         {
-                            TutorImportant.SetActive(value: false);
-                            ButtonHighlight.transform.parent = base.gameObject.transform;
+                            TutorImportant.SetActive(false);
+                            ButtonHighlight.transform.parent = gameObject.transform;
                             UnityEngine.Object.Destroy(TempObject);
                             TempObject = null;
                         }
-                        ButtonHighlight.SetActive(value: false);
+                        ButtonHighlight.SetActive(false);
                         step = 0f;
                         BackBTN.GetComponent<Button>().interactable = true;
                         Coord_TavernaBtn.GetComponent<Button>().interactable = true;
                         TUT_team_upgrade = true;
                         H_Core.GLOBAL_SAVE(true, false, false, false);
                         TUT_team_enabled = false;
-                        H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
+                        H_InterfacePresetup.singletone.NewTutorial.SetActive(false);
                     }
                 }
                 else if (!TUT_team_toverna && ConfigTeamMobile.singleton != null && Events.InTown)
@@ -3178,7 +3178,7 @@ public class TUT : MonoBehaviour
                         }
                         if (step == 1f)
                         {
-                            ButtonHighlight.SetActive(value: true);
+                            ButtonHighlight.SetActive(true);
                             ButtonHighlightFallow = Coord_TavernaBtn;
                             if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 125f)
                             {
@@ -3191,7 +3191,7 @@ public class TUT : MonoBehaviour
                         }
                         if (step == 2f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                         {
-                            TutorImportant.SetActive(value: true);
+                            TutorImportant.SetActive(true);
                             ButtonHighlight.transform.parent = TutorImportant.transform;
                             if (TempObject == null)
                             {
@@ -3203,12 +3203,12 @@ public class TUT : MonoBehaviour
                         {
                             if (TempObject != null)
                             {
-                                TutorImportant.SetActive(value: false);
-                                ButtonHighlight.transform.parent = base.gameObject.transform;
+                                TutorImportant.SetActive(false);
+                                ButtonHighlight.transform.parent = gameObject.transform;
                                 UnityEngine.Object.Destroy(TempObject);
                                 TempObject = null;
                             }
-                            ButtonHighlight.SetActive(value: false);
+                            ButtonHighlight.SetActive(false);
                             Highlight_Size(1, 750, 750);
                             step = 4f;
                         }
@@ -3217,7 +3217,7 @@ public class TUT : MonoBehaviour
                     {
                         if (step == 4f)
                         {
-                            ButtonHighlight.SetActive(value: true);
+                            ButtonHighlight.SetActive(true);
                             ButtonHighlightFallow = Coord_Crewman_ActionBTN_0;
                             ButtonHighlight2.transform.position = Coord_Crewman_ActionBTN_1.position;
                             if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
@@ -3232,7 +3232,7 @@ public class TUT : MonoBehaviour
                         }
                         if (step == 5f)
                         {
-                            TutorImportant.SetActive(value: true);
+                            TutorImportant.SetActive(true);
                             ButtonHighlight.transform.parent = TutorImportant.transform;
                             if (TempObject == null)
                             {
@@ -3249,16 +3249,16 @@ public class TUT : MonoBehaviour
                         {
                             if (TempObject != null)
                             {
-                                TutorImportant.SetActive(value: false);
-                                ButtonHighlight.transform.parent = base.gameObject.transform;
+                                TutorImportant.SetActive(false);
+                                ButtonHighlight.transform.parent = gameObject.transform;
                                 UnityEngine.Object.Destroy(TempObject);
                                 TempObject = null;
                                 UnityEngine.Object.Destroy(TempObject2);
                                 TempObject2 = null;
                             }
                             BackBTN.GetComponent<Button>().interactable = true;
-                            ButtonHighlight.SetActive(value: false);
-                            ButtonHighlight2.SetActive(value: false);
+                            ButtonHighlight.SetActive(false);
+                            ButtonHighlight2.SetActive(false);
                             step = 0f;
                             TUT_team_toverna = true;
                             H_Core.GLOBAL_SAVE(true, false, false, false);
@@ -3284,7 +3284,7 @@ public class TUT : MonoBehaviour
                 {
                     if (step == 0f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                     {
-                        Location_tutor_Janetta.SetActive(value: true);
+                        Location_tutor_Janetta.SetActive(true);
                         Lock_MapMovement = true;
                         Coord_SwitchMap.GetChild(0).GetComponent<Button>().interactable = false;
                         Lock_JournalCall = true;
@@ -3310,9 +3310,9 @@ public class TUT : MonoBehaviour
                             NEW_UI_aditional.singletne.Ship_Map_TimeGoStop_nodelegat();
                             TUT_town_enabled = false;
                             TUT_town_go = true;
-                            Location_tutor_Janetta.SetActive(value: false);
+                            Location_tutor_Janetta.SetActive(false);
                             H_Core.GLOBAL_SAVE(true, false, false, false);
-                            H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
+                            H_InterfacePresetup.singletone.NewTutorial.SetActive(false);
                         }
                     }
                 }
@@ -3344,10 +3344,10 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 1f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    TUT_hand_CameraMove.SetActive(value: true);
+                    TUT_hand_CameraMove.SetActive(true);
                     if (H_camera.CurCamera.Rot_Z > 0f && H_camera.CurCamera.Rot_Z < 45f)
                     {
-                        TUT_hand_CameraMove.SetActive(value: false);
+                        TUT_hand_CameraMove.SetActive(false);
                         timerANY = 0f;
                         step = 2f;
                     }
@@ -3363,7 +3363,7 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 3f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.LeftBg.transform;
                     Lock_RotationShip = false;
                     if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 250f)
@@ -3377,7 +3377,7 @@ public class TUT : MonoBehaviour
                     if (timerANY > 7f)
                     {
                         timerANY = 0f;
-                        ButtonHighlight.SetActive(value: false);
+                        ButtonHighlight.SetActive(false);
                         step = 4f;
                     }
                 }
@@ -3392,7 +3392,7 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 5f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = NewControlling.singletone.SpeedToggle_Icon.transform;
                     if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
                     {
@@ -3405,7 +3405,7 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 6f && T_Core.MyShip.Ship_TargetSpeed > 0f)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 if (step == 6f && !Events.InTown)
                 {
@@ -3417,9 +3417,9 @@ public class TUT : MonoBehaviour
                 if (step == 7f && !Events.InTown && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
                     H_Core.SetSlowMo(0f);
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
-                    TutorImportant.SetActive(value: true);
+                    TutorImportant.SetActive(true);
                     ButtonHighlight.transform.parent = TutorImportant.transform;
                     if (TempObject == null)
                     {
@@ -3453,7 +3453,7 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 0f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     Lock_JournalCall = false;
                     Lock_Journ.GetComponent<Button>().interactable = true;
                     Coord_SwitchMap.GetChild(0).GetComponent<Button>().interactable = false;
@@ -3462,8 +3462,8 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 1f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: true);
-                    TutorImportant.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
+                    TutorImportant.SetActive(true);
                     ButtonHighlight.transform.parent = TutorImportant.transform;
                     ButtonHighlightFallow = NEW_UI_aditional.singletne.UI_journBtn.transform.GetChild(0).transform;
                     if (ButtonHighlight.GetComponent<RectTransform>().sizeDelta.x > 100f)
@@ -3485,18 +3485,18 @@ public class TUT : MonoBehaviour
                 {
                     if (TempObject != null)
                     {
-                        singletone.TutorImportant.SetActive(value: false);
-                        ButtonHighlight.transform.parent = base.gameObject.transform;
+                        singletone.TutorImportant.SetActive(false);
+                        ButtonHighlight.transform.parent = gameObject.transform;
                         UnityEngine.Object.Destroy(TempObject);
                         TempObject = null;
                     }
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t_mobile_14", 0, null, null, string.Empty);
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     step = 3f;
                 }
                 if (step == 3f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    TutorImportant.SetActive(value: true);
+                    TutorImportant.SetActive(true);
                     if (TempObject == null)
                     {
                         TempObject = UnityEngine.Object.Instantiate(Coord_FirstQuest.gameObject, Coord_FirstQuest.position, Coord_FirstQuest.rotation, TutorImportant.transform);
@@ -3507,11 +3507,11 @@ public class TUT : MonoBehaviour
                 {
                     if (TempObject != null)
                     {
-                        singletone.TutorImportant.SetActive(value: false);
+                        singletone.TutorImportant.SetActive(false);
                         UnityEngine.Object.Destroy(TempObject);
                         TempObject = null;
                     }
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_ShowOnMapToggle;
                     Highlight_Size(1, 75, 75);
                     step = 4f;
@@ -3523,11 +3523,11 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 5f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                 }
                 if (step == 5f && !NEW_UI_aditional.singletne.UI_Journal.activeSelf)
                 {
-                    Location_tutor_Amelia.SetActive(value: true);
+                    Location_tutor_Amelia.SetActive(true);
                     Lock_MapMovement = true;
                     Coord_SwitchMap.GetChild(0).GetComponent<Button>().interactable = false;
                     Sprite[] icons11 = new Sprite[1] { TutorImages[14] };
@@ -3547,9 +3547,9 @@ public class TUT : MonoBehaviour
                         NEW_UI_aditional.singletne.Ship_Map_TimeGoStop_nodelegat();
                         TUT_journal_enabled = false;
                         TUT_journal = true;
-                        Location_tutor_Amelia.SetActive(value: false);
+                        Location_tutor_Amelia.SetActive(false);
                         H_Core.GLOBAL_SAVE(true, false, false, false);
-                        H_InterfacePresetup.singletone.NewTutorial.SetActive(value: false);
+                        H_InterfacePresetup.singletone.NewTutorial.SetActive(false);
                     }
                 }
             }
@@ -3576,9 +3576,9 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 1f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    ButtonHighlight.SetActive(value: true);
+                    ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_StoreBtn;
-                    TutorImportant.SetActive(value: true);
+                    TutorImportant.SetActive(true);
                     ButtonHighlight.transform.parent = TutorImportant.transform;
                     if (TempObject == null)
                     {
@@ -3603,12 +3603,12 @@ public class TUT : MonoBehaviour
                 {
                     if (TempObject != null)
                     {
-                        TutorImportant.SetActive(value: false);
-                        ButtonHighlight.transform.parent = base.gameObject.transform;
+                        TutorImportant.SetActive(false);
+                        ButtonHighlight.transform.parent = gameObject.transform;
                         UnityEngine.Object.Destroy(TempObject);
                         TempObject = null;
                     }
-                    ButtonHighlight.SetActive(value: false);
+                    ButtonHighlight.SetActive(false);
                     step = 3f;
                 }
                 if (step == 3f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
@@ -3620,7 +3620,7 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 4f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    TutorImportant.SetActive(value: true);
+                    TutorImportant.SetActive(true);
                     if (TempObject == null)
                     {
                         TempObject = UnityEngine.Object.Instantiate(Coord_MARKET.gameObject, Coord_MARKET.position, Coord_MARKET.rotation, TutorImportant.transform);
@@ -3631,8 +3631,8 @@ public class TUT : MonoBehaviour
                 {
                     if (TempObject != null)
                     {
-                        TutorImportant.SetActive(value: false);
-                        ButtonHighlight.transform.parent = base.gameObject.transform;
+                        TutorImportant.SetActive(false);
+                        ButtonHighlight.transform.parent = gameObject.transform;
                         UnityEngine.Object.Destroy(TempObject);
                         TempObject = null;
                     }
@@ -3641,15 +3641,15 @@ public class TUT : MonoBehaviour
             }
             if (Lock_ThrowBtn)
             {
-                Lock_ThrowBUTTON.SetActive(value: false);
+                Lock_ThrowBUTTON.SetActive(false);
             }
             if (Lock_SellBtn)
             {
-                Lock_SellBUTTON.SetActive(value: false);
+                Lock_SellBUTTON.SetActive(false);
             }
             if (Lock_StorageBtn)
             {
-                Lock_ToStorageBUTTON.SetActive(value: false);
+                Lock_ToStorageBUTTON.SetActive(false);
             }
             if (Lock_Back)
             {

@@ -62,14 +62,14 @@ public class CrewmanInfoWindowMobile : BaseMonoBehaviour
 			statPanelMobile.transform.SetParent(this.statsPanel, false);
 			statPanelMobile.Set(H_Localization.GetTextLang(keyValuePair.Key, string.Empty), keyValuePair.Value);
 		}
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 	}
 
 	private void OnEnable()
 	{
 		ConfigPanel.Singleton.PushBackActionMobile(delegate
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		});
 	}
 }
