@@ -276,7 +276,7 @@ public class TUT : MonoBehaviour
     {
         Events.Singletone.FightBAR_Delegate[0] = null;
         Events.Singletone.FightBAR_DelegateAuto[0] = null;
-        int num = 0;
+        int fractionIndex = 0;
         int num2 = -1;
         if (allay)
         {
@@ -294,7 +294,7 @@ public class TUT : MonoBehaviour
         Events.Singletone.FightBAR_skip2[0].fillAmount = 1f;
         Events.Singletone.FightBAR_skip3[0].fillAmount = 1f;
         Events.Singletone.FightBAR_f1[0].gameObject.SetActive(true);
-        Events.Singletone.FightBAR_f1[0].sprite = NewGlobalMap.singletone.FractionFlags[num];
+        Events.Singletone.FightBAR_f1[0].sprite = NewGlobalMap.singletone.FractionFlags[fractionIndex];
         Events.Singletone.FightBAR_skipValue[0] = 1f;
         Events.Singletone.FightBAR_skipSpeed[0] = skiptime;
         Events.Singletone.FightBAR_auto[0].SetActive(false);
@@ -313,44 +313,44 @@ public class TUT : MonoBehaviour
 
     public void SetCurrentTask(string task, int key1 = -1, int key2 = -1, int key3 = -1, int key4 = -1)
     {
-        string text = H_Localization.GetTextLang(task, string.Empty).Replace('#', '\n');
+        string localizedTask = H_Localization.GetTextLang(task, string.Empty).Replace('#', '\n');
         if (key1 != -1)
         {
-            text = text.Replace("1", ((KeyCode)H_Settings.singletone.KeysArray[key1]).ToString());
+            localizedTask = localizedTask.Replace("1", ((KeyCode)H_Settings.singletone.KeysArray[key1]).ToString());
         }
         if (key2 != -1)
         {
-            text = text.Replace("2", ((KeyCode)H_Settings.singletone.KeysArray[key2]).ToString());
+            localizedTask = localizedTask.Replace("2", ((KeyCode)H_Settings.singletone.KeysArray[key2]).ToString());
         }
         if (key3 != -1)
         {
-            text = text.Replace("3", ((KeyCode)H_Settings.singletone.KeysArray[key3]).ToString());
+            localizedTask = localizedTask.Replace("3", ((KeyCode)H_Settings.singletone.KeysArray[key3]).ToString());
         }
         if (key4 != -1)
         {
-            text = text.Replace("4", ((KeyCode)H_Settings.singletone.KeysArray[key4]).ToString());
+            localizedTask = localizedTask.Replace("4", ((KeyCode)H_Settings.singletone.KeysArray[key4]).ToString());
         }
-        text = text.Replace("{", "<color=#B21200FF>");
-        text = text.Replace("}", "</color>");
-        text = text.Replace("Alpha", string.Empty);
-        TaskText.text = text;
+        localizedTask = localizedTask.Replace("{", "<color=#B21200FF>");
+        localizedTask = localizedTask.Replace("}", "</color>");
+        localizedTask = localizedTask.Replace("Alpha", string.Empty);
+        TaskText.text = localizedTask;
         TaskWindow.SetActive(true);
     }
 
     public void SetExplanation(string task, bool Upped = false)
     {
-        string text = H_Localization.GetTextLang(task, string.Empty).Replace('#', '\n');
-        text = text.Replace("{", "<color=#B21200FF>");
-        text = text.Replace("}", "</color>");
-        ExplText.text = text;
+        string localizedExplanation = H_Localization.GetTextLang(task, string.Empty).Replace('#', '\n');
+        localizedExplanation = localizedExplanation.Replace("{", "<color=#B21200FF>");
+        localizedExplanation = localizedExplanation.Replace("}", "</color>");
+        ExplText.text = localizedExplanation;
         ExplWindow.SetActive(true);
         if (!Upped)
         {
             ExplWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(16.00002f, 40.5f);
             return;
         }
-        float num = 150f;
-        ExplWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(16.00002f, num);
+        float uppedPositionY = 150f;
+        ExplWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(16.00002f, uppedPositionY);
     }
 
     public void SetNoExplanation()
@@ -577,7 +577,7 @@ public class TUT : MonoBehaviour
                 NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(1).gameObject.SetActive(false);
                 NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetChild(2).gameObject.SetActive(false);
             }
-            bool flag = false;
+            bool skipStep = false;
             if (proc == 0)
             {
                 Auto_camera.singletone.MainCamera.Exit_firstPerson();
@@ -681,7 +681,7 @@ public class TUT : MonoBehaviour
                         timerANY += Time.deltaTime;
                     }
                 }
-                if (flag || timerANY > 2f)
+                if (skipStep || timerANY > 2f)
                 {
                     timerANY = 0f;
                     SetNoCurrentTask();
@@ -691,7 +691,7 @@ public class TUT : MonoBehaviour
             else if (proc == 10)
             {
                 timerANY += Time.deltaTime;
-                if (flag || timerANY > 2f)
+                if (skipStep || timerANY > 2f)
                 {
                     proc = 13;
                     timerANY = 0f;
@@ -707,7 +707,7 @@ public class TUT : MonoBehaviour
                 if (timerANY >= 0.5f && timerANY < 5f)
                 {
                     timerANY += Time.deltaTime;
-                    if (flag || timerANY >= 4f)
+                    if (skipStep || timerANY >= 4f)
                     {
                         timerANY = 0f;
                         SetNoCurrentTask();
@@ -718,7 +718,7 @@ public class TUT : MonoBehaviour
             else if (proc == 12)
             {
                 timerANY += Time.deltaTime;
-                if (flag || timerANY > 1.5f)
+                if (skipStep || timerANY > 1.5f)
                 {
                     proc++;
                 }
@@ -736,7 +736,7 @@ public class TUT : MonoBehaviour
                 {
                     timerANY += Time.deltaTime;
                 }
-                if (flag || timerANY > 1f)
+                if (skipStep || timerANY > 1f)
                 {
                     proc++;
                     SetNoCurrentTask();
@@ -746,7 +746,7 @@ public class TUT : MonoBehaviour
             else if (proc == 15)
             {
                 timerANY += Time.deltaTime;
-                if (flag || timerANY > 2f)
+                if (skipStep || timerANY > 2f)
                 {
                     proc++;
                     SetCurrentTask("task5_mob");
@@ -759,7 +759,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 16)
             {
-                if (flag || NewControlling.zoom)
+                if (skipStep || NewControlling.zoom)
                 {
                     ButtonHighlight.SetActive(false);
                     SetExplanation("explain1");
@@ -776,16 +776,16 @@ public class TUT : MonoBehaviour
                 {
                     ButtonHighlight.SetActive(true);
                 }
-                bool flag2 = true;
+                bool allTowerWeakAreasSpotted = true;
                 for (int i = 0; i < Ship.ShipsArray.Length; i++)
                 {
                     if (Ship.ShipsArray[i].GetComponent<Ship>().IsTower && !Ship.ShipsArray[i].GetComponent<Ship>().Spoted_weak_areas)
                     {
-                        flag2 = false;
+                        allTowerWeakAreasSpotted = false;
                         break;
                     }
                 }
-                if (flag || flag2)
+                if (skipStep || allTowerWeakAreasSpotted)
                 {
                     ButtonHighlight.SetActive(false);
                     proc++;
@@ -795,7 +795,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 18)
             {
-                if (flag || !NewControlling.zoom)
+                if (skipStep || !NewControlling.zoom)
                 {
                     proc++;
                     timerANY = 0f;
@@ -805,7 +805,7 @@ public class TUT : MonoBehaviour
             else if (proc == 19)
             {
                 timerANY += Time.deltaTime;
-                if (flag || timerANY > 1.5f)
+                if (skipStep || timerANY > 1.5f)
                 {
                     SetCurrentTask("task7_mob");
                     timerANY = 0f;
@@ -818,7 +818,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 20)
             {
-                if (flag || NewControlling.PointTarget)
+                if (skipStep || NewControlling.PointTarget)
                 {
                     UnityEngine.Object.Destroy(Location_tutor2_inited);
                     Allow_PointSwim = false;
@@ -828,7 +828,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 21)
             {
-                if (flag || (T_Core.MyShip.Ship_TargetSpeed == 0f && T_Core.MyShip.Ship_CurrentSpeed < 0.55f))
+                if (skipStep || (T_Core.MyShip.Ship_TargetSpeed == 0f && T_Core.MyShip.Ship_CurrentSpeed < 0.55f))
                 {
                     T_Core.MyShip.Ship_CurrentSpeed = 0f;
                     SetCurrentTask("task8_mob");
@@ -838,7 +838,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 22)
             {
-                if (flag || (T_Core.MyShip.Telegraph_LEFT.MyTargets[0] != null && T_Core.MyShip.Telegraph_LEFT.MyTargets[0].UniqueID == 13920) || (T_Core.MyShip.Telegraph_RIGHT.MyTargets[0] != null && T_Core.MyShip.Telegraph_RIGHT.MyTargets[0].UniqueID == 13920))
+                if (skipStep || (T_Core.MyShip.Telegraph_LEFT.MyTargets[0] != null && T_Core.MyShip.Telegraph_LEFT.MyTargets[0].UniqueID == 13920) || (T_Core.MyShip.Telegraph_RIGHT.MyTargets[0] != null && T_Core.MyShip.Telegraph_RIGHT.MyTargets[0].UniqueID == 13920))
                 {
                     SetNoCurrentTask();
                     proc++;
@@ -847,7 +847,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 23)
             {
-                if (flag || T_Core.MyShip.PrecissionTime_LEFT >= NewControlling.PrecissionShootTime || T_Core.MyShip.PrecissionTime_RIGHT >= NewControlling.PrecissionShootTime)
+                if (skipStep || T_Core.MyShip.PrecissionTime_LEFT >= NewControlling.PrecissionShootTime || T_Core.MyShip.PrecissionTime_RIGHT >= NewControlling.PrecissionShootTime)
                 {
                     Lock_shoot = false;
                     NewControlling.singletone.CANON_SHOOT_BUTTON_ICON.transform.parent.GetComponent<Button>().interactable = true;
@@ -862,16 +862,16 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 24)
             {
-                bool flag3 = false;
+                bool towerDefeated = false;
                 for (int j = 0; j < Ship.ShipsArray.Length; j++)
                 {
                     if (Ship.ShipsArray[j].GetComponent<Ship>().IsTower && Ship.ShipsArray[j].GetComponent<Ship>().DEFEATED)
                     {
-                        flag3 = true;
+                        towerDefeated = true;
                         break;
                     }
                 }
-                if (flag || flag3)
+                if (skipStep || towerDefeated)
                 {
                     ButtonHighlight.SetActive(false);
                     Lock_firstPerson = false;
@@ -882,7 +882,7 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 25)
             {
-                if (flag || Auto_camera.FirstPerson)
+                if (skipStep || Auto_camera.FirstPerson)
                 {
                     Lock_zoom = true;
                     proc++;
@@ -896,16 +896,16 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 26)
             {
-                bool flag4 = false;
+                bool towerStillStanding = false;
                 for (int k = 0; k < Ship.ShipsArray.Length; k++)
                 {
                     if (Ship.ShipsArray[k].GetComponent<Ship>().IsTower && !Ship.ShipsArray[k].GetComponent<Ship>().DEFEATED)
                     {
-                        flag4 = true;
+                        towerStillStanding = true;
                         break;
                     }
                 }
-                if (flag || !flag4)
+                if (skipStep || !towerStillStanding)
                 {
                     SetNoCurrentTask();
                     SetNoExplanation();
@@ -933,9 +933,9 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 30)
             {
-                Vector3 vector = T_Core.MyShip.transform.position - (new Vector3(31.41f, 6f, -85.13f) - NewGlobalMap.OFFSET);
-                float magnitude = vector.magnitude;
-                if (flag || magnitude > 15f)
+                Vector3 pointToShip = T_Core.MyShip.transform.position - (new Vector3(31.41f, 6f, -85.13f) - NewGlobalMap.OFFSET);
+                float magnitude = pointToShip.magnitude;
+                if (skipStep || magnitude > 15f)
                 {
                     proc++;
                     SetNoCurrentTask();
@@ -1200,15 +1200,15 @@ public class TUT : MonoBehaviour
             {
                 if (Team_managment_new.singletone.gameObject.activeSelf)
                 {
-                    for (int num = 0; num < Team_managment_new.singletone.team_abor.Length; num++)
+                    for (int teamSlotIndex = 0; teamSlotIndex < Team_managment_new.singletone.team_abor.Length; teamSlotIndex++)
                     {
-                        Team_managment_new.singletone.team_abor[num].raycastTarget = false;
-                        Team_managment_new.singletone.team_case[num].raycastTarget = false;
-                        Team_managment_new.singletone.team_paru[num].raycastTarget = false;
+                        Team_managment_new.singletone.team_abor[teamSlotIndex].raycastTarget = false;
+                        Team_managment_new.singletone.team_case[teamSlotIndex].raycastTarget = false;
+                        Team_managment_new.singletone.team_paru[teamSlotIndex].raycastTarget = false;
                     }
-                    for (int num2 = 0; num2 < Team_managment_new.singletone.MoveBtns.Length; num2++)
+                    for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                     {
-                        Team_managment_new.singletone.MoveBtns[num2].SetActive(false);
+                        Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                     }
                     ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Team_managment_new.singletone.HealButton.transform;
@@ -1221,9 +1221,9 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 54)
             {
-                for (int num3 = 0; num3 < Team_managment_new.singletone.MoveBtns.Length; num3++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num3].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 int towarCountUNIVERSAL = ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_Wund1._Price_TOW[0]._SysIndex);
                 if (towarCountUNIVERSAL == 54)
@@ -1242,9 +1242,9 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 58)
             {
-                for (int num4 = 0; num4 < Team_managment_new.singletone.MoveBtns.Length; num4++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num4].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 SetCurrentTask("task21");
                 Team_managment_new.singletone.team_hire[0].transform.GetChild(0).GetComponent<Button>().interactable = true;
@@ -1256,9 +1256,9 @@ public class TUT : MonoBehaviour
             else if (proc == 59)
             {
                 ButtonHighlight.SetActive(Team_managment_new.OffsetX < 20f);
-                for (int num5 = 0; num5 < Team_managment_new.singletone.MoveBtns.Length; num5++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num5].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 if (ConfigPanel.Piastr.Get() == wasPiastres - TowarListLoad.TEAM_rank_A2._Price.Get() * 3)
                 {
@@ -1281,9 +1281,9 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 62)
             {
-                for (int num6 = 0; num6 < Team_managment_new.singletone.MoveBtns.Length; num6++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num6].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 Team_managment_new.singletone.GradeButtons[0].SetActive(false);
                 if (Team_managment_new.cnt_summ == 30)
@@ -1304,9 +1304,9 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 65)
             {
-                for (int num7 = 0; num7 < Team_managment_new.singletone.MoveBtns.Length; num7++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num7].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 if (wasPiastres - 3 == ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.XP_pointTowar._SysIndex))
                 {
@@ -1317,18 +1317,18 @@ public class TUT : MonoBehaviour
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.Call_BACK();
-                    for (int num8 = 0; num8 < Lock_ShipConfig.transform.childCount; num8++)
+                    for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num8).gameObject.SetActive(false);
+                        Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                     }
                     timerANY = 0f;
                 }
             }
             else if (proc == 66)
             {
-                for (int num9 = 0; num9 < Team_managment_new.singletone.MoveBtns.Length; num9++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num9].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 timerANY += Time.deltaTime;
                 if (timerANY > 0.1f)
@@ -1348,11 +1348,11 @@ public class TUT : MonoBehaviour
                 ButtonHighlightFallow = Coord_SwitchMap_fromWrld;
                 ButtonHighlight.SetActive(true);
                 Coord_SwitchMap.gameObject.SetActive(false);
-                for (int num10 = 0; num10 < Team_managment_new.singletone.team_abor.Length; num10++)
+                for (int teamSlotIndex = 0; teamSlotIndex < Team_managment_new.singletone.team_abor.Length; teamSlotIndex++)
                 {
-                    Team_managment_new.singletone.team_abor[num10].raycastTarget = true;
-                    Team_managment_new.singletone.team_case[num10].raycastTarget = true;
-                    Team_managment_new.singletone.team_paru[num10].raycastTarget = true;
+                    Team_managment_new.singletone.team_abor[teamSlotIndex].raycastTarget = true;
+                    Team_managment_new.singletone.team_case[teamSlotIndex].raycastTarget = true;
+                    Team_managment_new.singletone.team_paru[teamSlotIndex].raycastTarget = true;
                 }
                 Lock_MapExit = false;
                 proc++;
@@ -1435,9 +1435,9 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task25a");
                 ButtonHighlight.SetActive(true);
                 ButtonHighlightFallow = Coord_StoreBtn;
-                for (int num11 = 0; num11 < Lock_ShipConfig.transform.childCount; num11++)
+                for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                 {
-                    Lock_ShipConfig.transform.GetChild(num11).gameObject.SetActive(false);
+                    Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                 }
                 Coord_StoreBtn.gameObject.SetActive(true);
                 proc++;
@@ -1449,17 +1449,17 @@ public class TUT : MonoBehaviour
                     Lock_Back = true;
                     SetCurrentTask("task26");
                     TrumSlide.SetActive(true);
-                    for (int num12 = 0; num12 < Trum_managment_new.singletone.Storage_Categories.Length; num12++)
+                    for (int storageCategoryIndex = 0; storageCategoryIndex < Trum_managment_new.singletone.Storage_Categories.Length; storageCategoryIndex++)
                     {
-                        Trum_managment_new.singletone.Storage_Categories[num12].GetComponent<Image>().raycastTarget = false;
+                        Trum_managment_new.singletone.Storage_Categories[storageCategoryIndex].GetComponent<Image>().raycastTarget = false;
                     }
-                    for (int num13 = 0; num13 < Trum_managment_new.singletone.Trum_Categories.Length; num13++)
+                    for (int holdCategoryIndex = 0; holdCategoryIndex < Trum_managment_new.singletone.Trum_Categories.Length; holdCategoryIndex++)
                     {
-                        Trum_managment_new.singletone.Trum_Categories[num13].GetComponent<Image>().raycastTarget = false;
+                        Trum_managment_new.singletone.Trum_Categories[holdCategoryIndex].GetComponent<Image>().raycastTarget = false;
                     }
-                    for (int num14 = 0; num14 < Trum_managment_new.singletone.Market_Categories.Length; num14++)
+                    for (int marketCategoryIndex = 0; marketCategoryIndex < Trum_managment_new.singletone.Market_Categories.Length; marketCategoryIndex++)
                     {
-                        Trum_managment_new.singletone.Market_Categories[num14].GetComponent<Image>().raycastTarget = false;
+                        Trum_managment_new.singletone.Market_Categories[marketCategoryIndex].GetComponent<Image>().raycastTarget = false;
                     }
                     Trum_managment_new.singletone.Storage_Categories[0].GetComponent<Image>().raycastTarget = true;
                     Lock_MoveAllLeft.GetComponent<Image>().raycastTarget = false;
@@ -1621,25 +1621,25 @@ public class TUT : MonoBehaviour
                     SetNoExplanation();
                     ButtonHighlight.SetActive(true);
                     ButtonHighlightFallow = Coord_StoreBtn;
-                    for (int num15 = 0; num15 < Lock_ShipConfig.transform.childCount; num15++)
+                    for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num15).gameObject.SetActive(false);
+                        Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                     }
                     Coord_StoreBtn.gameObject.SetActive(true);
                     Lock_Back = true;
                     Lock_SellBtn = false;
                     Lock_StorageBtn = true;
-                    for (int num16 = 0; num16 < Trum_managment_new.singletone.Storage_Categories.Length; num16++)
+                    for (int storageCategoryIndex = 0; storageCategoryIndex < Trum_managment_new.singletone.Storage_Categories.Length; storageCategoryIndex++)
                     {
-                        Trum_managment_new.singletone.Storage_Categories[num16].GetComponent<Image>().raycastTarget = false;
+                        Trum_managment_new.singletone.Storage_Categories[storageCategoryIndex].GetComponent<Image>().raycastTarget = false;
                     }
-                    for (int num17 = 0; num17 < Trum_managment_new.singletone.Trum_Categories.Length; num17++)
+                    for (int holdCategoryIndex = 0; holdCategoryIndex < Trum_managment_new.singletone.Trum_Categories.Length; holdCategoryIndex++)
                     {
-                        Trum_managment_new.singletone.Trum_Categories[num17].GetComponent<Image>().raycastTarget = false;
+                        Trum_managment_new.singletone.Trum_Categories[holdCategoryIndex].GetComponent<Image>().raycastTarget = false;
                     }
-                    for (int num18 = 0; num18 < Trum_managment_new.singletone.Market_Categories.Length; num18++)
+                    for (int marketCategoryIndex = 0; marketCategoryIndex < Trum_managment_new.singletone.Market_Categories.Length; marketCategoryIndex++)
                     {
-                        Trum_managment_new.singletone.Market_Categories[num18].GetComponent<Image>().raycastTarget = false;
+                        Trum_managment_new.singletone.Market_Categories[marketCategoryIndex].GetComponent<Image>().raycastTarget = false;
                     }
                     Trum_managment_new.singletone.Trum_Categories[0].GetComponent<Image>().raycastTarget = true;
                 }
@@ -1721,9 +1721,9 @@ public class TUT : MonoBehaviour
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
                     ConfigPanel.Singleton.Call_BACK();
                     Lock_ShipConfig.SetActive(true);
-                    for (int num19 = 0; num19 < Lock_ShipConfig.transform.childCount; num19++)
+                    for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num19).gameObject.SetActive(false);
+                        Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                     }
                     ConfigPanel.Singleton.HideEquipmentDialog();
                     Coord_Equipment.gameObject.SetActive(true);
@@ -1740,9 +1740,9 @@ public class TUT : MonoBehaviour
                     Lock_SellBtn = true;
                     Lock_ThrowBtn = true;
                     Lock_Back = true;
-                    for (int num20 = 0; num20 < ConfigPanel.Singleton.AllSlots_New.Length; num20++)
+                    for (int slotIndex = 0; slotIndex < ConfigPanel.Singleton.AllSlots_New.Length; slotIndex++)
                     {
-                        ConfigPanel.Singleton.AllSlots_New[num20].GetComponent<Image>().raycastTarget = false;
+                        ConfigPanel.Singleton.AllSlots_New[slotIndex].GetComponent<Image>().raycastTarget = false;
                     }
                     ConfigPanel.Singleton.AllSlots_New[60].GetComponent<Image>().raycastTarget = true;
                     ButtonHighlight.SetActive(true);
@@ -1809,14 +1809,14 @@ public class TUT : MonoBehaviour
             else if (proc == 104)
             {
                 ConfigPanel.Singleton.Call_BACK();
-                for (int num21 = 0; num21 < Lock_ShipConfig.transform.childCount; num21++)
+                for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                 {
-                    Lock_ShipConfig.transform.GetChild(num21).gameObject.SetActive(false);
+                    Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                 }
                 Coord_Artef.gameObject.SetActive(true);
-                for (int num22 = 0; num22 < Coord_ArtefFX.Length; num22++)
+                for (int artefFxIndex = 0; artefFxIndex < Coord_ArtefFX.Length; artefFxIndex++)
                 {
-                    Coord_ArtefFX[num22].SetActive(true);
+                    Coord_ArtefFX[artefFxIndex].SetActive(true);
                 }
                 SetCurrentTask("task37");
                 ButtonHighlight.SetActive(true);
@@ -1916,12 +1916,12 @@ public class TUT : MonoBehaviour
                     TaskWindow.transform.GetChild(0).GetComponent<Text>().fontSize = 32;
                     TaskWindow.transform.GetChild(1).gameObject.SetActive(false);
                 }
-                float num23 = 0f;
+                float shipToLocationSqr = 0f;
                 if (!newTUT)
                 {
-                    num23 = (NewGlobalMap.singletone.ShipPoint.transform.position - Location_tutor3_inited.transform.position).sqrMagnitude;
+                    shipToLocationSqr = (NewGlobalMap.singletone.ShipPoint.transform.position - Location_tutor3_inited.transform.position).sqrMagnitude;
                 }
-                if (num23 < 0.05f || newTUT)
+                if (shipToLocationSqr < 0.05f || newTUT)
                 {
                     proc++;
                     UnityEngine.Object.Destroy(Location_tutor3_inited);
@@ -1963,12 +1963,12 @@ public class TUT : MonoBehaviour
                         SetCurrentTask("task41");
                     }
                     Allow_PointSwim = true;
-                    Vector3 vector4 = ((!newTUT) ? (T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 6f - T_Core.MyShip.transform.right * 4f) : (T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 3f - T_Core.MyShip.transform.right * 2f));
-                    for (int num24 = 0; num24 < ShipListLoader.SingletoneEnemy.transform.childCount; num24++)
+                    Vector3 enemyTrainSpawn = ((!newTUT) ? (T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 6f - T_Core.MyShip.transform.right * 4f) : (T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 3f - T_Core.MyShip.transform.right * 2f));
+                    for (int enemyShipIndex = 0; enemyShipIndex < ShipListLoader.SingletoneEnemy.transform.childCount; enemyShipIndex++)
                     {
-                        if (ShipListLoader.SingletoneEnemy.transform.GetChild(num24).GetComponent<ShipParams>().ID == "Пират_3")
+                        if (ShipListLoader.SingletoneEnemy.transform.GetChild(enemyShipIndex).GetComponent<ShipParams>().ID == "Пират_3")
                         {
-                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(num24).GetComponent<ShipParams>(), -1, 0, vector4.x, vector4.y, 45f, false, true, 0.5f, true, true, 0);
+                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(enemyShipIndex).GetComponent<ShipParams>(), -1, 0, enemyTrainSpawn.x, enemyTrainSpawn.y, 45f, false, true, 0.5f, true, true, 0);
                             EnemyTrain = T_Core.LastSpounedShip;
                             break;
                         }
@@ -2486,9 +2486,9 @@ public class TUT : MonoBehaviour
                     ButtonHighlight.SetActive(false);
                     NewGlobalMap.singletone.ShipPoint.position = (NewGlobalMap.singletone.ShipPointVirtual = new Vector3(0.03f, 0f, -0.04f));
                     Coord_SwitchMap.gameObject.SetActive(false);
-                    for (int num25 = 0; num25 < Lock_ShipConfig.transform.childCount; num25++)
+                    for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                     {
-                        Lock_ShipConfig.transform.GetChild(num25).gameObject.SetActive(false);
+                        Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                     }
                     SetCurrentTask("task44");
                     proc = 1230;
@@ -2513,18 +2513,18 @@ public class TUT : MonoBehaviour
                     Lock_Podzorka_zoom = false;
                     NewControlling.singletone.BTTN_ZOOM.GetComponent<Button>().interactable = true;
                     SetCurrentTask("task45");
-                    Vector3 position2 = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 21f - T_Core.MyShip.transform.right * 6f;
-                    for (int num26 = 0; num26 < ShipListLoader.SingletoneEnemy.transform.childCount; num26++)
+                    Vector3 oldGuySpawn = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 21f - T_Core.MyShip.transform.right * 6f;
+                    for (int enemyShipIndex = 0; enemyShipIndex < ShipListLoader.SingletoneEnemy.transform.childCount; enemyShipIndex++)
                     {
-                        if (ShipListLoader.SingletoneEnemy.transform.GetChild(num26).GetComponent<ShipParams>().ID == "Пират_5")
+                        if (ShipListLoader.SingletoneEnemy.transform.GetChild(enemyShipIndex).GetComponent<ShipParams>().ID == "Пират_5")
                         {
-                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(num26).GetComponent<ShipParams>(), -1, 0, position2.x, position2.y, 15f, false, true, 0f, true, true, 0);
+                            T_Core.MySelf.InitShipAsPlayer(ShipListLoader.SingletoneEnemy.transform.GetChild(enemyShipIndex).GetComponent<ShipParams>(), -1, 0, oldGuySpawn.x, oldGuySpawn.y, 15f, false, true, 0f, true, true, 0);
                             EnemyOldGuy = T_Core.LastSpounedShip;
                             break;
                         }
                     }
                     Lock_MapExit = true;
-                    EnemyOldGuy.transform.position = position2;
+                    EnemyOldGuy.transform.position = oldGuySpawn;
                     Lock_ControllParus = true;
                     NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = false;
                     Lock_RotationShip = true;
@@ -2534,8 +2534,8 @@ public class TUT : MonoBehaviour
             }
             else if (proc == 125)
             {
-                Vector3 position3 = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 21f - T_Core.MyShip.transform.right * 6f;
-                EnemyOldGuy.transform.position = position3;
+                Vector3 oldGuyPosition = T_Core.MyShip.transform.position - T_Core.MyShip.transform.forward * 21f - T_Core.MyShip.transform.right * 6f;
+                EnemyOldGuy.transform.position = oldGuyPosition;
                 EnemyOldGuy.DefenceCase = 15;
                 EnemyOldGuy.DefenceParus = 0;
                 EnemyOldGuy.DefenceTeam = 0;
@@ -2578,16 +2578,16 @@ public class TUT : MonoBehaviour
                     ButtonHighlight.SetActive(false);
                     SetCurrentTask("task47");
                     TeamAddon.SetActive(true);
-                    Vector3 position4 = TaskWindow.transform.position;
-                    if (position4.x > 0f)
+                    Vector3 taskWindowPosition = TaskWindow.transform.position;
+                    if (taskWindowPosition.x > 0f)
                     {
-                        position4.x = 0f - position4.x;
+                        taskWindowPosition.x = 0f - taskWindowPosition.x;
                     }
-                    TaskWindow.transform.position = position4;
+                    TaskWindow.transform.position = taskWindowPosition;
                     Lock_Back = true;
-                    for (int num27 = 0; num27 < Team_managment_new.singletone.MoveBtns.Length; num27++)
+                    for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                     {
-                        Team_managment_new.singletone.MoveBtns[num27].SetActive(false);
+                        Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                     }
                     Team_managment_new.singletone.MoveBtns[7].SetActive(true);
                     ButtonHighlightFallow = Team_managment_new.singletone.MoveBtns[7].transform;
@@ -2599,9 +2599,9 @@ public class TUT : MonoBehaviour
             {
                 EnemyOldGuy.Ship_TargetSpeed = 0f;
                 EnemyOldGuy.Ship_CurrentSpeed = 0f;
-                for (int num28 = 0; num28 < Team_managment_new.singletone.MoveBtns.Length; num28++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num28].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 Team_managment_new.singletone.MoveBtns[7].SetActive(true);
                 if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A3._SysIndex) == 2)
@@ -2616,9 +2616,9 @@ public class TUT : MonoBehaviour
             {
                 EnemyOldGuy.Ship_TargetSpeed = 0f;
                 EnemyOldGuy.Ship_CurrentSpeed = 0f;
-                for (int num29 = 0; num29 < Team_managment_new.singletone.MoveBtns.Length; num29++)
+                for (int moveBtnIndex = 0; moveBtnIndex < Team_managment_new.singletone.MoveBtns.Length; moveBtnIndex++)
                 {
-                    Team_managment_new.singletone.MoveBtns[num29].SetActive(false);
+                    Team_managment_new.singletone.MoveBtns[moveBtnIndex].SetActive(false);
                 }
                 Team_managment_new.singletone.MoveBtns[14].SetActive(true);
                 if (ConfigPanel.GetTowarCountUNIVERSAL(TowarListLoad.TEAM_rank_A5._SysIndex) == 5)
@@ -2626,12 +2626,12 @@ public class TUT : MonoBehaviour
                     Team_managment_new.singletone.MoveBtns[14].SetActive(false);
                     ButtonHighlight.SetActive(false);
                     TeamAddon.SetActive(false);
-                    Vector3 position5 = TaskWindow.transform.position;
-                    if (position5.x < 0f)
+                    Vector3 taskWindowPosition = TaskWindow.transform.position;
+                    if (taskWindowPosition.x < 0f)
                     {
-                        position5.x = 0f - position5.x;
+                        taskWindowPosition.x = 0f - taskWindowPosition.x;
                     }
-                    TaskWindow.transform.position = position5;
+                    TaskWindow.transform.position = taskWindowPosition;
                     Lock_Back = false;
                     ConfigPanel.Singleton.BackBtn.SetActive(true);
                     ConfigPanel.Singleton.BackBtn.transform.GetChild(0).GetComponent<Button>().interactable = true;
@@ -2788,9 +2788,9 @@ public class TUT : MonoBehaviour
                 SetCurrentTask("task58");
                 ButtonHighlightFallow = Coord_TeamBtn;
                 ButtonHighlight.SetActive(true);
-                for (int num30 = 0; num30 < Lock_ShipConfig.transform.childCount; num30++)
+                for (int shipConfigChildIndex = 0; shipConfigChildIndex < Lock_ShipConfig.transform.childCount; shipConfigChildIndex++)
                 {
-                    Lock_ShipConfig.transform.GetChild(num30).gameObject.SetActive(false);
+                    Lock_ShipConfig.transform.GetChild(shipConfigChildIndex).gameObject.SetActive(false);
                 }
                 Coord_TeamBtn.gameObject.SetActive(true);
                 proc++;
@@ -3089,30 +3089,30 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 1f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                     {
-                        for (int num31 = 0; num31 < ConfigTeamMobile.singleton.teamManageShip.teamParu.Length; num31++)
+                        for (int sailCrewIndex = 0; sailCrewIndex < ConfigTeamMobile.singleton.teamManageShip.teamParu.Length; sailCrewIndex++)
                         {
-                            if (ConfigTeamMobile.singleton.teamManageShip.teamParu[num31].gameObject.activeSelf && ConfigTeamMobile.singleton.teamManageShip.teamParu[num31].CanUpgrade)
+                            if (ConfigTeamMobile.singleton.teamManageShip.teamParu[sailCrewIndex].gameObject.activeSelf && ConfigTeamMobile.singleton.teamManageShip.teamParu[sailCrewIndex].CanUpgrade)
                             {
-                                Coord_Crewman_Upgrade = ConfigTeamMobile.singleton.teamManageShip.teamParu[num31].ActionButton;
+                                Coord_Crewman_Upgrade = ConfigTeamMobile.singleton.teamManageShip.teamParu[sailCrewIndex].ActionButton;
                             }
                         }
                         if (Coord_Crewman_Upgrade == null)
                         {
-                            for (int num32 = 0; num32 < ConfigTeamMobile.singleton.teamManageShip.teamAboard.Length; num32++)
+                            for (int boardingCrewIndex = 0; boardingCrewIndex < ConfigTeamMobile.singleton.teamManageShip.teamAboard.Length; boardingCrewIndex++)
                             {
-                                if (ConfigTeamMobile.singleton.teamManageShip.teamAboard[num32].gameObject.activeSelf && ConfigTeamMobile.singleton.teamManageShip.teamAboard[num32].CanUpgrade)
+                                if (ConfigTeamMobile.singleton.teamManageShip.teamAboard[boardingCrewIndex].gameObject.activeSelf && ConfigTeamMobile.singleton.teamManageShip.teamAboard[boardingCrewIndex].CanUpgrade)
                                 {
-                                    Coord_Crewman_Upgrade = ConfigTeamMobile.singleton.teamManageShip.teamAboard[num32].ActionButton;
+                                    Coord_Crewman_Upgrade = ConfigTeamMobile.singleton.teamManageShip.teamAboard[boardingCrewIndex].ActionButton;
                                 }
                             }
                         }
                         if (Coord_Crewman_Upgrade == null)
                         {
-                            for (int num33 = 0; num33 < ConfigTeamMobile.singleton.teamManageShip.teamCanon.Length; num33++)
+                            for (int cannonCrewIndex = 0; cannonCrewIndex < ConfigTeamMobile.singleton.teamManageShip.teamCanon.Length; cannonCrewIndex++)
                             {
-                                if (ConfigTeamMobile.singleton.teamManageShip.teamCanon[num33].gameObject.activeSelf && ConfigTeamMobile.singleton.teamManageShip.teamCanon[num33].CanUpgrade)
+                                if (ConfigTeamMobile.singleton.teamManageShip.teamCanon[cannonCrewIndex].gameObject.activeSelf && ConfigTeamMobile.singleton.teamManageShip.teamCanon[cannonCrewIndex].CanUpgrade)
                                 {
-                                    Coord_Crewman_Upgrade = ConfigTeamMobile.singleton.teamManageShip.teamCanon[num33].ActionButton;
+                                    Coord_Crewman_Upgrade = ConfigTeamMobile.singleton.teamManageShip.teamCanon[cannonCrewIndex].ActionButton;
                                 }
                             }
                         }
@@ -3298,8 +3298,8 @@ public class TUT : MonoBehaviour
                     }
                     if (step == 2f)
                     {
-                        Vector2 vector = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
-                        Lock_MapMovement = !H_input.OnGui && !vector.ToString().Equals("(-0.5, -0.1)") && !vector.ToString().Equals("(-0.5, 0.0)") && !vector.ToString().Equals("(-0.4, -0.1)") && !vector.ToString().Equals("(-0.4, 0.0)");
+                        Vector2 pointerOnMap = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
+                        Lock_MapMovement = !H_input.OnGui && !pointerOnMap.ToString().Equals("(-0.5, -0.1)") && !pointerOnMap.ToString().Equals("(-0.5, 0.0)") && !pointerOnMap.ToString().Equals("(-0.4, -0.1)") && !pointerOnMap.ToString().Equals("(-0.4, 0.0)");
                         if (H_math.FindDistance2D(new Vector2(NewGlobalMap.singletone.ShipPoint.position.x, NewGlobalMap.singletone.ShipPoint.position.z), JanettaTown.GetComponent<PointOnMap>().mypos) < 0.1f)
                         {
                             Lock_MapMovement = false;
@@ -3331,11 +3331,11 @@ public class TUT : MonoBehaviour
                     NewControlling.singletone.SpeedToggle_Icon.transform.parent.GetChild(0).GetComponent<Button>().interactable = false;
                     Lock_RotationShip = true;
                     Lock_MapExit = true;
-                    for (int num34 = 0; num34 < ConfigPanel.Singleton.buttonsCONFIG.Length; num34++)
+                    for (int configButtonIndex = 0; configButtonIndex < ConfigPanel.Singleton.buttonsCONFIG.Length; configButtonIndex++)
                     {
-                        if (ConfigPanel.Singleton.buttonsCONFIG[num34].GetComponent<Button>() != null)
+                        if (ConfigPanel.Singleton.buttonsCONFIG[configButtonIndex].GetComponent<Button>() != null)
                         {
-                            ConfigPanel.Singleton.buttonsCONFIG[num34].GetComponent<Button>().interactable = false;
+                            ConfigPanel.Singleton.buttonsCONFIG[configButtonIndex].GetComponent<Button>().interactable = false;
                         }
                     }
                     M_Event_ResultWin.singletone.TUT_SHOW_TEXT_WIN("t_mobile_9", 0, null, null, string.Empty);
@@ -3537,8 +3537,8 @@ public class TUT : MonoBehaviour
                 }
                 if (step == 6f && !M_Event_ResultWin.singletone.MySelf.activeSelf)
                 {
-                    Vector2 vector2 = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
-                    Lock_MapMovement = !H_input.OnGui && !vector2.ToString().Equals("(0.2, -0.4)") && !vector2.ToString().Equals("(0.3, -0.4)") && !vector2.ToString().Equals("(0.3, -0.3)") && !vector2.ToString().Equals("(0.2, -0.3)");
+                    Vector2 pointerOnMap = new Vector2(H_input.PlaneIntersect[0].x, H_input.PlaneIntersect[0].z);
+                    Lock_MapMovement = !H_input.OnGui && !pointerOnMap.ToString().Equals("(0.2, -0.4)") && !pointerOnMap.ToString().Equals("(0.3, -0.4)") && !pointerOnMap.ToString().Equals("(0.3, -0.3)") && !pointerOnMap.ToString().Equals("(0.2, -0.3)");
                     if (H_math.FindDistance2D(new Vector2(NewGlobalMap.singletone.ShipPoint.position.x, NewGlobalMap.singletone.ShipPoint.position.z), AmeliaTown.GetComponent<PointOnMap>().mypos) < 0.1f)
                     {
                         Lock_MapMovement = false;
