@@ -152,14 +152,14 @@ public partial class ConfigPanel : MonoBehaviour
 		{
 			AUTOEQUIP = false;
 		}
-		Tovar component = Singleton.TowarsList.GetChild(Type).GetComponent<Tovar>();
-		bool flag = true;
-		if ((component._Type == AWE_global.SlotType.Case_color || component._Type == AWE_global.SlotType.Flag || component._Type == AWE_global.SlotType.Fraction || component._Type == AWE_global.SlotType.Herb || component._Type == AWE_global.SlotType.decor_aura || component._Type == AWE_global.SlotType.decor_bort || component._Type == AWE_global.SlotType.decor_nose || component._Type == AWE_global.SlotType.decor_patch || component._Type == AWE_global.SlotType.decor_water || component._Type == AWE_global.SlotType.Officer_Abordage || component._Type == AWE_global.SlotType.Officer_Canon || component._Type == AWE_global.SlotType.Officer_Parus) && ConfigPanel.GetTowarCountUNIVERSAL(component._SysIndex, 0) >= 1)
+		Tovar tovar = Singleton.TowarsList.GetChild(Type).GetComponent<Tovar>();
+		bool canAdd = true;
+		if ((tovar._Type == AWE_global.SlotType.Case_color || tovar._Type == AWE_global.SlotType.Flag || tovar._Type == AWE_global.SlotType.Fraction || tovar._Type == AWE_global.SlotType.Herb || tovar._Type == AWE_global.SlotType.decor_aura || tovar._Type == AWE_global.SlotType.decor_bort || tovar._Type == AWE_global.SlotType.decor_nose || tovar._Type == AWE_global.SlotType.decor_patch || tovar._Type == AWE_global.SlotType.decor_water || tovar._Type == AWE_global.SlotType.Officer_Abordage || tovar._Type == AWE_global.SlotType.Officer_Canon || tovar._Type == AWE_global.SlotType.Officer_Parus) && ConfigPanel.GetTowarCountUNIVERSAL(tovar._SysIndex, 0) >= 1)
 		{
-			flag = false;
+			canAdd = false;
 		}
 		bool result = false;
-		if (flag)
+		if (canAdd)
 		{
 			int itemNum = -1;
 			for (int i = 0; i < Unvrs_item_Count.Length; i++)
@@ -189,11 +189,11 @@ public partial class ConfigPanel : MonoBehaviour
 			}
 			if (AUTOEQUIP && result && where == 0)
 			{
-				if (component.IsOfficer)
+				if (tovar.IsOfficer)
 				{
 					for (int k = 0; k < Singleton.AllSlots_New.Length; k++)
 					{
-						if (Singleton.AllSlots_New[k].EquipType == component._Type && Singleton.AllSlots_New[k].Visible && Singleton.AllSlots_eqindx[k].Get() < 0)
+						if (Singleton.AllSlots_New[k].EquipType == tovar._Type && Singleton.AllSlots_New[k].Visible && Singleton.AllSlots_eqindx[k].Get() < 0)
 						{
 							Singleton.AllSlots_eqindx[k].Set(itemNum);
 							CalculateShipParametrs(true, true);
@@ -201,33 +201,33 @@ public partial class ConfigPanel : MonoBehaviour
 						}
 					}
 				}
-				else if (component._PerkSlotCategory == 0)
+				else if (tovar._PerkSlotCategory == 0)
 				{
 					for (int l = 0; l < Singleton.AllSlots_New.Length; l++)
 					{
-						if (Singleton.AllSlots_New[l].EquipType == component._Type && Singleton.AllSlots_New[l].Auto_InedxNumber == Singleton.AllSlots_New[l].MyMainLink && Singleton.AllSlots_New[l].Visible && Singleton.AllSlots_eqindx[l].Get() < 0)
+						if (Singleton.AllSlots_New[l].EquipType == tovar._Type && Singleton.AllSlots_New[l].Auto_InedxNumber == Singleton.AllSlots_New[l].MyMainLink && Singleton.AllSlots_New[l].Visible && Singleton.AllSlots_eqindx[l].Get() < 0)
 						{
-							bool flag2 = false;
+							bool equippedNearby = false;
 							if (l > 0 && Singleton.AllSlots_eqindx[l - 1].Get() == itemNum)
 							{
-								flag2 = true;
+								equippedNearby = true;
 							}
 							if (l > 1 && Singleton.AllSlots_eqindx[l - 2].Get() == itemNum)
 							{
-								flag2 = true;
+								equippedNearby = true;
 							}
 							if (l + 1 < Singleton.AllSlots_New.Length && Singleton.AllSlots_eqindx[l + 1].Get() == itemNum)
 							{
-								flag2 = true;
+								equippedNearby = true;
 							}
 							if (l + 2 < Singleton.AllSlots_New.Length && Singleton.AllSlots_eqindx[l + 2].Get() == itemNum)
 							{
-								flag2 = true;
+								equippedNearby = true;
 							}
-							if (!flag2)
+							if (!equippedNearby)
 							{
 								Singleton.AllSlots_eqindx[l].Set(itemNum);
-								if (component._Type == AWE_global.SlotType.Canonballs)
+								if (tovar._Type == AWE_global.SlotType.Canonballs)
 								{
 									CalculateShipParametrs(false, true);
 									NewControlling.singletone.SetAmunitionIfEmpty();
@@ -249,7 +249,7 @@ public partial class ConfigPanel : MonoBehaviour
 					H_Notify.AddNotify(H_Notify.singletone.Overload, 5f, false, H_Localization.GetTextLang("sklad_no_place"), false, false, false);
 				}
 			}
-			else if (component._Type == AWE_global.SlotType.Canonballs && Upd_MainPanel)
+			else if (tovar._Type == AWE_global.SlotType.Canonballs && Upd_MainPanel)
 			{
 				NewControlling.singletone.UpdatemainPanel();
 			}
@@ -444,14 +444,14 @@ public partial class ConfigPanel : MonoBehaviour
 		{
 			if (Unvrs_item_Count[i].Get() > 0 && Unvrs_item_Where[i].Get() == 0 && Unvrs_item_Towar[i].Get() >= 0)
 			{
-				Tovar component = Singleton.TowarsList.GetChild(Unvrs_item_Towar[i].Get()).GetComponent<Tovar>();
-				__Mass += component._Mass * Unvrs_item_Count[i].Get();
+				Tovar tovar = Singleton.TowarsList.GetChild(Unvrs_item_Towar[i].Get()).GetComponent<Tovar>();
+				__Mass += tovar._Mass * Unvrs_item_Count[i].Get();
 			}
 		}
 		
-		float num = (float)__Mass * 0.01f / (float)__TrumExtension;
-		GRUZOPODJOMmul = 1.1f - num * 0.3f;
-		if (num > 1f)
+		float loadRatio = (float)__Mass * 0.01f / (float)__TrumExtension;
+		GRUZOPODJOMmul = 1.1f - loadRatio * 0.3f;
+		if (loadRatio > 1f)
 		{
 			GRUZOPODJOMmul = 0f;
 		}

@@ -145,36 +145,36 @@ public class SeaWaterAnim : MonoBehaviour
         transform.Translate(0f, 0f, Time.deltaTime * 0.33f * waterSpeed);
         for (int i = 0; i < 20; i++)
         {
-            bool flag = false;
+            bool moved = false;
             if (transform.position.z < H_camera.CurCamera.transform.position.z - 5f)
             {
                 Vector3 position = transform.position;
                 position.z += 10f;
                 transform.position = position;
-                flag = true;
+                moved = true;
             }
             else if (transform.position.z > H_camera.CurCamera.transform.position.z + 5f)
             {
-                Vector3 position2 = transform.position;
-                position2.z -= 10f;
-                transform.position = position2;
-                flag = true;
+                Vector3 backPosition = transform.position;
+                backPosition.z -= 10f;
+                transform.position = backPosition;
+                moved = true;
             }
             if (transform.position.x < H_camera.CurCamera.transform.position.x - 5f)
             {
-                Vector3 position3 = transform.position;
-                position3.x += 10f;
-                transform.position = position3;
-                flag = true;
+                Vector3 rightPosition = transform.position;
+                rightPosition.x += 10f;
+                transform.position = rightPosition;
+                moved = true;
             }
             else if (transform.position.x > H_camera.CurCamera.transform.position.x + 5f)
             {
-                Vector3 position4 = transform.position;
-                position4.x -= 10f;
-                transform.position = position4;
-                flag = true;
+                Vector3 leftPosition = transform.position;
+                leftPosition.x -= 10f;
+                transform.position = leftPosition;
+                moved = true;
             }
-            if (!flag)
+            if (!moved)
             {
                 break;
             }

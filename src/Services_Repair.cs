@@ -24,35 +24,35 @@ public class Services_Repair : MonoBehaviour
         {
             return;
         }
-        int num = T_Core.MyShip.case_HP.Get();
-        int num2 = T_Core.MyShip.parus_HP.Get();
-        int num3 = T_Core.MyShip.Max_HP_case.Get();
-        int num4 = T_Core.MyShip.Max_HP_parus.Get();
-        float num5 = 0f;
-        if (num < num3)
+        int caseHP = T_Core.MyShip.case_HP.Get();
+        int parusHP = T_Core.MyShip.parus_HP.Get();
+        int maxCaseHP = T_Core.MyShip.Max_HP_case.Get();
+        int maxParusHP = T_Core.MyShip.Max_HP_parus.Get();
+        float price = 0f;
+        if (caseHP < maxCaseHP)
         {
-            num5 += (float)(num3 - num);
+            price += (float)(maxCaseHP - caseHP);
         }
-        if (num2 < num4)
+        if (parusHP < maxParusHP)
         {
-            num5 += (float)(num4 - num2);
+            price += (float)(maxParusHP - parusHP);
         }
-        num5 *= AdvCnfg.MulPriceRepair * H_input.Difficulty;
-        num5 *= 0.01f * RepairVal.value;
-        int num6 = Mathf.RoundToInt(num5);
-        int num7 = Mathf.RoundToInt(num5 * AdvCnfg.MulPriceRepairPremium);
-        if (num6 == 0)
+        price *= AdvCnfg.MulPriceRepair * H_input.Difficulty;
+        price *= 0.01f * RepairVal.value;
+        int pricePiastr = Mathf.RoundToInt(price);
+        int priceGold = Mathf.RoundToInt(price * AdvCnfg.MulPriceRepairPremium);
+        if (pricePiastr == 0)
         {
-            num6 = 1;
+            pricePiastr = 1;
         }
-        if (num7 == 0)
+        if (priceGold == 0)
         {
-            num7 = 1;
+            priceGold = 1;
         }
         Pricing_Perc.text = RepairVal.value + "%";
-        Pricing_Piastr.text = num6.ToString();
-        Pricing_Gold.text = num7.ToString();
-        if (ConfigPanel.PiastrEnought(Mathf.RoundToInt(num5), false))
+        Pricing_Piastr.text = pricePiastr.ToString();
+        Pricing_Gold.text = priceGold.ToString();
+        if (ConfigPanel.PiastrEnought(Mathf.RoundToInt(price), false))
         {
             Pricing_Piastr.color = new Color32(byte.MaxValue, 208, 137, byte.MaxValue);
         }
@@ -60,7 +60,7 @@ public class Services_Repair : MonoBehaviour
         {
             Pricing_Piastr.color = Color.red;
         }
-        if (ConfigPanel.GoldEnought(num7, false))
+        if (ConfigPanel.GoldEnought(priceGold, false))
         {
             Pricing_Gold.color = new Color32(byte.MaxValue, 208, 137, byte.MaxValue);
         }
@@ -68,52 +68,52 @@ public class Services_Repair : MonoBehaviour
         {
             Pricing_Gold.color = Color.red;
         }
-        if (num + num2 >= num3 + num4)
+        if (caseHP + parusHP >= maxCaseHP + maxParusHP)
         {
             NEW_UI_aditional.singletne.UI_RepairServ.SetActive(false);
         }
-        RepairPrice = new int_z(num6, string.Empty);
+        RepairPrice = new int_z(pricePiastr, string.Empty);
     }
 
     public void Repair_Act_Btn()
     {
-        int num = T_Core.MyShip.case_HP.Get();
-        int num2 = T_Core.MyShip.parus_HP.Get();
-        int num3 = T_Core.MyShip.Max_HP_case.Get();
-        int num4 = T_Core.MyShip.Max_HP_parus.Get();
-        float num5 = 0f;
-        if (num < num3)
+        int caseHP = T_Core.MyShip.case_HP.Get();
+        int parusHP = T_Core.MyShip.parus_HP.Get();
+        int maxCaseHP = T_Core.MyShip.Max_HP_case.Get();
+        int maxParusHP = T_Core.MyShip.Max_HP_parus.Get();
+        float price = 0f;
+        if (caseHP < maxCaseHP)
         {
-            num5 += (float)(num3 - num);
+            price += (float)(maxCaseHP - caseHP);
         }
-        if (num2 < num4)
+        if (parusHP < maxParusHP)
         {
-            num5 += (float)(num4 - num2);
+            price += (float)(maxParusHP - parusHP);
         }
-        num5 *= AdvCnfg.MulPriceRepair * H_input.Difficulty;
-        num5 *= 0.01f * RepairVal.value;
-        int num6 = Mathf.RoundToInt(num5);
-        if (num6 == 0)
+        price *= AdvCnfg.MulPriceRepair * H_input.Difficulty;
+        price *= 0.01f * RepairVal.value;
+        int pricePiastr = Mathf.RoundToInt(price);
+        if (pricePiastr == 0)
         {
-            num6 = 1;
+            pricePiastr = 1;
         }
-        if (!ConfigPanel.PiastrEnought(num6, true))
+        if (!ConfigPanel.PiastrEnought(pricePiastr, true))
         {
             return;
         }
-        if (num < num3)
+        if (caseHP < maxCaseHP)
         {
-            T_Core.MyShip.case_HP += Mathf.RoundToInt((float)(num3 - num) * 0.01f * RepairVal.value);
+            T_Core.MyShip.case_HP += Mathf.RoundToInt((float)(maxCaseHP - caseHP) * 0.01f * RepairVal.value);
         }
-        if (num2 < num4)
+        if (parusHP < maxParusHP)
         {
-            T_Core.MyShip.parus_HP += Mathf.RoundToInt((float)(num4 - num2) * 0.01f * RepairVal.value);
+            T_Core.MyShip.parus_HP += Mathf.RoundToInt((float)(maxParusHP - parusHP) * 0.01f * RepairVal.value);
         }
         H_Core.ARR_case_HP[T_Core.MyShip.CaseIndex].Set(T_Core.MyShip.case_HP.Get());
         H_Core.ARR_parus_HP[T_Core.MyShip.CaseIndex].Set(T_Core.MyShip.parus_HP.Get());
-        if (num != T_Core.MyShip.case_HP.Get() || num2 != T_Core.MyShip.parus_HP.Get())
+        if (caseHP != T_Core.MyShip.case_HP.Get() || parusHP != T_Core.MyShip.parus_HP.Get())
         {
-            ConfigPanel.ChangePiastr(-num6, true);
+            ConfigPanel.ChangePiastr(-pricePiastr, true);
             ConfigPanel.CalculateShipParametrs(true, true);
             ProgerssbarChanging();
             T_Core.MyShip.RefreshShipDamageView();
@@ -122,43 +122,43 @@ public class Services_Repair : MonoBehaviour
 
     public void Repair_PREM_Act_Btn()
     {
-        int num = T_Core.MyShip.case_HP.Get();
-        int num2 = T_Core.MyShip.parus_HP.Get();
-        int num3 = T_Core.MyShip.Max_HP_case.Get();
-        int num4 = T_Core.MyShip.Max_HP_parus.Get();
-        float num5 = 0f;
-        if (num < num3)
+        int caseHP = T_Core.MyShip.case_HP.Get();
+        int parusHP = T_Core.MyShip.parus_HP.Get();
+        int maxCaseHP = T_Core.MyShip.Max_HP_case.Get();
+        int maxParusHP = T_Core.MyShip.Max_HP_parus.Get();
+        float price = 0f;
+        if (caseHP < maxCaseHP)
         {
-            num5 += (float)(num3 - num);
+            price += (float)(maxCaseHP - caseHP);
         }
-        if (num2 < num4)
+        if (parusHP < maxParusHP)
         {
-            num5 += (float)(num4 - num2);
+            price += (float)(maxParusHP - parusHP);
         }
-        num5 *= AdvCnfg.MulPriceRepair * H_input.Difficulty;
-        num5 *= 0.01f * RepairVal.value;
-        int num6 = Mathf.RoundToInt(num5 * AdvCnfg.MulPriceRepairPremium);
-        if (num6 == 0)
+        price *= AdvCnfg.MulPriceRepair * H_input.Difficulty;
+        price *= 0.01f * RepairVal.value;
+        int priceGold = Mathf.RoundToInt(price * AdvCnfg.MulPriceRepairPremium);
+        if (priceGold == 0)
         {
-            num6 = 1;
+            priceGold = 1;
         }
-        if (!ConfigPanel.GoldEnought(num6, true))
+        if (!ConfigPanel.GoldEnought(priceGold, true))
         {
             return;
         }
-        if (num < num3)
+        if (caseHP < maxCaseHP)
         {
-            T_Core.MyShip.case_HP += Mathf.RoundToInt((float)(num3 - num) * 0.01f * RepairVal.value);
+            T_Core.MyShip.case_HP += Mathf.RoundToInt((float)(maxCaseHP - caseHP) * 0.01f * RepairVal.value);
         }
-        if (num2 < num4)
+        if (parusHP < maxParusHP)
         {
-            T_Core.MyShip.parus_HP += Mathf.RoundToInt((float)(num4 - num2) * 0.01f * RepairVal.value);
+            T_Core.MyShip.parus_HP += Mathf.RoundToInt((float)(maxParusHP - parusHP) * 0.01f * RepairVal.value);
         }
         H_Core.ARR_case_HP[T_Core.MyShip.CaseIndex].Set(T_Core.MyShip.case_HP.Get());
         H_Core.ARR_parus_HP[T_Core.MyShip.CaseIndex].Set(T_Core.MyShip.parus_HP.Get());
-        if (num != T_Core.MyShip.case_HP.Get() || num2 != T_Core.MyShip.parus_HP.Get())
+        if (caseHP != T_Core.MyShip.case_HP.Get() || parusHP != T_Core.MyShip.parus_HP.Get())
         {
-            ConfigPanel.ChangeGold(-num6);
+            ConfigPanel.ChangeGold(-priceGold);
             ConfigPanel.CalculateShipParametrs(true, true);
             ProgerssbarChanging();
             T_Core.MyShip.RefreshShipDamageView();

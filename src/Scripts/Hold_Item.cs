@@ -59,10 +59,10 @@ public class Hold_Item : MonoBehaviour
 		}
 		for (int i = 0; i < t_curr._Price_TOW.Length; i++)
 		{
-			CraftComponentMobile component = Instantiate(hold.craftComponentPrefab);
-			component.transform.SetParent(hold.craftComponentsPanel, false);
-			ConfigPanel.SetIconTovar(t_curr._Price_TOW[i], component.IconImage);
-			component.AmountText.text = ConfigPanel.GetTowarCountUNIVERSAL(t_curr._Price_TOW[i]._SysIndex, 0) + "/" + (t_curr._Price_TOW_cnt[i].Get() * hold.currentAmountValue);
+			CraftComponentMobile craftComponent = Instantiate(hold.craftComponentPrefab);
+			craftComponent.transform.SetParent(hold.craftComponentsPanel, false);
+			ConfigPanel.SetIconTovar(t_curr._Price_TOW[i], craftComponent.IconImage);
+			craftComponent.AmountText.text = ConfigPanel.GetTowarCountUNIVERSAL(t_curr._Price_TOW[i]._SysIndex, 0) + "/" + (t_curr._Price_TOW_cnt[i].Get() * hold.currentAmountValue);
 		}
 	}
 }

@@ -323,13 +323,13 @@ public class M_Event_ResultWin : MonoBehaviour
                         Choose[pp].transform.GetChild(0).GetComponent<Text>().text
                             = "+" + Events.ShowText_Event.SCR[i].param_int[1].ToString() + " ";
 
-					int num = Events.ShowText_Event.SCR[i].param_int[0];
-					if (num == -2)
+					int towarIndex = Events.ShowText_Event.SCR[i].param_int[0];
+					if (towarIndex == -2)
 						Choose[pp].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Piastr_Icon; else
-					if (num == -1)
+					if (towarIndex == -1)
 						Choose[pp].transform.GetChild(1).GetComponent<Image>().sprite = H_Notify.singletone.Gold_Icon; else
 					{
-						Tovar tov = ConfigPanel.Singleton.TowarsList.transform.GetChild(num).GetComponent<Tovar>();
+						Tovar tov = ConfigPanel.Singleton.TowarsList.transform.GetChild(towarIndex).GetComponent<Tovar>();
 						ConfigPanel.SetIconTovar(tov, Choose[pp].transform.GetChild(1).GetComponent<Image>(), true);
 					}
 					

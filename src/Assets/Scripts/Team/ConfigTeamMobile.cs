@@ -278,10 +278,10 @@ public class ConfigTeamMobile : SingletonMonoBehaviour<ConfigTeamMobile>
 			this.WoundedCount += towarCountUNIVERSAL4;
 		}
 		NEW_UI_aditional.singletne.SetTopTitleOnMobile(H_Localization.GetTextLang("team", string.Empty).Replace(':', ' ') + this.TotalCount + "/" + ConfigPanel.__TeamMAX);
-		bool flag = this.TotalCount < ConfigPanel.__TeamMAX || this.WoundedCount > 0;
-		ConfigPanel.Singleton.AvailableTeamProblems.gameObject.SetActive(flag);
+		bool hasTeamProblems = this.TotalCount < ConfigPanel.__TeamMAX || this.WoundedCount > 0;
+		ConfigPanel.Singleton.AvailableTeamProblems.gameObject.SetActive(hasTeamProblems);
 		Alert uI_top_alert = NEW_UI_aditional.singletne.UI_top_alert;
-		uI_top_alert.gameObject.SetActive(flag);
+		uI_top_alert.gameObject.SetActive(hasTeamProblems);
 		uI_top_alert.RedMarkerMobile();
 	}
 
@@ -290,27 +290,27 @@ public class ConfigTeamMobile : SingletonMonoBehaviour<ConfigTeamMobile>
 		List<OfficerData> list = new List<OfficerData>();
 		for (int i = 0; i < ConfigPanel.Unvrs_item_Count.Length; i++)
 		{
-			int num = ConfigPanel.Unvrs_item_Towar[i].Get();
-			int num2 = ConfigPanel.Unvrs_item_Count[i].Get();
-			int num3 = ConfigPanel.Unvrs_item_Where[i].Get();
-			if (num >= 0)
+			int towarIndex = ConfigPanel.Unvrs_item_Towar[i].Get();
+			int itemCount = ConfigPanel.Unvrs_item_Count[i].Get();
+			int itemPlace = ConfigPanel.Unvrs_item_Where[i].Get();
+			if (towarIndex >= 0)
 			{
-				if (num2 >= 1)
+				if (itemCount >= 1)
 				{
-					if (num3 == 0)
+					if (itemPlace == 0)
 					{
-						Tovar component = ConfigPanel.Singleton.TowarsList.GetChild(num).GetComponent<Tovar>();
-						if (component._Type == officerType)
+						Tovar tovar = ConfigPanel.Singleton.TowarsList.GetChild(towarIndex).GetComponent<Tovar>();
+						if (tovar._Type == officerType)
 						{
 							int slotIndex = -1;
 							for (int j = 0; j < ConfigPanel.Singleton.AllSlots_New.Length; j++)
 							{
-								int num4 = ConfigPanel.Singleton.AllSlots_eqindx[j].Get();
-								if (num4 != -1)
+								int slotItemIndex = ConfigPanel.Singleton.AllSlots_eqindx[j].Get();
+								if (slotItemIndex != -1)
 								{
-									if (ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[num4].Get()).GetComponent<Tovar>() == component)
+									if (ConfigPanel.Singleton.TowarsList.GetChild(ConfigPanel.Unvrs_item_Towar[slotItemIndex].Get()).GetComponent<Tovar>() == tovar)
 									{
-										if (num4 == i)
+										if (slotItemIndex == i)
 										{
 											slotIndex = j;
 											break;
@@ -318,7 +318,7 @@ public class ConfigTeamMobile : SingletonMonoBehaviour<ConfigTeamMobile>
 									}
 								}
 							}
-							list.Add(new OfficerData(component, i, slotIndex));
+							list.Add(new OfficerData(tovar, i, slotIndex));
 						}
 					}
 				}
