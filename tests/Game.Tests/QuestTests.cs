@@ -75,6 +75,20 @@ public class QuestTests
 		Assert.Equal("False", quests[quests.Length - events.Length + Array.FindIndex(events, e => e.StartsWith("Q_RumRun"))]);
 	}
 
+	// A good sold in two visited ports (rum, in Janetta and Louisa): the journal's goods to buy name both
+	[Fact]
+	public void TheJournalsGoodsToBuyNameEveryVisitedPortThatSellsThem()
+	{
+		BootToTheMap();
+		foreach (string port in new[] { "Town_Janetta", "Louisa_Island" })
+			ConfigPanel.AddTovarUNIVERSAL(TowarListLoad.I_was_Here._SysIndex, 1, Event(port).SaveIndex);
+		Commands.Run("click NEW_UI_aditional.Call_Journal");
+		Commands.Run("click Journal.Goods_category 2");
+		Tovar[] goods = (Tovar[])typeof(Journal).GetField("FullList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Commands.Run("click Journal.Goods_Show_Descr " + Array.FindIndex(goods, t => t._ID == "Rum"));
+		Assert.EndsWith("in:\n\nJanetta\nLouisa Island\n", ConfigPanel.Singleton.Describe.text);
+	}
+
 	internal static NewEvent Event(string id) => Events.Singletone.NewEventsList.Single(e => e.ID == id);
 
 	// In this process: the game booted from the start on a first start's data (the tutorial).
