@@ -81,8 +81,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 1280;
-		public static int height { get; private set; } = 720;
+		public static int width { get; private set; } = Display.main.systemWidth;
+		public static int height { get; private set; } = Display.main.systemHeight;
 		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
 		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
